@@ -1,0 +1,73 @@
+# Sourced by test.sh and start.sh: the environment, the packages, the setup and the web server.
+ROOT=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
+export MONO_IOMAP=all
+export MONO_REGISTRY_PATH="$ROOT/var/registry"
+export MONO_EVENTLOG_TYPE="local:$ROOT/var/eventlog"
+CONN="Data Source=127.0.0.1;Initial Catalog=PLUS;User ID=plus;Password=plus"
+# virtual path, part folder, fastcgi port, basic auth (the Windows sign-in stand-in)
+SITES="/:003_FenmeFen:9003:auth /GARROLIA:001_DraroRoUpdateServicesGARROLIA:9001: /IntegrationPoint:007_IntegrationPoint:9007: /VelraVel:014_VelraVelPLUSXWS:9014: /AgentCenter:004_AgentCenter:9004:"
+
+install_packages() {
+	local need=""
+	command -v mono >/dev/null || need="$need mono-complete"
+	command -v fastcgi-mono-server4 >/dev/null || need="$need mono-fastcgi-server4"
+	command -v nginx >/dev/null || need="$need nginx-light"
+	command -v mariadbd >/dev/null || need="$need mariadb-server"
+	command -v xvfb-run >/dev/null || need="$need xvfb xauth"
+	[ -e /usr/lib/libgdiplus.so ] || [ -e /usr/lib/libgdiplus.so.0 ] || need="$need libgdiplus"
+	if [ -n "$need" ]; then
+		apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $need >/dev/null
+	fi
+}
+
+# Registry values the parts read (Mono keeps the registry in files).
+reg_set() { # key (under LocalMachine, lower case, / separated) name value
+	local dir="$MONO_REGISTRY_PATH/LocalMachine/$1"
+	mkdir -p "$dir"
+	printf '<values>\n<value name="%s"\ntype="string">%s</value>\n</values>\n' "$2" "$3" > "$dir/values.xml"
+}
+
+setup() {
+	mkdir -p "$ROOT/var/log" "$ROOT/var/run/sites" "$ROOT/var/eventlog"
+	reg_set software/draroro.com/gravitix sNetConnect "$CONN"
+}
+
+site_start() { # virtual path, part folder, fastcgi port, auth
+	local vpath=$1 part=$2 port=$3 auth=$4 loc=$1 n=${2%%_*}
+	[ "$loc" = / ] || loc="$vpath/"
+	[ -f "$ROOT/var/run/$n.pid" ] && kill "$(cat "$ROOT/var/run/$n.pid")" 2>/dev/null
+	{
+		echo "location $loc {"
+		[ -n "$auth" ] && echo "	auth_basic \"PLUS\"; auth_basic_user_file $ROOT/web/htpasswd;"
+		echo "	fastcgi_pass 127.0.0.1:$port; include /etc/nginx/fastcgi_params;"
+		echo "	fastcgi_param PATH_INFO \"\"; fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name; fastcgi_param LOGON_USER \$remote_user; fastcgi_index Default.aspx;"
+		echo "}"
+		[ "$vpath" = / ] || echo "location = $vpath { return 301 $vpath/; }"
+	} > "$ROOT/var/run/sites/$n.conf"
+	(cd "$ROOT/$part/site" && exec fastcgi-mono-server4 --applications="$vpath:$ROOT/$part/site" \
+		--socket="tcp:127.0.0.1:$port" --logfile="$ROOT/var/log/$n.log" --loglevels=Standard \
+		>>"$ROOT/var/log/$n.out" 2>&1) &
+	echo $! > "$ROOT/var/run/$n.pid"
+	echo "http://localhost$loc  ($part)"
+}
+
+web_start() {
+	local site
+	rm -f "$ROOT"/var/run/sites/*.conf
+	for site in $SITES; do
+		IFS=: read vpath part port auth <<< "$site"
+		[ -d "$ROOT/$part/site/bin" ] && site_start "$vpath" "$part" "$port" "$auth"
+	done
+	sed "s|@ROOT@|$ROOT|g" "$ROOT/web/nginx.conf" > "$ROOT/var/run/nginx.conf"
+	nginx -c "$ROOT/var/run/nginx.conf"
+}
+
+web_stop() {
+	[ -f "$ROOT/var/run/nginx.pid" ] && nginx -c "$ROOT/var/run/nginx.conf" -s stop 2>/dev/null
+	local p
+	for p in "$ROOT"/var/run/[0-9]*.pid; do
+		[ -f "$p" ] && kill "$(cat "$p")" 2>/dev/null; rm -f "$p"
+	done
+	pkill -f "fastcgi-mono-server4.*$ROOT" 2>/dev/null
+	return 0
+}
