@@ -5,7 +5,7 @@ export MONO_REGISTRY_PATH="$ROOT/var/registry"
 export MONO_EVENTLOG_TYPE="local:$ROOT/var/eventlog"
 CONN="Data Source=127.0.0.1;Initial Catalog=PLUS;User ID=plus;Password=plus"
 # virtual path, part folder, fastcgi port, basic auth (the Windows sign-in stand-in)
-SITES="/:003_FenmeFen:9003:auth /GARROLIA:001_DraroRoUpdateServicesGARROLIA:9001: /IntegrationPoint:007_IntegrationPoint:9007: /VelraVel:014_VelraVelPLUSXWS:9014: /AgentCenter:004_AgentCenter:9004:"
+SITES="/:003_FenmeFen:9003:auth /GARROLIA:001_DraroRoUpdateServicesGARROLIA:9001: /IntegrationPoint:007_IntegrationPoint:9007: /VelraVel:014_VelraVelPLUSXWS:9014: /AgentCenter:004_AgentCenter:9004: /Infragistics:002_InfragisticsWebUI:9002:"
 
 install_packages() {
 	local need=""

@@ -365,12 +365,12 @@ namespace Infragistics.WebUI.WebDropDown
 		}
 
 		/// <summary>
-		/// Returns true only when a non-empty value is posted under UniqueID. Absent or empty input
+		/// Returns true only when a non-empty value is posted under UniqueID+"_hidden", the field the renderers write. Absent or empty input
 		/// counts as no change.
 		/// </summary>
 		public bool LoadPostData(string postDataKey, NameValueCollection values)
 		{
-			_value = values[this.UniqueID];
+			_value = values[this.UniqueID + "_hidden"];
 			if ( _value != null && _value.Length > 0 )
 				return true;
 			return false;

@@ -144,11 +144,12 @@ namespace Infragistics.WebUI.WebDropDown
 		}
 
 		/// <summary>
-		/// Renders through the base Render directly. The down-level path emits no scripts.
+		/// Renders what the base renders (nothing); calling Render here would come back to this
+		/// method without end. The down-level path emits no scripts.
 		/// </summary>
 		public override void VisitObjects(HtmlTextWriter output)
 		{
-			base.Render(output);
+			base.VisitObjects(output);
 		}
 	}
 }

@@ -9,6 +9,7 @@ namespace Infragistics.WebUI.WebSchedule
 
 	using Infragistics.WebUI.Design;
 	using Infragistics.WebUI.Shared;
+	using Style = Infragistics.WebUI.Shared.Style;
 	
 	public class CalendarLayout : IStateManager
 	{

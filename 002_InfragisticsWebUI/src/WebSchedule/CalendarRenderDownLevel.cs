@@ -68,7 +68,7 @@ namespace Infragistics.WebUI.WebSchedule {
 
 			w( @" rules=""none""" );
 			WriteStyle( style );
-			wl( "" );
+			wl( ">" );
 
 			indent( );
 
@@ -79,13 +79,13 @@ namespace Infragistics.WebUI.WebSchedule {
 				u = footerStyle.Height;
 				if( !u.IsEmpty && u.Type == calendar.height.Type ) height -= u.Value; else height -= height / 8;
 			}
-			iwl( @"" );
+			iwl( @"<tr><td>" );
 
 			indent( );
 			DrawCalendar( output );
 			outdent( );
 
-			iwl( @"" );
+			iwl( @"</td></tr>" );
 			DrawFooter( );
 			outdent( );
 			iwl( @"</table>" );
@@ -99,7 +99,7 @@ namespace Infragistics.WebUI.WebSchedule {
 			WriteStyle( titleStyle );
 			w( @">" );
 			DrawText( titleStyle, title );
-			wl( "" );
+			wl( "</td>" );
 		}
 
 		private void DrawButtons( ) {
@@ -107,7 +107,7 @@ namespace Infragistics.WebUI.WebSchedule {
 			int captionLayout = ( calendar.Layout.ShowMonthDropDown || calendar.Layout.ShowYearDropDown )? 2 : 0;
 			if( calendar.Layout.ShowTitle ) captionLayout |= 1;
 			if( captionLayout == 0 && !calendar.Layout.ShowTitle && !calendar.Layout.ShowNextPrevMonth ) return;
-			iwl( @"" );
+			iwl( @"<tr><td>" );
 			indent();
 
 			//////////////////////////////////////////////////////////////////////////////////////////
@@ -127,7 +127,7 @@ namespace Infragistics.WebUI.WebSchedule {
 			if( !c.IsEmpty && !c.Equals( Color.Transparent ) ) {
 				w( @" bgcolor=""" ); w( ColorTranslator.ToHtml( c ) ); w( @"""" );
 			}
-			wl( "" );
+			wl( "><tr>" );
 
 			//////////////////////////////////////////////////////////////////////////////////////////
 			////////////////////////////// Next & Prev row
@@ -168,7 +168,7 @@ namespace Infragistics.WebUI.WebSchedule {
 					w( @""" align=""middle"">" );
 				}
 				w( @"</a>" );
-				wl( "" );
+				wl( "</td>" );
 			}
 
 			// Middle columns
@@ -200,7 +200,7 @@ namespace Infragistics.WebUI.WebSchedule {
 					w( @""" align=""middle"">" );
 				}
 				w( @"</a>" );
-				wl( "" );
+				wl( "</td>" );
 			}
 
 			if( captionLayout == 3 ) DrawDropDown( true );
@@ -208,7 +208,7 @@ namespace Infragistics.WebUI.WebSchedule {
 			outdent();
 			iwl( @"</table>" );
 			outdent();
-			iwl( @"" );
+			iwl( @"</td></tr>" );
 		}
 
 		private void DrawDropDown( bool tr ) {
@@ -263,8 +263,8 @@ namespace Infragistics.WebUI.WebSchedule {
 				outdent();
 			}
 
-			w( @"" );
-			if( tr ) w( @"<tr>" );
+			w( @"</td>" );
+			if( tr ) w( @"</tr>" );
 			wl( );
 		}
 
@@ -286,7 +286,7 @@ namespace Infragistics.WebUI.WebSchedule {
 				w( @" rules=""" ); w( s );
 				w( @""" border=""1""" );
 			} else w( @" border=""0""" );
-			wl( "" );
+			wl( ">" );
 
 			DrawDOW( );
 
@@ -309,7 +309,7 @@ namespace Infragistics.WebUI.WebSchedule {
 						( toDay == z ), ( selDay == z ) );
 				}
 				outdent();
-				iwl( @"" );
+				iwl( @"</tr>" );
 			}
 			iwl( @"</table>" );
 		}
@@ -333,10 +333,10 @@ namespace Infragistics.WebUI.WebSchedule {
 				w( @">" );
 				DateTime dd		= date0.AddDays( i );
 				DrawText( dayHeaderStyle, dows[(int)( dd.DayOfWeek )] );
-				wl( @"" );
+				wl( @"</td>" );
 			}
 			outdent();
-			iwl( @"" );
+			iwl( @"</tr>" );
 		}
 
 		private void DrawFooter( ) {
@@ -378,7 +378,7 @@ namespace Infragistics.WebUI.WebSchedule {
 				wl( );
 				outdent();
 			}
-			iwl( @"" );
+			iwl( @"</td></tr>" );
 		}
 
 		private void DrawDay( int i, int day, bool other, bool weekend, bool today, bool selected ) {
@@ -399,7 +399,7 @@ namespace Infragistics.WebUI.WebSchedule {
 				w( @")""" ); w( @">" );
 			DrawText( style, day.ToString( ) );
 			w( @"</a>" );
-			wl( @"" );
+			wl( @"</td>" );
 		}
 
 		private void WriteStyle( System.Web.UI.WebControls.Style style ) {

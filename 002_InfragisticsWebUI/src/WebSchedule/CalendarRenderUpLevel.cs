@@ -71,7 +71,7 @@ namespace Infragistics.WebUI.WebSchedule
 			if ( calendar.Layout.ReadOnly ) str.Append('1');
 
 			str.Append(',');
-			if ( calendar.Layout.TitleFormat == TitleFormat.MonthAndYear ) str.Append('1');
+			if ( calendar.Layout.TitleFormat == TitleFormat.MonthYear ) str.Append('1');
 
 			str.Append(',');
 			str.Append(dow).Append(',');
@@ -221,7 +221,7 @@ namespace Infragistics.WebUI.WebSchedule
 			#endregion
 
 			#region  Footer
-			iwl("");
+			iwl("</td></tr>");
 			DrawFooter();
 			#endregion
 
@@ -239,7 +239,7 @@ namespace Infragistics.WebUI.WebSchedule
 			{
 				w(" class=\"");w(sClass);w("\"");
 			}
-			w(">");w(title);wl("");
+			w(">");w(title);wl("</td>");
 		}
 
 		private void DrawButtons()
@@ -257,7 +257,7 @@ namespace Infragistics.WebUI.WebSchedule
 				return ;
 			}
 
-			iwl("");
+			iwl("<tr><td>");
             indent();
             iw("<table width=\"100%\" height=\"100%\" cellspacing=\"0\" cellpadding=\"");w(calendar.Layout.CellPadding.ToString());w("\"");
             if (css != null)
@@ -269,7 +269,7 @@ namespace Infragistics.WebUI.WebSchedule
 			{
 				w(" bgcolor=\"");w(ColorTranslator.ToHtml(cl));w("\"");
 			}
-			wl("");indent();
+			wl("><tr>");indent();
 			
             StringBuilder we = new StringBuilder("nowrap align=\"center\"");
 			if (drawit == 3) 
@@ -314,7 +314,7 @@ namespace Infragistics.WebUI.WebSchedule
 				{
 					w("<IMG border=\"0\" src=\"");w(strImg);w("\" align=\"middle\">"); 
 				}
-				wl("");
+				wl("</td>");
 			}
 
 			if (drawit == 0)
@@ -325,7 +325,7 @@ namespace Infragistics.WebUI.WebSchedule
                 {
                     w(" class=\"");w(sClass);w("\"");
                 }
-				wl("");
+				wl("></td>");
 			}
 			else
 			{
@@ -361,13 +361,13 @@ namespace Infragistics.WebUI.WebSchedule
 				{
 					w("<IMG border=\"0\" src=\"");w(strImg);w("\" align=\"middle\">"); 
 				}
-				wl("");
+				wl("</td>");
 			}
 
 
 			if (drawit == 3)		DrawDropDown(true);
 			outdent();iwl("</table>");
-			outdent();iwl("");
+			outdent();iwl("</td></tr>");
 		}
 
 		private void DrawDropDown(bool tr)
@@ -439,8 +439,8 @@ namespace Infragistics.WebUI.WebSchedule
 				wl("");
 				outdent();
 			}
-			w("");
-			if (tr)		w("<tr>");
+			w("</td>");
+			if (tr)		w("</tr>");
 			wl();
 		}
 
@@ -500,7 +500,7 @@ namespace Infragistics.WebUI.WebSchedule
 						selDay == day);
 				}
 				outdent();
-				iwl("");
+				iwl("</tr>");
 			}
 			#endregion
 
@@ -536,10 +536,10 @@ namespace Infragistics.WebUI.WebSchedule
 				w("\">");
 				DateTime dt = date0.AddDays(i);
 				w(dows[(int)dt.DayOfWeek]);
-				wl("");
+				wl("</td>");
 			}
 			outdent();
-			iwl("");
+			iwl("</tr>");
 		}
 
 		private void DrawFooter()
@@ -576,7 +576,7 @@ namespace Infragistics.WebUI.WebSchedule
 				wl();
 				outdent();
 			}
-			iwl("");
+			iwl("</td></tr>");
 		}
 
 		private void DrawDay(int i, int day, bool other, bool weekend, bool today, bool selected)
@@ -623,7 +623,7 @@ namespace Infragistics.WebUI.WebSchedule
 				}
 			}
 			w("\">");
-			w(sDay);wl("");
+			w(sDay);wl("</td>");
 		}
 		#endregion  Common rendering
 

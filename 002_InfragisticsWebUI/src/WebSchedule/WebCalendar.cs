@@ -10,7 +10,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Infragistics.WebUI.Design;
 using Infragistics.WebUI.Shared;
-using Infragistics.WebUI.Shared.PropertyEditors;
 using Infragistics.WebUI.WebSchedule.Util;
 using System.Xml;
 using System.Runtime.CompilerServices;
@@ -787,6 +786,37 @@ namespace Infragistics.WebUI.WebSchedule
 					!CalendarLayout.EqualMonth(this.postVisMonth, this.Layout.GetVisibleMonth(false));
 			}
 			return raise;
+		}
+
+		/// <summary>
+		/// Reads a down-level code (see CalendarRenderDownLevel): 1-31, 101-131 and 201-231 a day
+		/// of the month before, the visible month or the month after; 300-311 a month; 350/351 the
+		/// previous/next month; 352 today; a year from the year list. The new values go to
+		/// postValue and postVisMonth.
+		/// </summary>
+		private bool ProcessPostInt(string values)
+		{
+			int code;
+			if (values == null || !int.TryParse(values.Trim(), out code)) return false;
+			DateTime month = new DateTime(postVisMonth.Year, postVisMonth.Month, 1);
+			if (code >= 1000 && code <= 9999)
+				postVisMonth = new DateTime(code, month.Month, 1);
+			else if (code == 350 || code == 351)
+				postVisMonth = month.AddMonths(code == 350 ? -1 : 1);
+			else if (code == 352)
+				postValue = postVisMonth = DateTime.Today;
+			else if (code >= 300 && code <= 311)
+				postVisMonth = new DateTime(month.Year, code - 299, 1);
+			else if (code >= 1 && code < 300 && code % 100 >= 1 && code % 100 <= 31)
+			{
+				month = month.AddMonths(code / 100 - 1);
+				if (code % 100 > DateTime.DaysInMonth(month.Year, month.Month)) return false;
+				postValue = month.AddDays(code % 100 - 1);
+				if (code / 100 != 1 && Layout.ChangeMonthToDateClicked) postVisMonth = month;
+			}
+			else
+				return false;
+			return true;
 		}
 
 		#endregion

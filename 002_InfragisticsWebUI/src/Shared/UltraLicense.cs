@@ -1,0 +1,103 @@
+using System;
+using System.ComponentModel;
+
+namespace Infragistics.WebUI.Shared
+{
+	public enum ProductType
+	{
+		Dll
+	}
+
+	/// <summary>
+	/// Names the component whose licence is checked and the products that licence it.
+	/// </summary>
+	public abstract class UltraLicenseAttributeBase : Attribute
+	{
+		private string componentName;
+
+		protected UltraLicenseAttributeBase(string componentName)
+		{
+			this.componentName = componentName;
+		}
+
+		public string ComponentName { get { return componentName; } }
+
+		public abstract UltraProductInfoBase[] LicensedWithProducts { get; }
+	}
+
+	public abstract class UltraProductInfoBase
+	{
+		/// <summary>
+		/// True if the licence key is one issued for this product.
+		/// </summary>
+		public abstract bool IsValidKey(string key);
+	}
+
+	public class UltraProductInfo : UltraProductInfoBase
+	{
+		private string productKey;
+		private string productId;
+		private Guid productGuid;
+
+		public UltraProductInfo(string productName, string productKey, string productId, Guid productGuid, bool licensed, ProductType productType, int majorVersion, int minorVersion)
+		{
+			this.productKey = productKey;
+			this.productId = productId;
+			this.productGuid = productGuid;
+		}
+
+		/// <summary>
+		/// A key names the product key, the product id and the product guid, e.g. "Key;Id;{guid}".
+		/// </summary>
+		public override bool IsValidKey(string key)
+		{
+			string[] parts = key.Split(';');
+			return parts.Length == 3 && parts[0] == productKey && parts[1] == productId && parts[2] == productGuid.ToString("B").ToUpper();
+		}
+	}
+
+	public class UltraLicense : License
+	{
+		private string key;
+
+		public UltraLicense(string key)
+		{
+			this.key = key;
+		}
+
+		public override string LicenseKey { get { return key; } }
+
+		public override void Dispose()
+		{
+		}
+	}
+
+	public interface IUltraLicensedComponent
+	{
+		UltraLicense License { get; }
+	}
+
+	/// <summary>
+	/// Grants a licence only for a saved licence key (the licences compiled into the calling
+	/// application) that one of the component's products accepts.
+	/// </summary>
+	public class UltraLicenseProvider : LicenseProvider
+	{
+		public override License GetLicense(LicenseContext context, Type type, object instance, bool allowExceptions)
+		{
+			UltraLicenseAttributeBase attribute = (UltraLicenseAttributeBase)Attribute.GetCustomAttribute(type, typeof(UltraLicenseAttributeBase));
+			string key = context == null ? null : context.GetSavedLicenseKey(type, null);
+			if (attribute != null && key != null)
+			{
+				foreach (UltraProductInfoBase product in attribute.LicensedWithProducts)
+				{
+					if (product.IsValidKey(key))
+						return new UltraLicense(key);
+				}
+			}
+			if (allowExceptions)
+				throw new LicenseException(type, instance, "No valid licence key was found for " + type.FullName + ".");
+			return null;
+		}
+	}
+}
