@@ -197,7 +197,7 @@ namespace AgentCenter
                     Global.LogError("SystemProfile.DoSoftware Error: The 'software' node was not found.");
                     return;
                 }
-                software = new Software(nSoftware, AgentId, InvTypes.HardwareID, TestMode);
+                software = new Software(nSoftware, AgentId, InvTypes.SoftwareID, TestMode);
                 software.Execute(conn.Connection);
 
                 return;
@@ -365,7 +365,7 @@ namespace AgentCenter
                 SqlParameter ComputerName = cmd.Parameters.Add("@ComputerName", System.Data.SqlDbType.NVarChar);
                 SqlParameter IpAdr = cmd.Parameters.Add("@IpAdr", System.Data.SqlDbType.NVarChar);
                 SqlParameter DaVersion = cmd.Parameters.Add("@DaVersion", System.Data.SqlDbType.NVarChar);
-                SqlParameter ITypeId = cmd.Parameters.Add("@@InventoryTypeId", System.Data.SqlDbType.Int);
+                SqlParameter ITypeId = cmd.Parameters.Add("@InventoryTypeId", System.Data.SqlDbType.Int);
 
                 AgentID.Value = this.agentId;
                 SecondaryAgentId.Value = this.SecondaryAgentId;

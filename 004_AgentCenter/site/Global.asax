@@ -1,0 +1,1 @@
+<%@ Application Inherits="AgentCenter.Global" Language="C#" %>
