@@ -7,7 +7,10 @@ namespace LorviVio
 	{
 		Unknown,
 		PieChart,
-		BarChart
+		BarChart,
+		// the names 003's chart page (FenteMexImage) uses
+		Pie = PieChart,
+		Bar = BarChart
 	}
 
 

@@ -208,6 +208,11 @@ namespace LorviVio
       }
 
 
+      public override void SetExtent(Graphics g)
+      {
+          this.extent = new RectangleF(0, 0, this.Width, this.Height);
+      }
+
       public void BaseRender1(Graphics g)
       {
           // first, fill the whole drawing space with the 'background color'

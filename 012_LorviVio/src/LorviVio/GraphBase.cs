@@ -21,6 +21,23 @@ namespace LorviVio
 
 		public Color DefaultBackground { get { return Color.White; } }
 
+		public GraphBase()
+		{
+			gid = 0;
+			name = "";
+			type = GraphType.Unknown;
+			size = new Size(DefaultWidth, DefaultHeight);
+			back_color = DefaultBackground;
+			sproc = "";
+			sproc_test_params = "";
+			comment = "";
+		}
+
+		public GraphBase(SqlConnection openConn, string GraphName) : this()
+		{
+			Load(openConn, GraphName);
+		}
+
 		/// <summary>
 		/// If no row is found or the row id is 0, the fields are left as they were.
 		/// </summary>

@@ -127,6 +127,16 @@ namespace LorviVio
 
 		public abstract void SetExtent(Graphics g);
 
+		protected void CloneFrom(GraphObject src)
+		{
+			origin = src.origin;
+			extent = src.extent;
+			halign = src.halign;
+			valign = src.valign;
+			hauto = src.hauto;
+			vauto = src.vauto;
+		}
+
 		public virtual void OnRealign()
 		{
 			Halign hal = (halign == Halign.auto) ? hauto : halign;

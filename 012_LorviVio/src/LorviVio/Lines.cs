@@ -44,12 +44,8 @@ namespace LorviVio {
             List.Insert(0, cobj);
         }
 
-        /// <summary>
-        /// Takes a Rect, not a Line, so a line cannot be passed here; Remove does nothing when the
-        /// object is not in the list.
-        /// </summary>
-        public void SendToTail(Rect cobj) {
-            // Remove and re-add the rect to the collection,
+        public void SendToTail(Line cobj) {
+            // Remove and re-add the line to the collection,
             // at the end of the list.
             List.Remove(cobj);
 

@@ -316,11 +316,12 @@ namespace LorviVio {
                         return Op.End;
                 }
 
-                // Only separator characters, such as spaces, are skipped. Reading past the end of
-                // the string on trailing whitespace throws.
+                // Only separator characters, such as spaces, are skipped.
                 if (!char.IsSeparator(s[index - 1])) {
                     --index;
                     skipWS = false;
+                } else if (index >= s.Length) {
+                    return Op.Dun;
                 }
             } while (skipWS);
 

@@ -329,9 +329,9 @@ namespace LorviVio
 
         private void FillSliceSegments()
         {
-            // Value units per degree, not radians: 360 divided by the total. With total 0 this
-            // division gives infinity, and any positive slice then gets an infinite sweep.
-            double  RadiansPerValueUnit		= 360.0 / (double) total;
+            // Value units per degree, not radians: 360 divided by the total. With no positive
+            // total every slice gets an empty sweep (the empty chart is drawn).
+            double  RadiansPerValueUnit		= (total > 0) ? 360.0 / (double) total : 0.0;
             double  distance				= 0.0;
             double  previous_distance		= 0.0;
 

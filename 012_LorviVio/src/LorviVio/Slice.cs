@@ -362,6 +362,30 @@ namespace LorviVio {
 		private bool exposed;
 		private bool ccw;
 		private PointF[] slab;
+		public SliceNode(SliceNode n) {
+			this.parent = n.parent;
+			this.origin = n.origin;
+			this.endpoint = n.endpoint;
+			this.degrees = n.degrees;
+			this.quadrant = n.quadrant;
+			this.depth = n.depth;
+			this.exposed = n.exposed;
+			this.ccw = n.ccw;
+			this.slab = (PointF[])n.slab.Clone();
+		}
+		public SliceNode(PointF origin_, PointF endpoint_, double degrees_, float depth_, bool ccw_) {
+			this.origin = origin_;
+			this.endpoint = endpoint_;
+			this.degrees = degrees_;
+			this.quadrant = gh.DegreesToQuadrant(degrees_);
+			this.depth = depth_;
+			this.ccw = ccw_;
+			// A cut face looks toward the viewer when it is the ccw edge on the left half or the
+			// other edge on the right half.
+			this.exposed = ((this.quadrant == Quadrant.II || this.quadrant == Quadrant.III) == ccw_);
+			this.slab = new PointF[] { origin_, endpoint_,
+				new PointF(endpoint_.X, endpoint_.Y + depth_), new PointF(origin_.X, origin_.Y + depth_) };
+		}
 		public void Render(Graphics g) {
 			// Exposed slabs are painted with the darker brush.
 			g.FillPolygon(

@@ -16,6 +16,16 @@ namespace LorviVio
 		private string text;
 
 
+		public TextElement (TextLine parent_)
+		{
+			parent = parent_;
+			format = new StringFormat ();
+			text = "";
+			hauto = Halign.center;
+			vauto = Valign.middle;
+		}
+
+
 		public TextElement (TextElement te, TextLine parent_)
 		{
 			CloneFrom(te);

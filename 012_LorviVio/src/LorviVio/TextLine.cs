@@ -79,6 +79,37 @@ namespace LorviVio
 		}
 
 
+		public void Unload ()
+		{
+			id = 0;
+			description = "";
+			fid = 0;
+			font = new FontStyle ();
+			text_template = "";
+			text.Clear ();
+			markedForDelete = false;
+			origin = new Point (0, 0);
+			extent = new RectangleF (0, 0, 0, 0);
+			halign = Halign.auto;
+			valign = Valign.auto;
+		}
+
+
+		public bool LoadText (SqlDataReader dr)
+		{
+			id = dr.GetInt32 (dr.GetOrdinal ("tid"));
+			description = dr.GetString (dr.GetOrdinal ("description"));
+			Language_ID = dr.GetInt32 (dr.GetOrdinal ("Language_ID"));
+			fid = dr.GetInt32 (dr.GetOrdinal ("fid"));
+			origin = new Point (dr.GetInt32 (dr.GetOrdinal ("x0")), dr.GetInt32 (dr.GetOrdinal ("y0")));
+			halign = ToHalign (dr.GetByte (dr.GetOrdinal ("align")));
+			valign = ToValign (dr.GetByte (dr.GetOrdinal ("valign")));
+			text_template = dr.GetString (dr.GetOrdinal ("text"));
+			Unfill ();
+			return true;
+		}
+
+
 		public override string ToString ()
 		{
 			return (0 == text_template.Length) ? "[empty]" : text_template;
