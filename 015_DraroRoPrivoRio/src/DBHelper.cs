@@ -608,6 +608,21 @@ namespace DraroRo.PrivoRio
             return SqlHelper.ExecuteDataset(DbConnectionString, sqlSpName, parameters).Tables[0];
         }//ExecuteDataTable
 
+        // fill a simple data table
+        public static bool FillSimpleDataTable(string sqlSpName, string DbConnectionString, ref DataTable dtData, params SqlParameter[] parameters)
+        {
+            try
+            {
+                dtData = ExecuteDataTable(sqlSpName, DbConnectionString, parameters);
+                return true;
+            }
+            catch (Exception e)
+            {
+                Publish.PublishException(e);
+                return false;
+            }
+        }//FillSimpleDataTable
+
         
         // execute data row
 		public static DataRow ExecuteDataRow(string SqlSpName, string DbConnectionString,

@@ -68,7 +68,7 @@ namespace DraroRo.PrivoRio
 		private int					RebootSnoozeDurationNote = DefaultRebootSnoozeDuration;
 		private int					RebootSnoozeLimitNote = DefaultRebootSnoozeLimit;
 
-		private string				StartupPage;
+		private string				StartupPage = "";
 		private string				SelectedGroup;
 
 		private bool				DeployCreated = false;
