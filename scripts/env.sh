@@ -40,7 +40,7 @@ site_start() { # virtual path, part folder, fastcgi port, auth
 		echo "location $loc {"
 		[ -n "$auth" ] && echo "	auth_basic \"PLUS\"; auth_basic_user_file $ROOT/web/htpasswd;"
 		echo "	fastcgi_pass 127.0.0.1:$port; include /etc/nginx/fastcgi_params;"
-		echo "	fastcgi_param PATH_INFO \"\"; fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name; fastcgi_param LOGON_USER \$remote_user; fastcgi_index Default.aspx;"
+		echo "	fastcgi_param PATH_INFO \"\"; fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name; fastcgi_param LOGON_USER \$remote_user; fastcgi_param SERVER_NAME \$host; fastcgi_index Default.aspx;"
 		echo "}"
 		[ "$vpath" = / ] || echo "location = $vpath { return 301 $vpath/; }"
 	} > "$ROOT/var/run/sites/$n.conf"

@@ -9,7 +9,7 @@ namespace VelraVel.PLUSXWS {
     /// <remarks/>
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Web.Services.WebServiceBindingAttribute(Name="AgentsSoap", Namespace="http://www.draroro.com/webservices/")]
+    [System.Web.Services.WebServiceBindingAttribute(Name="AgentsSoap", Namespace="http://services.example/webservices/")]
     public class Agents : System.Web.Services.Protocols.SoapHttpClientProtocol {
         
         /// <remarks/>
@@ -20,7 +20,7 @@ namespace VelraVel.PLUSXWS {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://www.draroro.com/webservices/GetAgentStatus1", RequestNamespace = "http://www.draroro.com/webservices/", ResponseNamespace = "http://www.draroro.com/webservices/", Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/webservices/GetAgentStatus1", RequestNamespace = "http://services.example/webservices/", ResponseNamespace = "http://services.example/webservices/", Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public System.Data.DataSet GetAgentStatus1(string MacAddress) {
             // Invoke returns the response parts in order; the single return value sits at index 0
             // and is cast to DataSet, so a reply of another shape throws InvalidCastException.
@@ -42,7 +42,7 @@ namespace VelraVel.PLUSXWS {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://www.draroro.com/webservices/GetAgentStatus2", RequestNamespace = "http://www.draroro.com/webservices/", ResponseNamespace = "http://www.draroro.com/webservices/", Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/webservices/GetAgentStatus2", RequestNamespace = "http://services.example/webservices/", ResponseNamespace = "http://services.example/webservices/", Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public System.Data.DataSet GetAgentStatus2(string MacAddress, byte GroupFlag) {
             // Argument order must match the service's parameter order, MacAddress then GroupFlag,
             // because Invoke serializes the array by position.

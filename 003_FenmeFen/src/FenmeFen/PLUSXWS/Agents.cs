@@ -10,7 +10,7 @@ namespace FenmeFen.PLUSXWS {
     /// <remarks/>
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Web.Services.WebServiceBindingAttribute(Name="AgentsSoap", Namespace="http://www.vendor.example/webservices/")]
+    [System.Web.Services.WebServiceBindingAttribute(Name="AgentsSoap", Namespace="http://services.example/webservices/")]
     public class Agents : System.Web.Services.Protocols.SoapHttpClientProtocol {
         /// <remarks/>
         public Agents() {
@@ -18,7 +18,7 @@ namespace FenmeFen.PLUSXWS {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://www.vendor.example/webservices/GetAgentStatus1", RequestNamespace="http://www.vendor.example/webservices/", ResponseNamespace="http://www.vendor.example/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/webservices/GetAgentStatus1", RequestNamespace="http://services.example/webservices/", ResponseNamespace="http://services.example/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public System.Data.DataSet GetAgentStatus1(string MacAddress) {
             object[] results = this.Invoke("GetAgentStatus1", new object[] {
                         MacAddress});
@@ -38,7 +38,7 @@ namespace FenmeFen.PLUSXWS {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://www.vendor.example/webservices/GetAgentStatus2", RequestNamespace="http://www.vendor.example/webservices/", ResponseNamespace="http://www.vendor.example/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://services.example/webservices/GetAgentStatus2", RequestNamespace="http://services.example/webservices/", ResponseNamespace="http://services.example/webservices/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public System.Data.DataSet GetAgentStatus2(string MacAddress, string GroupFlag) {
             object[] results = this.Invoke("GetAgentStatus2", new object[] {
                         MacAddress,

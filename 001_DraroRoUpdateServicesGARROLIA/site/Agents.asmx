@@ -1,0 +1,1 @@
+<%@ WebService Language="c#" Codebehind="agents.asmx.cs" Class="DraroRo.Update.Services.GARROLIA.Agents" %>
