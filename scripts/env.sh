@@ -3,6 +3,7 @@ ROOT=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
 export MONO_IOMAP=all
 export MONO_REGISTRY_PATH="$ROOT/var/registry"
 export MONO_EVENTLOG_TYPE="local:$ROOT/var/eventlog"
+export NTLM_USER_FILE="$ROOT/stubs/SqlServer/windows-users"	# Windows sign-in (integrated security) to the SQL Server stand-in
 CONN="Data Source=127.0.0.1;Initial Catalog=PLUS;User ID=plus;Password=plus"
 # virtual path, part folder, fastcgi port, basic auth (the Windows sign-in stand-in)
 SITES="/:003_FenmeFen:9003:auth /GARROLIA:001_DraroRoUpdateServicesGARROLIA:9001: /IntegrationPoint:007_IntegrationPoint:9007: /VelraVel:014_VelraVelPLUSXWS:9014: /AgentCenter:004_AgentCenter:9004: /Infragistics:002_InfragisticsWebUI:9002:"
@@ -14,6 +15,7 @@ install_packages() {
 	command -v nginx >/dev/null || need="$need nginx-light"
 	command -v mariadbd >/dev/null || need="$need mariadb-server"
 	command -v xvfb-run >/dev/null || need="$need xvfb xauth"
+	[ -e /etc/gss/mech.d/mech.ntlmssp.conf ] || need="$need gss-ntlmssp"
 	[ -e /usr/lib/libgdiplus.so ] || [ -e /usr/lib/libgdiplus.so.0 ] || need="$need libgdiplus"
 	if [ -n "$need" ]; then
 		apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $need >/dev/null

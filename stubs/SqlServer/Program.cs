@@ -1,7 +1,8 @@
 // Stand-in for Microsoft SQL Server: listens for TDS on 127.0.0.1:1433 (and [::1]:1433) and hands every
 // login, SQL batch and procedure call to MariaDB through MySqlConnector. MariaDB does the work; this
 // program only translates the protocol and the T-SQL forms the product's code sends (see TSql.cs).
-// MariaDB is reached at SQLSERVER_MYSQL (default Server=127.0.0.1;Port=3307) with the login's user and password.
+// MariaDB is reached at SQLSERVER_MYSQL (default Server=127.0.0.1;Port=3307) with the login's user and password
+// (a Windows login, integrated security, as its account's user and password: see Sspi.cs). Port: SQLSERVER_PORT.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -21,16 +22,17 @@ namespace SqlServer
 		public static void Main(string[] args)
 		{
 			MySql = Environment.GetEnvironmentVariable("SQLSERVER_MYSQL") ?? "Server=127.0.0.1;Port=3307";
-			TcpListener l4 = new TcpListener(IPAddress.Loopback, 1433);
+			int port = int.Parse(Environment.GetEnvironmentVariable("SQLSERVER_PORT") ?? "1433");
+			TcpListener l4 = new TcpListener(IPAddress.Loopback, port);
 			l4.Start();
 			try
 			{
-				TcpListener l6 = new TcpListener(IPAddress.IPv6Loopback, 1433);
+				TcpListener l6 = new TcpListener(IPAddress.IPv6Loopback, port);
 				l6.Start();
 				new Thread(delegate() { Accept(l6); }) { IsBackground = true }.Start();
 			}
 			catch (Exception) { }
-			Console.WriteLine("SQL Server stand-in listening on 127.0.0.1:1433, MariaDB at " + MySql);
+			Console.WriteLine("SQL Server stand-in listening on 127.0.0.1:" + port + ", MariaDB at " + MySql);
 			Accept(l4);
 		}
 
@@ -59,7 +61,7 @@ namespace SqlServer
 		int packetSize = 4096;
 		MySqlConnection db;
 		string database = "";
-		Buf o = new Buf();		// the reply being built
+		public Buf o = new Buf();		// the reply being built
 		bool more;				// a DONE is pending: the next result must set its MORE bit
 
 		public Session(TcpClient c) { client = c; s = c.GetStream(); }
@@ -95,7 +97,7 @@ namespace SqlServer
 			client.Close();
 		}
 
-		byte[] Receive(out byte type, out byte status)
+		public byte[] Receive(out byte type, out byte status)
 		{
 			MemoryStream m = new MemoryStream();
 			type = 0; status = 0;
@@ -124,7 +126,7 @@ namespace SqlServer
 			return true;
 		}
 
-		void Send()
+		public void Send()
 		{
 			byte[] d = o.M.ToArray();
 			int max = packetSize - 8, id = 1;
@@ -169,6 +171,12 @@ namespace SqlServer
 			packetSize = Math.Max(512, Math.Min(32767, BitConverter.ToInt32(m, 8)));
 			string user = Field(m, 40, false), password = Field(m, 44, true);
 			database = Field(m, 68, false);
+			if ((m[25] & 0x80) != 0 && !Sspi.Login(m, this, out user, out password))
+			{
+				Error(18452, "Login failed. The login is from an untrusted domain and cannot be used with Windows authentication.", 14, "");
+				Done(0xFD, 2, 0, false);
+				return false;
+			}
 			try
 			{
 				MySqlConnectionStringBuilder b = new MySqlConnectionStringBuilder(Program.MySql);

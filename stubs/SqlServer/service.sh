@@ -49,7 +49,7 @@ sqlserver_start() {
 	if [ -f "$SQLSERVER_VAR/sqlserver.pid" ] && kill -0 "$(cat "$SQLSERVER_VAR/sqlserver.pid")" 2>/dev/null; then
 		return 0
 	fi
-	SQLSERVER_MYSQL="Server=127.0.0.1;Port=$SQLSERVER_MYPORT" \
+	SQLSERVER_MYSQL="Server=127.0.0.1;Port=$SQLSERVER_MYPORT" NTLM_USER_FILE="${NTLM_USER_FILE:-$SQLSERVER_ROOT/stubs/SqlServer/windows-users}" \
 		mono "$SQLSERVER_ROOT/stubs/SqlServer/bin/SqlServer.exe" >>"$SQLSERVER_VAR/sqlserver.log" 2>&1 &
 	echo $! >"$SQLSERVER_VAR/sqlserver.pid"
 	for i in $(seq 1 60); do
