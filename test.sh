@@ -2,15 +2,16 @@
 # The one test command: installs what is missing, builds, starts a fresh database and the web server,
 # runs the tests, stops what it started and exits with the tests' status.
 source "$(dirname "$0")/scripts/env.sh"
-[ -f "$ROOT/stubs/SqlServer/service.sh" ] && source "$ROOT/stubs/SqlServer/service.sh"
+source "$ROOT/stubs/SqlServer/service.sh"
 install_packages
 dotnet build "$ROOT/Program.sln" -nologo -v q || exit 1
 setup
 rm -rf "$ROOT/var/eventlog"
-stop_all() { web_stop; type sqlserver_stop >/dev/null 2>&1 && sqlserver_stop; }
+stop_all() { web_stop; updateserver_stop; sqlserver_stop; }
 trap stop_all EXIT
-type sqlserver_start >/dev/null 2>&1 && { sqlserver_start fresh || exit 1; }
+sqlserver_start fresh || exit 1
 web_stop; web_start
+updateserver_start
 status=0
-dotnet test "$ROOT/Program.sln" --no-build -nologo || status=$?
+xvfb-run -a dotnet test "$ROOT/Program.sln" --no-build -nologo || status=$?
 exit $status

@@ -22,16 +22,22 @@ install_packages() {
 	fi
 }
 
-# Registry values the parts read (Mono keeps the registry in files).
-reg_set() { # key (under LocalMachine, lower case, / separated) name value
-	local dir="$MONO_REGISTRY_PATH/LocalMachine/$1"
-	mkdir -p "$dir"
-	printf '<values>\n<value name="%s"\ntype="string">%s</value>\n</values>\n' "$2" "$3" > "$dir/values.xml"
+# Registry values the parts read (Mono keeps the registry in files); a value is merged into its key.
+reg_put() { # key (under LocalMachine, lower case, / separated) name value
+	local f="$MONO_REGISTRY_PATH/LocalMachine/$1/values.xml"
+	mkdir -p "$(dirname "$f")"
+	{
+		echo "<values>"
+		[ -f "$f" ] && tr '\n' ' ' <"$f" | sed 's|</value>|</value>\n|g' | grep -o '<value name="[^"]*".*</value>' | grep -v "^<value name=\"$2\""
+		printf '<value name="%s" type="string">%s</value>\n' "$2" "$3"
+		echo "</values>"
+	} >"$f.new" && mv "$f.new" "$f"
 }
 
 setup() {
 	mkdir -p "$ROOT/var/log" "$ROOT/var/run/sites" "$ROOT/var/eventlog"
-	reg_set software/draroro.com/gravitix sNetConnect "$CONN"
+	reg_put software/draroro.com/gravitix sNetConnect "$CONN"
+	source "$ROOT/013_DalriVan/setup.sh"
 }
 
 site_start() { # virtual path, part folder, fastcgi port, auth
@@ -62,6 +68,18 @@ web_start() {
 	done
 	sed "s|@ROOT@|$ROOT|g" "$ROOT/web/nginx.conf" > "$ROOT/var/run/nginx.conf"
 	nginx -c "$ROOT/var/run/nginx.conf"
+}
+
+# The update server that 013 checks: its web side (8013) and its Windows service (8014), both stand-ins.
+updateserver_start() {
+	updateserver_stop
+	mono "$ROOT/stubs/UpdateServer/bin/UpdateServer.exe" isapi 8013 >>"$ROOT/var/log/updateserver.log" 2>&1 &
+	mono "$ROOT/stubs/UpdateServer/bin/UpdateServer.exe" service 8014 >>"$ROOT/var/log/updateserver.log" 2>&1 &
+}
+
+updateserver_stop() {
+	pkill -f "$ROOT/stubs/UpdateServer/bin/UpdateServer.exe" 2>/dev/null
+	return 0
 }
 
 web_stop() {

@@ -404,21 +404,20 @@ namespace DalriVan
 
 		/// <summary>
 		/// WriteRegistry writes Value under HKLM at the path taken from a list item's Tag. The path
-		/// is split on backslashes into strRegKey; element 0, the hive name, is skipped, the middle
-		/// parts form the subkey, and the last part is the value name.
+		/// (which has no hive name) is split on backslashes into strRegKey; all but the last part
+		/// form the subkey, and the last part is the value name.
 		/// </summary>
 		private void WriteRegistry(string RegKey, string Value)
 		{
 			string FullRegKey = RegKey;
 			SplitString(FullRegKey, @"\".ToCharArray());
-			int i = 1;
+			int i = 0;
 			string ValueName = "";
 			RegKey = "";
 
 			// strRegKey holds 10 slots and the loop stops at index 9, so a path can have at most 9
-			// parts after the hive. For example "SOFTWARE\DraroRo.com\Gravitix\LocalDB" gives the
-			// subkey "DraroRo.com\Gravitix\" and the value name "LocalDB", with element 0
-			// skipped.
+			// parts. For example "SOFTWARE\DraroRo.com\Gravitix\LocalDB" gives the subkey
+			// "SOFTWARE\DraroRo.com\Gravitix\" and the value name "LocalDB".
 			while((strRegKey[i] != null) && (i < 9))
 			{
 				if (strRegKey[i + 1] != null)
@@ -786,7 +785,7 @@ namespace DalriVan
 			int Number = Collection.Count;
 			//Setup the standard Event Log Item
 			
-			for (int i = Number - 1; i > 0; i--)
+			for (int i = Number - 1; i >= 0; i--)
 			{
 				Application.DoEvents();
 				EventLogEntry MyEntry = Collection[i];
@@ -809,7 +808,7 @@ namespace DalriVan
 
 			CheckResult = "Warning";
 			Number = Collection.Count;
-			for (int i = Number - 1; i > 0; i--)
+			for (int i = Number - 1; i >= 0; i--)
 			{
 				Application.DoEvents();
 				EventLogEntry MyEntry = Collection[i];
@@ -1511,10 +1510,8 @@ namespace DalriVan
 						else if (HasRegistered.ToString().ToLower() != "")
 						{
 							WinObj.WriteApplicationLog(MainObj.AppTitle, "The Subcription Agent failed to register.\r\nError:" + HasRegistered.ToString(), EventLogEntryType.Error);
+							tmp1 = 40;
 						}
-						// RESULT reflects only whether the last poll could read the key. An error
-						// text in InstallText is logged on every poll but does not end the loop.
-						RESULT = true;
 					}
 					catch
 					{
@@ -1530,6 +1527,8 @@ namespace DalriVan
 					tmp1++;
 				}while (!done && tmp1 < 40);
 
+				// Only a "Success" in InstallText counts; an error text or the timeout does not.
+				RESULT = done;
 				if (RESULT)
 				{
 					MessageBox.Show("The Subscription Agent was successfully registered.", "PL Diagnostic Tool");
@@ -1757,7 +1756,8 @@ namespace DalriVan
 			
 			if ((Flags.IndexOf("-r") != -1) && (Flags.IndexOf("-h") != -1))
 			{
-				this.Visible = false;			
+				// The form is hidden and closed on its own thread: under Mono a call from this thread hangs.
+				this.Invoke(new MethodInvoker(this.Hide));			
 
 				Flags = ParseFlags(Flags);
 				if (Flags != "")
@@ -1802,7 +1802,7 @@ namespace DalriVan
 					//Now run the update
 					RunCommandLine(Flags);
 				}
-				this.Close();
+				this.Invoke(new MethodInvoker(this.Close));
 				this.Dispose();
 				return;
 			}
@@ -2182,19 +2182,19 @@ namespace DalriVan
 			{
 				RESULT = true;
 			}
-			else if (compareMajor <= checkMajor)
+			else if (compareMajor == checkMajor)
 			{
 				if (compareMinor1 > checkMinor1)
 				{
 					RESULT = true;
 				}
-				else if (compareMinor1 <= checkMinor1)
+				else if (compareMinor1 == checkMinor1)
 				{
 					if (compareMinor2 > checkMinor2)
 					{
 						RESULT = true;
 					}
-					else if (compareMinor2 <= checkMinor2)
+					else if (compareMinor2 == checkMinor2)
 					{
 						if (compareMinor3 > checkMinor3)
 						{
