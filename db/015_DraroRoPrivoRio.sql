@@ -153,8 +153,8 @@ INSERT IGNORE INTO RPT_Reports (Report_ID, Title, Description, ProcedureName) VA
 	(1, 'Deployment Status', 'The computers of the chosen deployments and their status', 'spRPT_DeploymentStatus'),
 	(2, 'Package Compliance', 'Whether the chosen packages apply to the chosen computers and groups', 'spRPT_PackageCompliance');
 INSERT IGNORE INTO RPT_ReportParameters VALUES
-	(1, 'Deployments', 'DeploymentSelect', 1), (1, 'DateRange', 'DualDateTime', 2),
-	(2, 'Packages', 'PackageSelect', 1), (2, 'Groups', 'GroupSelect', 2), (2, 'Computers', 'ComputerSelect', 3);
+	(1, 'Deployments', 'Search+DualSelect', 1), (1, 'Date Range', 'StartEndDateTime', 2),
+	(2, 'Packages', 'Search+DualSelect', 1), (2, 'Groups', 'Search+DualSelect', 2), (2, 'Computers', 'Search+DualSelect', 3);
 
 DELIMITER //
 
@@ -371,9 +371,18 @@ BEGIN
 	SELECT good AS Good, bad AS Bad, id AS TaskID;
 END //
 
+-- Editing: the deployment's computers and package become the editing client's selection, and its row comes back as that client's.
 CREATE OR REPLACE PROCEDURE spDeploy_EditDeployment(IN TaskID VARCHAR(36), IN ClientID INT)
 BEGIN
-	SELECT d.* FROM UP_Deployments d WHERE d.DeploymentID = TaskID;
+	INSERT IGNORE INTO UI_TempList (ClientID, ListType, ItemID) SELECT ClientID, 'Agent', x.AgentID FROM UP_DeploymentAgents x WHERE x.DeploymentID = TaskID;
+	INSERT IGNORE INTO UI_TempList (ClientID, ListType, ItemID) SELECT ClientID, 'Package', d.TypeID FROM UP_Deployments d WHERE d.DeploymentID = TaskID;
+	SELECT ClientID AS ClientID, d.`LocalTime`, d.Sequential, d.Name, d.Description, d.ConcurrentDownload, d.Flags, d.SuspendOnFail, d.PatchAgain,
+		d.StartDate, d.EndDate, d.Occurrence, d.Frequency, d.Mon, d.Tue, d.Wed, d.Thur, d.Fri, d.Sat, d.Sun, d.Day, d.Weekday, d.Weekendday,
+		d.DayNumber, d.WeekNumber, d.TimeFrequency, d.TimeType, d.DeploymentNotify, d.DeploymentMessage, d.DeploymentUseAgentNotify,
+		d.DeploymentNotificationDuration, d.DeploymentAllowSnooze, d.DeploymentUseAgentSnooze, d.DeploymentSnoozeDuration, d.DeploymentSnoozeLimit,
+		d.RebootNotify, d.RebootMessage, d.RebootUseAgentNotify, d.RebootNotificationDuration, d.RebootAllowSnooze, d.RebootUseAgentSnooze,
+		d.RebootSnoozeDuration, d.RebootSnoozeLimit
+	FROM UP_Deployments d WHERE d.DeploymentID = TaskID;
 END //
 
 CREATE OR REPLACE PROCEDURE spGroups_GetDesc(IN Group_ID INT)
@@ -422,7 +431,7 @@ END //
 
 CREATE OR REPLACE PROCEDURE spRPT_GetReportParameters(IN Report_ID INT)
 BEGIN
-	SELECT p.ParameterName, p.AppControlName FROM RPT_ReportParameters p WHERE p.Report_ID = Report_ID ORDER BY p.SortOrder;
+	SELECT p.ParameterName, p.AppControlName, p.SortOrder AS ParameterOrder FROM RPT_ReportParameters p WHERE p.Report_ID = Report_ID ORDER BY p.SortOrder;
 END //
 
 CREATE OR REPLACE PROCEDURE spRPT_GetPackageList(IN ContactID VARCHAR(36), IN Search VARCHAR(255))

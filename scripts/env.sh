@@ -44,6 +44,7 @@ site_start() { # virtual path, part folder, fastcgi port, auth
 	local vpath=$1 part=$2 port=$3 auth=$4 loc=$1 n=${2%%_*}
 	[ "$loc" = / ] || loc="$vpath/"
 	[ -f "$ROOT/var/run/$n.pid" ] && kill "$(cat "$ROOT/var/run/$n.pid")" 2>/dev/null
+	local i; for i in $(seq 1 50); do (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null || break; sleep 0.2; done
 	{
 		echo "location $loc {"
 		[ -n "$auth" ] && echo "	auth_basic \"PLUS\"; auth_basic_user_file $ROOT/web/htpasswd;"

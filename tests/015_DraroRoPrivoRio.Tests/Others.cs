@@ -50,7 +50,7 @@ namespace PrivoRio.Tests
 			Reporting reports = new Reporting(Wizard.Conn, 15, 30);
 			Assert.GreaterOrEqual(reports.GetReportList(1033, DBNull.Value).Rows.Count, 2);
 			Assert.AreEqual("Package Compliance", reports.GetReportListTitle(2, 1033));
-			Assert.AreEqual("PackageSelect", reports.GetReportParameterList(2).Rows[0]["AppControlName"]);
+			Assert.AreEqual("Search+DualSelect", reports.GetReportParameterList(2).Rows[0]["AppControlName"]);
 			DataTable packages = reports.GetPackageList("T015 Chained", Wizard.Admin);
 			Assert.AreEqual(Wizard.PkgA, packages.Rows[0]["ID"]);
 			Assert.AreEqual(false, packages.Rows[0]["Selected"]);

@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Web;
 using System.Web.SessionState;
 using DraroRo.PrivoRio;
-using DraroRo.VELVALIO.WebComponents;
-using DraroRo.VELVALIO.Resources;
 
 namespace FenmeFen
 {

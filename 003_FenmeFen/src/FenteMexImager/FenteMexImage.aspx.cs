@@ -247,7 +247,7 @@ namespace FenteMexImager
 		{
 			try 
 			{
-				string abString = Server.MapPath("/FenteMexImager") + "\\GraphError.jpg";
+				string abString = Server.MapPath("/FenteMexImager") + "/GraphError.jpg";
 				Bitmap image = (Bitmap)Bitmap.FromFile(abString);
 				image.Save(this.Response.OutputStream,ImageFormat.Jpeg);
 			}

@@ -8,8 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using DraroRo.PrivoRio;
-using DraroRo.VELVALIO.WebComponents;
-using DraroRo.VELVALIO.Resources;
 
 
 namespace FenmeFen.Welcome

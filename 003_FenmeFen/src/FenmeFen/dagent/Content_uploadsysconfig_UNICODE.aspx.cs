@@ -9,11 +9,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Text;
 
-using DraroRo.CryptoStuff;
-using DraroRo.LinkTools;
-
-using ZaltaRix_Web;
-using ZaltaRix_Web.Main;
 
 
 namespace FenmeFen.dagent

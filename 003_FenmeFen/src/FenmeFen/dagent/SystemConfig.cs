@@ -228,7 +228,7 @@ namespace FenmeFen.dagent {
                     xIndex += 10;
 					xIndex2 = bstrDecodedCurrentCase.IndexOf("</SERVICES>");
 					m_strServices = bstrDecodedCurrentCase.Substring(xIndex, xIndex2 - xIndex);
-					m_strServicesOriginal = bstrDecoded.Substring(xIndex, xIndex2 - xIndex);
+					m_strServicesOriginal = bstrDecodedOriginalCase.Substring(xIndex, xIndex2 - xIndex);
                     xIndex = m_strServices.IndexOf("<CAPTION SVCNAME=\"") + 18;
                     xIndex2 = m_strServices.IndexOf("</CAPTION>");
 
@@ -308,7 +308,7 @@ namespace FenmeFen.dagent {
                     xIndex += 9;
 					xIndex2 = bstrDecodedCurrentCase.IndexOf("</DEVICES>");
 					m_strDevices = bstrDecodedCurrentCase.Substring(xIndex, xIndex2 - xIndex);
-					m_strDevicesOriginal = bstrDecoded.Substring(xIndex, xIndex2 - xIndex);
+					m_strDevicesOriginal = bstrDecodedOriginalCase.Substring(xIndex, xIndex2 - xIndex);
 
                     xIndex = m_strDevices.IndexOf("<CAPTION CLASS=\"") + 16;
                     xIndex2 = m_strDevices.IndexOf("</CAPTION>");
@@ -370,7 +370,7 @@ namespace FenmeFen.dagent {
 					xIndex += 10;
 					xIndex2 = bstrDecodedCurrentCase.IndexOf("</SOFTWARE>");
 					m_strSoftware = bstrDecodedCurrentCase.Substring(xIndex, xIndex2 - xIndex);
-					m_strSoftwareOriginal = bstrDecoded.Substring(xIndex, xIndex2 - xIndex);
+					m_strSoftwareOriginal = bstrDecodedOriginalCase.Substring(xIndex, xIndex2 - xIndex);
                     xIndex = m_strSoftware.IndexOf("<PACKAGE>") + 9;
                     xIndex2 = m_strSoftware.IndexOf("</PACKAGE>");
 

@@ -39,10 +39,10 @@ namespace DraroRo.VELVALIO.Groups
 		private UserProfile UserObj = null;
 		private bool CreateNewGroup;
 		private string SQLConnString = System.Configuration.ConfigurationSettings.AppSettings["plus"].ToString();
-		Groups GroupObj = null;
+		DraroRo.PrivoRio.Groups GroupObj = null;
 		private void Page_Load(object sender, System.EventArgs e)
 		{
-			GroupObj = new Groups(this.SQLConnString);
+			GroupObj = new DraroRo.PrivoRio.Groups(this.SQLConnString);
 			this.butSave.Attributes.Add("onclick","return(ValidateDesc())");
 
 			if (!Page.IsPostBack)

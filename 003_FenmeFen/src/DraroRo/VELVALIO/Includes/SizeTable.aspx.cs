@@ -67,7 +67,8 @@ namespace DraroRo.VELVALIO.Includes
 		private void FetchValues()
 		{
 			string firstpage;
-			firstpage= Request.Path;
+			// Mono's Server.Transfer sets Request.Path to this page; RawUrl stays the caller's.
+			firstpage= Request.RawUrl;
 			lblRequestLocation.Text = firstpage;
 
 			dgSelected = (DataGrid)this.Context.Items["SizeGrid"];

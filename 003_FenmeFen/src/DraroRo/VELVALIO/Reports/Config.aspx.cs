@@ -508,18 +508,18 @@ namespace DraroRo.VELVALIO.Reports
 			string CSVComputerList = "";
 			string CSVVulList = "";
 			string CSVDeployList = "";
-			DualDateTime DTObjTemp = null;
+			DraroRo.PrivoRio.DualDateTime DTObjTemp;
 			object bbb = Session[DateSessionBase + lblCID.Text] ;
 
 			if(bbb == null)
 			{
 				// If no date range was ever chosen, both ends are 1/1/0001, which is
 				// DateTime.MinValue, with the third argument false.
-				DTObjTemp = new DualDateTime(new DateTime(1, 1, 1), new DateTime(1, 1, 1), false);
+				DTObjTemp = new DraroRo.PrivoRio.DualDateTime(new DateTime(1, 1, 1), new DateTime(1, 1, 1), false);
 			}
 			else
 			{
-				DTObjTemp = (DualDateTime)bbb;
+				DTObjTemp = (DraroRo.PrivoRio.DualDateTime)bbb;
 			}
 
 			CSVPackageList = WebUtils.LoadCSVfromSelectedTable((DataTable)Session[PkgsSessionBase + lblCID.Text]);

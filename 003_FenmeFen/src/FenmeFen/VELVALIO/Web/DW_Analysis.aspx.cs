@@ -117,7 +117,7 @@ namespace FenmeFen.VELVALIO.Web{
         #endregion
 
         private void FetchValues() {
-            string PageCalled = Page.Request.Path.ToString();
+            string PageCalled = Page.Request.FilePath.ToString();
 
             if (PageCalled == "/Deploy/DW_Packages.aspx") {
                 DW_Packages sourcePage = (DW_Packages)Context.Handler;

@@ -102,7 +102,7 @@ namespace FenmeFen.VELVALIO.Web
 
 		private void FetchValues() 
 		{
-			string thisPage = this.Page.Request.Path.ToString();
+			string thisPage = this.Page.Request.FilePath.ToString();
 
 			if (DeployID.Text == "" && this.Request.QueryString["DeployID"] != null) 
 			{

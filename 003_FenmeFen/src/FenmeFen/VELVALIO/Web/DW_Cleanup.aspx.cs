@@ -29,7 +29,7 @@ namespace FenmeFen.VELVALIO.Web
 			this.SQLConnectionString = ConfigurationSettings.AppSettings["plus"];
 			string thisPage = "/Deploy";
 
-			string CurPage = this.Page.Request.Path.ToString();
+			string CurPage = this.Page.Request.FilePath.ToString();
 			if (CurPage == thisPage + "/DW_Intro.aspx") 
 			{
 				DW_Intro i = (DW_Intro) this.Context.Handler;
@@ -45,6 +45,11 @@ namespace FenmeFen.VELVALIO.Web
 			{
 				DW_Packages p = (DW_Packages) this.Context.Handler;
 				DeployID = Convert.ToInt32(p.DeployWizID);
+			}
+			else if(CurPage == thisPage + "/DW_CacheStatus.aspx") 
+			{
+				DW_CacheStatus cs = (DW_CacheStatus) this.Context.Handler;
+				DeployID = Convert.ToInt32(cs.DeployWizID);
 			}
 			else if(CurPage == thisPage + "/DW_Licenses.aspx") 
 			{

@@ -192,7 +192,7 @@ namespace FenmeFen.VELVALIO.Web
 		{	
 			#region FETCH DEPLOYID
 
-			string strPage = Page.Request.Path.ToString();
+			string strPage = Page.Request.FilePath.ToString();
 
 			// Context.Handler is the sending page only during Server.Transfer. From any other path
 			// DeployID stays as it was.

@@ -125,7 +125,7 @@ namespace FenmeFen.VELVALIO.Web
 		/// </summary>
 		private void FetchValues()
 		{
-			string CurrentPage = this.Page.Request.Path.ToString();
+			string CurrentPage = this.Page.Request.FilePath.ToString();
 			if(CurrentPage == "/Deploy/DW_Analysis.aspx")
 			{
 				DW_Analysis source = (DW_Analysis)Context.Handler;

@@ -9,7 +9,6 @@ using System.Web.UI.WebControls;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using DraroRo.PrivoRio;
-using FenmeFen.Velvalio.HelperClasses;
 
 namespace FenmeFen.VELVALIO.Web
 {
@@ -152,9 +151,9 @@ namespace FenmeFen.VELVALIO.Web
         private void FetchValues()
         {
             bool teststatus=false;
-            String x=this.Page.Request.Path.ToString();
+            String x=this.Page.Request.FilePath.ToString();
 
-            // Server.Transfer leaves Request.Path set to the page that made the transfer, and
+            // Server.Transfer leaves Request.FilePath set to the page that made the transfer, and
             // Context.Handler is that page object, so the id is read from whichever step sent the
             // user here.
             if (x=="/Deploy/DW_Order.aspx")

@@ -35,7 +35,7 @@ namespace FenmeFen.VELVALIO.Web
 			//Initialize variables
 			SQLConnectionString = System.Configuration.ConfigurationSettings.AppSettings["plus"].ToString();
 			bool test = true;
-			String strPath = this.Page.Request.Path.ToString();
+			String strPath = this.Page.Request.FilePath.ToString();
 			bool isComputers = false;
 
 			// Server.Transfer from DW_Computers keeps that request path, so this page's code can
@@ -128,7 +128,7 @@ namespace FenmeFen.VELVALIO.Web
 
 		private void FetchValues()
 		{
-			String strPath = this.Page.Request.Path.ToString();
+			String strPath = this.Page.Request.FilePath.ToString();
 			//Check to see if the values were found when going back to this page or if they were
 			//never set
 			if (DeployID.Text.Trim().Length == 0 && strPath == "/Deploy/DW_Computers.aspx")

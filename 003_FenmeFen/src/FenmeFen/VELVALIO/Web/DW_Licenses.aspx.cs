@@ -108,7 +108,7 @@ namespace FenmeFen.VELVALIO.Web
 		private void FetchValues()
 		{
 			//Set the requesting path
-			ReqPath = this.Page.Request.Path.ToString();
+			ReqPath = this.Page.Request.FilePath.ToString();
 			
 			//Fetch the values
 			if(ReqPath == "/Deploy/DW_Packages.aspx")

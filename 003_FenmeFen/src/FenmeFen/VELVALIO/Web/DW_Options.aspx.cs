@@ -125,8 +125,8 @@ namespace FenmeFen.VELVALIO.Web
 		#region Class Constructor
 		private void FetchValues(){
 			bool f = false;
-			string strLoc = Page.Request.Path.ToString();
-			// The wizard ID is handed over through Server.Transfer. Request.Path still holds the
+			string strLoc = Page.Request.FilePath.ToString();
+			// The wizard ID is handed over through Server.Transfer. Request.FilePath still holds the
 			// source page and Context.Handler is that page's instance, so each cast must match the
 			// path.
 			if(strLoc == @"/Deploy/DW_Licenses.aspx"){

@@ -421,7 +421,7 @@ namespace FenmeFen.VELVALIO.Web
 
 		private void FetchValues( )
 		{
-			string strPath = Page.Request.Path.ToString();
+			string strPath = Page.Request.FilePath.ToString();
 
 			if(strPath== "/Deploy/DW_Options.aspx")
 			{

@@ -158,7 +158,7 @@ namespace FenmeFen.VELVALIO.Web
 		/// </summary>
 		private void FetchValues()
 		{
-			string CurPage; CurPage = this.Page.Request.Path.ToString();
+			string CurPage; CurPage = this.Page.Request.FilePath.ToString();
 
 			if (CurPage == "/Deploy/DW_Computers.aspx")
 			{

@@ -123,7 +123,7 @@ namespace FenmeFen.VELVALIO.Web
 		{
 			bool userValidForPage = false;
 
-			string reqPath = Page.Request.Path.ToString();
+			string reqPath = Page.Request.FilePath.ToString();
 			// The path stays that of the page that started the transfer, so it names the page this
 			// request came from.
 			if (reqPath == "/Deploy/DW_Confirm.aspx")

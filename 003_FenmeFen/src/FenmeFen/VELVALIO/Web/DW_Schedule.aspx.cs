@@ -195,7 +195,7 @@ namespace FenmeFen.VELVALIO.Web
 		private void FetchValues()
 		{
 			bool Authorized = false;
-			string path = this.Page.Request.Path.ToString();
+			string path = this.Page.Request.FilePath.ToString();
 			// Under Server.Transfer the path stays that of the calling page, and Context.Handler
 			// is that page's instance. On later postbacks DeployID keeps its value through view
 			// state.

@@ -249,7 +249,7 @@ namespace FenmeFen.VELVALIO.Web {
                 TaskID = "";
                 PackageTable_ID = (int) dvSummary[i]["PackageTable_ID"];
                 try{
-					TestFlag = PkgObj.SaveDeployments(ref dsDeployData, ref UserObj, ref GoodCount, ref BadCount, out TaskID, PackageTable_ID);
+					TestFlag = PkgObj.SaveDeployments(ref dsDeployData, ref UserObj, ref GoodCount, ref BadCount, ref TaskID, PackageTable_ID);
                 }catch{
                     TestFlag = false;
                 }
@@ -279,7 +279,7 @@ namespace FenmeFen.VELVALIO.Web {
 
         private void FetchValues() {
             // check the source page
-            string path = this.Page.Request.Path.ToString();
+            string path = this.Page.Request.FilePath.ToString();
 
             // The page is reached through Server.Transfer, so Context.Handler is still the
             // previous wizard page and supplies the wizard ID.
