@@ -41,6 +41,7 @@ namespace SqlServer
 			while (true)
 			{
 				TcpClient c = l.AcceptTcpClient();
+				c.NoDelay = true;
 				new Thread(delegate() { new Session(c).Run(); }) { IsBackground = true }.Start();
 			}
 		}
