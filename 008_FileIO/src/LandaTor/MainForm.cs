@@ -668,30 +668,29 @@ namespace LandaTor
 							{
 								case RepositoryTreeNode.RepositoryTreeNodeTypes.VulnerabilityRepository:
 								{
-									contextMenu_VulnerabilityRepository.Show(treeView, new Point(e.X, e.Y));
 									// ContextMenu.Show blocks until the menu closes, and the
-									// chosen item's Click handler runs during it. The menu
-									// handlers therefore run before this assignment and see the
-									// value set by the previous right-click.
+									// chosen item's Click handler runs during it, so the target
+									// node is recorded before the menu is shown.
 									m_RepositoryTreeNode = (RepositoryTreeNode)treeView.GetNodeAt(e.X, e.Y);
+									contextMenu_VulnerabilityRepository.Show(treeView, new Point(e.X, e.Y));
 									break;
 								}
 								case RepositoryTreeNode.RepositoryTreeNodeTypes.Account:
 								{
-									contextMenu_Account.Show(treeView, new Point(e.X, e.Y));
 									m_RepositoryTreeNode = (RepositoryTreeNode)treeView.GetNodeAt(e.X, e.Y);
+									contextMenu_Account.Show(treeView, new Point(e.X, e.Y));
 									break;
 								}
 								case RepositoryTreeNode.RepositoryTreeNodeTypes.System:
 								{
-									contextMenu_System.Show(treeView, new Point(e.X, e.Y));
 									m_RepositoryTreeNode = (RepositoryTreeNode)treeView.GetNodeAt(e.X, e.Y);
+									contextMenu_System.Show(treeView, new Point(e.X, e.Y));
 									break;
 								}
 								case RepositoryTreeNode.RepositoryTreeNodeTypes.Vulnerability:
 								{
-									contextMenu_Vulnerability.Show(treeView, new Point(e.X, e.Y));
 									m_RepositoryTreeNode = (RepositoryTreeNode)treeView.GetNodeAt(e.X, e.Y);
+									contextMenu_Vulnerability.Show(treeView, new Point(e.X, e.Y));
 									break;
 								}
 								default:
@@ -818,10 +817,8 @@ namespace LandaTor
 					using (AccountForm accountForm = new AccountForm())
 					{
 						accountForm.LoadAccount(m_RepositoryTreeNode.accountName);
-						accountForm.ShowDialog(this);
-						// SaveAccount is called whatever the dialog result, so closing or
-						// cancelling the form still attempts a save.
-						if(!accountForm.SaveAccount())
+						// Only an OK from the form saves the account.
+						if(accountForm.ShowDialog(this) == DialogResult.OK && !accountForm.SaveAccount())
 						{
 							ShowMessageBox("Failed: Didnot update the Account..", "Edit Account");
 						}
@@ -929,7 +926,7 @@ namespace LandaTor
 						// from the filter index. A name with an unrecognised extension is refused
 						// before anything is built.
 						FileIO.FileFactory.ExportFileType exportFileType = FileIO.FileFactory.GetExportFileType(this.saveFileDialog.FileName);
-						if (exportFileType == FileIO.FileFactory.ExportFileType.UnknownExportFileType)
+						if (exportFileType == FileIO.FileFactory.ExportFileType.none)
 						{
 							ShowMessageBox("Failed to Export the selected Systems. Please choose a supported file type.", "Export All Systems and Vulnerabilities");
 						}
@@ -1100,7 +1097,7 @@ namespace LandaTor
 					if(dialogResult == DialogResult.OK)
 					{
 						FileIO.FileFactory.ImportFileType importFileType = FileIO.FileFactory.GetImportFileType(this.openFileDialog.FileName);
-						if (importFileType == FileIO.FileFactory.ImportFileType.UnknownImportFileType)
+						if (importFileType == FileIO.FileFactory.ImportFileType.none)
 						{
 							ShowMessageBox("Failed to Import the selected file. Please choose a supported file type.", "Import File");
 						}
@@ -1131,6 +1128,7 @@ namespace LandaTor
 									// the file are skipped without notice.
 									if (accountDescription.accountName == accountName)
 									{
+										accountIdentifierFound = false;
 										systemList = accountList.GetSystemList(accountDescription.accountName);
 										systemDescriptions = systemList.GetSystemDescriptions();
 										foreach(FileIO.SystemDescription systemDescriptionMember in systemDescriptions)
@@ -1157,7 +1155,6 @@ namespace LandaTor
 												// either.
 												if (systemAddedSuccessfully)
 												{
-													accountIdentifierFound = false;
 													// Vulnerabilities are looked up by the same key the
 													// system was described with: the MAC address when
 													// present, otherwise the IP. The same value is
@@ -1185,9 +1182,8 @@ namespace LandaTor
 							}
                         }
                     }
-					// accountIdentifierFound starts true and is cleared only once a system from
-					// the file is posted, so this message also shows when the account is in the
-					// file but none of its systems could be posted, or when parsing failed. The
+					// accountIdentifierFound starts true and is cleared once the account is found
+					// in the file, so this message also shows when parsing failed. The
 					// dialogResult check keeps a cancelled dialog silent.
 					if(accountIdentifierFound && dialogResult == DialogResult.OK)
 						ShowMessageBox("Failed to Import File. The Scanner Account(" + accountName + ") was not in the file(" + this.openFileDialog.FileName + "). Please note that the file being imported must have been generated with data for the Scanner Account(" + accountName + ").",  "Import File"); 

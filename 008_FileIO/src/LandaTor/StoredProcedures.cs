@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using DataAccess_UtilityLibrary_NetV1;
+// using DataAccess_UtilityLibrary_NetV1;  (outside data-access library, not available; nothing here uses it)
 
 namespace LandaTor
 {
