@@ -27,7 +27,7 @@ namespace BraraNo
 
             parameters.CreateString("@macAddress", 50, macAddress);
 
-            String commandString = (String)ExecuteScalar(ref retval, ref errMsg, "spEPS_SearchByMacAddress", parameters);
+            String commandString = (String)ExecuteScalar(out retval, out errMsg, "spEPS_SearchByMacAddress", parameters);
             // A nonzero return code yields an empty string rather than an error, so callers cannot
             // tell a failed lookup from no match.
             if (retval != 0)
@@ -47,7 +47,7 @@ namespace BraraNo
 
             // The scalar is trimmed below; a null result with a zero return code would throw,
             // which the service layer reports as "ERROR ...".
-            String commandString = (String)ExecuteScalar(ref retval, ref errMsg, "spEPS_SearchByIpAddress", parameters);
+            String commandString = (String)ExecuteScalar(out retval, out errMsg, "spEPS_SearchByIpAddress", parameters);
             if (retval != 0)
                 return "";
 
@@ -63,7 +63,7 @@ namespace BraraNo
 
             parameters.CreateGuid("@agentID", agentID);
 
-            String commandString = (String)ExecuteScalar(ref retval, ref errMsg, "spEPS_Status", parameters);
+            String commandString = (String)ExecuteScalar(out retval, out errMsg, "spEPS_Status", parameters);
 
             // Only status failures carry the database message, prefixed "ERROR " to match the
             // service layer's error strings.
@@ -82,7 +82,7 @@ namespace BraraNo
             parameters.CreateGuid("@agentID", agentID);
 
 
-            DataSet ds = ExecuteDataSet(ref retval, ref errMsg, "spEPS_Attributes", parameters);
+            DataSet ds = ExecuteDataSet(out retval, out errMsg, "spEPS_Attributes", parameters);
             
 
             // Unlike the searches, a failure here throws, so callers must catch it.

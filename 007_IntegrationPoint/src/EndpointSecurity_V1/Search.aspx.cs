@@ -95,7 +95,7 @@ namespace IntegrationPoint.EndpointSecurity_V1
 		#region HELPER
 		private bool isIpAddress(String macOrIpAddress)
 		{
-			if (macOrIpAddress.LastIndexOf(".") == 0)
+			if (macOrIpAddress.LastIndexOf(".") == -1)
 			{
 				return false;
 			}
@@ -103,7 +103,7 @@ namespace IntegrationPoint.EndpointSecurity_V1
 		}
 		private bool isMacAddress(String macOrIpAddress)
 		{
-			if (macOrIpAddress.LastIndexOf(":") == 0)
+			if (macOrIpAddress.LastIndexOf(":") == -1)
 			{
 				return false;
 			}

@@ -1,0 +1,1 @@
+<%@ Page language="c#" AutoEventWireup="false" Inherits="IntegrationPoint.EndpointSecurity_V1.Status" %>
