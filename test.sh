@@ -13,5 +13,5 @@ sqlserver_start fresh || exit 1
 web_stop; web_start
 updateserver_start
 status=0
-xvfb-run -a dotnet test "$ROOT/Program.sln" --no-build -nologo || status=$?
+xvfb-run -a dotnet test "$ROOT/Program.sln" --no-build -nologo -m:1 || status=$?
 exit $status
