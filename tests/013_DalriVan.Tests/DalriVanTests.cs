@@ -116,9 +116,9 @@ public class DalriVanTests
 	{
 		Windows win = Field<Windows>("WinObj");
 		Assert.IsTrue(win.ClearLog("Application"));
-		win.WriteApplicationLog("DraroRo Diagnostic Tool", "only entry", EventLogEntryType.Error);
+		win.WriteApplicationLog("GravitixISAPI", "only entry", EventLogEntryType.Error);
 		Validate("rdoEventLog");
-		Assert.AreEqual("only entry", Row("Event Log: DraroRo Diagnostic Tool").SubItems[3].Text);
+		Assert.AreEqual("only entry", Row("Event Log: GravitixISAPI").SubItems[3].Text);
 	}
 
 	[Test]
