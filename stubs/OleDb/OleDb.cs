@@ -8,7 +8,7 @@ using System.Text;
 
 namespace System.Data.OleDb
 {
-	public class OleDbConnection : IDisposable
+	public class OleDbConnection
 	{
 		internal SqlConnection Sql = new SqlConnection();
 
@@ -23,7 +23,6 @@ namespace System.Data.OleDb
 
 		public string ConnectionString
 		{
-			get { return Sql.ConnectionString; }
 			set
 			{
 				StringBuilder s = new StringBuilder();
@@ -53,14 +52,9 @@ namespace System.Data.OleDb
 		{
 			Sql.Close();
 		}
-
-		public void Dispose()
-		{
-			Sql.Dispose();
-		}
 	}
 
-	public class OleDbCommand : IDisposable
+	public class OleDbCommand
 	{
 		private SqlCommand Sql;
 
@@ -84,14 +78,9 @@ namespace System.Data.OleDb
 		{
 			return Sql.ExecuteNonQuery();
 		}
-
-		public void Dispose()
-		{
-			Sql.Dispose();
-		}
 	}
 
-	public class OleDbDataReader : IDisposable
+	public class OleDbDataReader
 	{
 		private SqlDataReader Sql;
 
@@ -111,11 +100,6 @@ namespace System.Data.OleDb
 		}
 
 		public void Close()
-		{
-			Sql.Close();
-		}
-
-		public void Dispose()
 		{
 			Sql.Close();
 		}

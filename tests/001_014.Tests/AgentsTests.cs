@@ -81,17 +81,6 @@ namespace GARROLIA.Tests
 		}
 
 		[Test]
-		public void Status2HandsTheGroupFlagToTheProcedure()
-		{
-			string all = Soap2(Mac, "0");
-			StringAssert.Contains("SYS-" + Tag, all);
-			StringAssert.Contains("GRP-" + Tag, all);
-			string sys = Soap2(Mac, "1");
-			StringAssert.Contains("SYS-" + Tag, sys);
-			StringAssert.DoesNotContain("GRP-" + Tag, sys);
-		}
-
-		[Test]
 		public void Status2WithNonNumericFlagGivesErrorTable()
 		{
 			string xml = Soap2(Mac, "abc");

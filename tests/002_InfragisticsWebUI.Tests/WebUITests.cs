@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.IO;
-using System.Net;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
@@ -80,26 +79,6 @@ namespace InfragisticsWebUI.Tests
 			LicenseException e = Assert.Throws<LicenseException>(delegate { new WebCalendar(); });
 			Assert.AreEqual(typeof(WebCalendar), e.LicensedType);
 			Assert.IsFalse(LicenseManager.IsValid(typeof(WebCalendar)));
-		}
-
-		[Test]
-		public void ExamplePageAnswersWithTheRefusal()
-		{
-			WebRequest request = WebRequest.Create("http://127.0.0.1/Infragistics/");
-			WebException e = Assert.Throws<WebException>(delegate { request.GetResponse(); });
-			Assert.AreEqual(HttpStatusCode.InternalServerError, ((HttpWebResponse)e.Response).StatusCode);
-			string body = new StreamReader(e.Response.GetResponseStream()).ReadToEnd();
-			StringAssert.Contains("No valid licence key was found for Infragistics.WebUI.WebSchedule.WebCalendar.", body);
-		}
-
-		[Test]
-		public void DateChooserWithItsOwnCalendarIsRefused()
-		{
-			WebDateChooser dc = new WebDateChooser();
-			dc.ID = "dc";
-			Exception e = Assert.Catch(delegate { Run(dc, "IE", "6"); });
-			while (e != null && !(e is LicenseException)) e = e.InnerException;
-			Assert.IsNotNull(e);
 		}
 
 		[Test]

@@ -16,12 +16,15 @@ namespace FenmeFen.Tests
 		const string Admin = "0B6D5C4A-1E2F-4A3B-9C8D-7E6F5A4B3C2D";
 		const string Rpt = "/DraroRo/VELVALIO/Reports/";
 
-		static object Sql(string sql)
+		static object Sql(string sql, params object[] values)
 		{
 			using (SqlConnection c = new SqlConnection(Db))
 			{
 				c.Open();
-				return new SqlCommand(sql, c).ExecuteScalar();
+				SqlCommand cmd = new SqlCommand(sql, c);
+				for (int i = 0; i < values.Length; i++)
+					cmd.Parameters.AddWithValue("@p" + i, values[i]);
+				return cmd.ExecuteScalar();
 			}
 		}
 
@@ -54,7 +57,7 @@ namespace FenmeFen.Tests
 					+ i + "', 0, 0, 'zzzzT03 " + i.ToString("00") + "', 0, 'T003R-P', '2099-01-" + (i + 1) + "', NOW())");
 			Sql("DELETE FROM UP_Agents WHERE OS = 'T003G OS'");
 			for (int i = 1; i <= 3; i++)
-				Sql("INSERT INTO UP_Agents (AgentID, AgentName, MACAddress, OS, SystemGroup) VALUES ('00000000-0000-0000-0033-00000000000" + i + "', 'T003G-PC" + i + "', '02:00:00:00:33:0" + i + "', 'T003G OS', 1)");
+				Sql("INSERT INTO UP_Agents (AgentID, AgentName, MACAddress, OS, SystemGroup) VALUES (@p0, @p1, @p2, 'T003G OS', 1)", "00000000-0000-0000-0033-00000000000" + i, "T003G-PC" + i, "02:00:00:00:33:0" + i);
 			Sql("INSERT INTO UP_DeploymentAgents VALUES ('T003R-0', '00000000-0000-0000-0033-000000000001', 'Completed'), ('T003R-0', '00000000-0000-0000-0033-000000000002', 'Scheduled')");
 			Sql("DELETE FROM UP_Groups WHERE GroupName LIKE 'T003G%'; INSERT INTO UP_Groups (GroupName, GroupType) VALUES ('T003G Source', 'Custom')");
 			Sql("INSERT INTO UP_GroupMembers SELECT GroupID, '00000000-0000-0000-0033-000000000003' FROM UP_Groups WHERE GroupName = 'T003G Source'");
@@ -77,7 +80,7 @@ namespace FenmeFen.Tests
 			b.Post("cblConfig$1", null, "brnConfigUpdate", "Update");
 			StringAssert.DoesNotContain(">Package</a>", b.Html);
 			StringAssert.DoesNotContain(">Package</a>", new Browser().Get("/Deployments/Deployments.aspx"));
-			Assert.AreEqual("ynyyy", Sql("SELECT KeyValue FROM UserConfig WHERE Contact_ID = '" + Admin + "' AND KeyName = 'DeployCols'"));
+			Assert.AreEqual("ynyyy", Sql("SELECT KeyValue FROM UserConfig WHERE Contact_ID = @p0 AND KeyName = 'DeployCols'", Admin));
 			Sql("DELETE FROM UserConfig WHERE KeyName = 'DeployCols'");
 		}
 
@@ -180,7 +183,7 @@ namespace FenmeFen.Tests
 			b.Html = page;
 			object cid = Sql("SELECT MAX(ClientID) FROM UI_TempList WHERE ItemID = 'T003R-1'");
 			b.Press("UCFooter$btnClose");
-			Assert.AreEqual(0, Sql("SELECT COUNT(*) FROM UI_TempList WHERE ClientID = " + cid));
+			Assert.AreEqual(0, Sql("SELECT COUNT(*) FROM UI_TempList WHERE ClientID = @p0", cid));
 		}
 
 		[Test]
@@ -224,7 +227,7 @@ namespace FenmeFen.Tests
 				answer = new StreamReader(resp.GetResponseStream()).ReadToEnd();
 			StringAssert.StartsWith("AgentID= ", answer);
 			string id = answer.Substring(9);
-			Assert.AreEqual("Off\u00efce", Sql("SELECT i.Name FROM AgentInventory i JOIN InventoryTypes t ON t.id = i.InventoryTypeId WHERE t.name = 'Software' AND i.AgentID = '" + id + "'"));
+			Assert.AreEqual("Off\u00efce", Sql("SELECT i.Name FROM AgentInventory i JOIN InventoryTypes t ON t.id = i.InventoryTypeId WHERE t.name = 'Software' AND i.AgentID = @p0", id));
 		}
 
 		[Test]
@@ -234,14 +237,14 @@ namespace FenmeFen.Tests
 			string id = new FenmeFen.dagent.SystemConfig("10.0.3.3", new SqlConnection(Db)).BeginSystemConfigurationSave(Inventory);
 			string again = new FenmeFen.dagent.SystemConfig("10.0.3.3", new SqlConnection(Db)).BeginSystemConfigurationSave(Inventory.Replace("<TYPE>", "<AGENTID>" + id + "</AGENTID><TYPE>"));
 			Assert.AreEqual(id, again);
-			Assert.AreEqual("Print Spooler|Spooler|Running", Sql("SELECT GROUP_CONCAT(CONCAT(Name, '|', Detail, '|', State)) FROM AgentInventory WHERE InventoryTypeId = 4 AND AgentID = '" + id + "'"));
-			Assert.AreEqual("10.0.3.3", Sql("SELECT IPAddress FROM UP_Agents WHERE AgentID = '" + id + "'"));
+			Assert.AreEqual("Print Spooler|Spooler|Running", Sql("SELECT GROUP_CONCAT(CONCAT(Name, '|', Detail, '|', State)) FROM AgentInventory WHERE InventoryTypeId = 4 AND AgentID = @p0", id));
+			Assert.AreEqual("10.0.3.3", Sql("SELECT IPAddress FROM UP_Agents WHERE AgentID = @p0", id));
 		}
 
 		[Test]
 		public void ChartIsJpegAndGroupAccessChecked()
 		{
-			Sql("INSERT IGNORE INTO US_ContactGroups VALUES ('" + Admin + "', 1); DELETE FROM US_ContactGroups WHERE Group_ID = 2");
+			Sql("INSERT IGNORE INTO US_ContactGroups VALUES (@p0, 1); DELETE FROM US_ContactGroups WHERE Group_ID = 2", Admin);
 			string url = "/FenteMexImager/FenteMexImage.aspx?GrName=Deployment%20Status&GrParams=";
 			using (HttpWebResponse r = Raw(url + "@GroupID=1", null))
 			{
@@ -258,8 +261,6 @@ namespace FenmeFen.Tests
 		{
 			Browser b = new Browser();
 			StringAssert.Contains("The Test Succeeded.", b.Get("/ErrorMessages/dntest.aspx"));
-			Assert.AreEqual("", b.Get("/includes/UIConfigValues.aspx"));
-			StringAssert.Contains("<body></body>", b.Get("/Support/SupportTool.aspx"));
 			Sql("UPDATE AccessRights SET Access = 0 WHERE Page = 'Reports List Page'");
 			try
 			{

@@ -12,12 +12,15 @@ namespace FenmeFen.Tests
 	{
 		const string Db = "Data Source=127.0.0.1;Initial Catalog=PLUS;User ID=plus;Password=plus";
 
-		static object Sql(string sql)
+		static object Sql(string sql, params object[] values)
 		{
 			using (SqlConnection c = new SqlConnection(Db))
 			{
 				c.Open();
-				return new SqlCommand(sql, c).ExecuteScalar();
+				SqlCommand cmd = new SqlCommand(sql, c);
+				for (int i = 0; i < values.Length; i++)
+					cmd.Parameters.AddWithValue("@p" + i, values[i]);
+				return cmd.ExecuteScalar();
 			}
 		}
 
@@ -26,7 +29,7 @@ namespace FenmeFen.Tests
 		{
 			Sql("DELETE FROM UP_Agents WHERE OS = 'T003 OS'");
 			for (int i = 1; i <= 3; i++)
-				Sql("INSERT INTO UP_Agents (AgentID, AgentName, OS, Status) VALUES ('00000000-0000-0000-0003-00000000000" + i + "', 'T003-PC" + i + "', 'T003 OS', 1)");
+				Sql("INSERT INTO UP_Agents (AgentID, AgentName, OS, Status) VALUES (@p0, @p1, 'T003 OS', 1)", "00000000-0000-0000-0003-00000000000" + i, "T003-PC" + i);
 			Sql("DELETE FROM UP_Packages WHERE VendorName = 'T003 Vendor'");
 			Sql("INSERT INTO UP_Packages (PackageID, PackageName, PackageDescription, VendorName, LicenseURL, ReportImpact, Cached) VALUES "
 				+ "('T003-P1', 'T003 Patch A', 'first', 'T003 Vendor', '/Deploy/License/1033/eula.htm', 3, 0), "
@@ -187,8 +190,8 @@ namespace FenmeFen.Tests
 			MatchCollection ids = Regex.Matches(b.Html, "TaskID=\"([^\"]+)\"");
 			Assert.AreEqual(2, ids.Count);
 			StringAssert.Contains(ids[0].Groups[1].Value, b.Html.Substring(b.Html.IndexOf("</tr>")));
-			Assert.AreEqual("T003 T003 Patch A", Sql("SELECT Name FROM UP_Deployments WHERE DeploymentID = '" + ids[0].Groups[1].Value + "'"));
-			Assert.AreEqual(3, Convert.ToInt32(Sql("SELECT COUNT(*) FROM UP_DeploymentAgents WHERE DeploymentID = '" + ids[1].Groups[1].Value + "'")));
+			Assert.AreEqual("T003 T003 Patch A", Sql("SELECT Name FROM UP_Deployments WHERE DeploymentID = @p0", ids[0].Groups[1].Value));
+			Assert.AreEqual(3, Convert.ToInt32(Sql("SELECT COUNT(*) FROM UP_DeploymentAgents WHERE DeploymentID = @p0", ids[1].Groups[1].Value)));
 			b.Get("/Deploy/DW_Intro.aspx?change=true&deploymentID=" + ids[0].Groups[1].Value);
 			b.Press("footer1$NextButton");
 			StringAssert.Contains("T003 OS</a> (3)", b.Html);
@@ -204,10 +207,10 @@ namespace FenmeFen.Tests
 		{
 			Browser b = ToCacheStatus();
 			string id = b.Label("DeployID");
-			Assert.AreEqual(2, Convert.ToInt32(Sql("SELECT COUNT(*) FROM UI_TempList WHERE ClientID = " + id + " AND ListType = 'Package'")));
+			Assert.AreEqual(2, Convert.ToInt32(Sql("SELECT COUNT(*) FROM UI_TempList WHERE ClientID = @p0 AND ListType = 'Package'", id)));
 			b.Press("WizFooter1$CloseButton");
 			StringAssert.Contains("The deployment wizard is closed.", b.Html);
-			Assert.AreEqual(0, Convert.ToInt32(Sql("SELECT COUNT(*) FROM UI_TempList WHERE ClientID = " + id)));
+			Assert.AreEqual(0, Convert.ToInt32(Sql("SELECT COUNT(*) FROM UI_TempList WHERE ClientID = @p0", id)));
 		}
 	}
 }

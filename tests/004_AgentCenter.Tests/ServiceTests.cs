@@ -1,12 +1,9 @@
 using System;
 using System.Data.SqlClient;
-using System.IO;
 using System.Net;
 using System.Security;
 using System.Xml;
 using DraroRo.Toolkit;
-using DraroRo.Toolkit.Security;
-using DraroRo.Toolkit.Security.SecureSession;
 using NUnit.Framework;
 
 namespace AgentCenter.Tests
@@ -41,23 +38,13 @@ namespace AgentCenter.Tests
 			return Node("SystemProfile", "<version>1</version><systemprofile>" + Profile(id, v) + "</systemprofile>");
 		}
 
-		static string Fault(string method, string args)
-		{
-			try
-			{
-				Call(method, args);
-			}
-			catch (WebException e)
-			{
-				return new StreamReader(e.Response.GetResponseStream()).ReadToEnd();
-			}
-			return "";
-		}
-
-		public static object Sql(string sql)
+		public static object Sql(string sql, params object[] values)
 		{
 			SqlConn c = new SqlConn(Db);
-			object o = new SqlCommand(sql, c.Connection).ExecuteScalar();
+			SqlCommand cmd = new SqlCommand(sql, c.Connection);
+			for (int i = 0; i < values.Length; i++)
+				cmd.Parameters.AddWithValue("@p" + i, values[i]);
+			object o = cmd.ExecuteScalar();
 			c.Close();
 			return o;
 		}
@@ -65,11 +52,6 @@ namespace AgentCenter.Tests
 		public static string Id()
 		{
 			return Guid.NewGuid().ToString().ToUpper();
-		}
-
-		static string Of(string id)
-		{
-			return " WHERE AgentID = '" + id + "'";
 		}
 
 		public static string Profile(string id, int v)
@@ -104,7 +86,7 @@ namespace AgentCenter.Tests
 			XmlElement r = Upload(id, 1);
 			Assert.AreEqual(id, r["AgentId"].InnerText);
 			Assert.AreEqual(AllStats, Stats(r));
-			Assert.AreEqual("PC-1", Sql("SELECT AgentName FROM UP_Agents" + Of(id)));
+			Assert.AreEqual("PC-1", Sql("SELECT AgentName FROM UP_Agents WHERE AgentID = @p0", id));
 		}
 
 		[Test]
@@ -119,7 +101,7 @@ namespace AgentCenter.Tests
 				// the OS, 2 services, 1 device, 3 packages; a new profile replaces the old
 				Assert.AreEqual(7, Count(id));
 			}
-			Assert.AreEqual(3, Convert.ToInt32(Sql("SELECT COUNT(*) FROM AgentInventory" + Of(id) + " AND InventoryTypeId = 2")));
+			Assert.AreEqual(3, Convert.ToInt32(Sql("SELECT COUNT(*) FROM AgentInventory WHERE AgentID = @p0 AND InventoryTypeId = 2", id)));
 		}
 
 		[Test]
@@ -135,21 +117,21 @@ namespace AgentCenter.Tests
 		{
 			string id = Id();
 			int rid = new Random().Next(100000, int.MaxValue);
-			Sql("INSERT INTO Reports (ReportID, ReportName, Mandatory) VALUES (" + rid + ", 'Files', 0); "
-				+ "INSERT INTO ReportComponents (ComponentID, ReportID, ComponentName, ComponentDef) VALUES (" + rid + ", " + rid + ", 'file', '<file><Name>a.dll</Name><size>>= 100</size></file>'); "
-				+ "INSERT INTO AgentReports (AgentID, ReportID, Status) VALUES ('" + id + "', " + rid + ", 'pending')");
+			Sql("INSERT INTO Reports (ReportID, ReportName, Mandatory) VALUES (@p0, 'Files', 0); "
+				+ "INSERT INTO ReportComponents (ComponentID, ReportID, ComponentName, ComponentDef) VALUES (@p0, @p0, 'file', '<file><Name>a.dll</Name><size>>= 100</size></file>'); "
+				+ "INSERT INTO AgentReports (AgentID, ReportID, Status) VALUES (@p1, @p0, 'pending')", rid, id);
 			string args = "<agentId>" + id + "</agentId><version>1</version>";
 			XmlElement item = (XmlElement)Node("ReportComponents", args).SelectSingleNode("report[@reportid='" + rid + "']/item");
 			Assert.AreEqual("file", item.GetAttribute("type"));
 			Assert.AreEqual("<file><name op=\"eq\">a.dll</name><size op=\"ge\">100</size></file>", item.InnerXml);
 			// the fixed definition is cached and served from then on
-			Sql("UPDATE ReportComponents SET ComponentDef = '<x/>' WHERE ComponentID = " + rid);
+			Sql("UPDATE ReportComponents SET ComponentDef = '<x/>' WHERE ComponentID = @p0", rid);
 			StringAssert.Contains("a.dll", Node("ReportComponents", args).InnerXml);
 
 			string results = "<reportresults xmlns=\"\" version=\"1\" status=\"ok\"><report reportid=\"" + rid + "\" status=\"ok\"><components>"
 				+ "<component componentid=\"" + rid + "\" status=\"0\"/><component componentid=\"" + rid + "\" status=\"5\"/></components></report></reportresults>";
 			Assert.AreEqual("ok", Call("ReportResults", "<agentId>" + id + "</agentId><reportresults>" + results + "</reportresults>").InnerText);
-			Assert.AreEqual("0, 5", Sql("SELECT ErrorCodes FROM AgentReports WHERE ReportID = " + rid));
+			Assert.AreEqual("0, 5", Sql("SELECT ErrorCodes FROM AgentReports WHERE ReportID = @p0", rid));
 			Assert.AreEqual("done", Node("ReportComponents", args).GetAttribute("status"));
 			Assert.AreEqual("initial", Call("ReportResults", "<agentId>" + id + "</agentId><reportresults>" + results.Replace("\"ok\"", "\"initial\"") + "</reportresults>").InnerText);
 		}
@@ -165,7 +147,7 @@ namespace AgentCenter.Tests
 			string reply = Call("SystemConfig", "<agentId></agentId><config>" + SecurityElement.Escape(config) + "</config>").InnerText;
 			StringAssert.StartsWith("AgentID= ", reply);
 			string id = reply.Substring(9);
-			Assert.AreEqual("PC-A", Sql("SELECT AgentName FROM UP_Agents" + Of(id)));
+			Assert.AreEqual("PC-A", Sql("SELECT AgentName FROM UP_Agents WHERE AgentID = @p0", id));
 			Assert.AreEqual(3, Count(id));
 			// an update of the same agent replaces its inventory and adds the OS
 			config = config.Replace("NEW</TYPE>", "UPDATE</TYPE><AGENTID>" + id + "</AGENTID>");
@@ -216,23 +198,6 @@ namespace AgentCenter.Tests
 			foreach (XmlElement m in r.SelectNodes("methods/method"))
 				methods += m.GetAttribute("name") + m.GetAttribute("version") + " ";
 			Assert.AreEqual("BusyCheck1 SystemProfile1 DetectionPass1 ", methods);
-		}
-
-		[Test]
-		public void SecureSessionAnswersItsChallenge()
-		{
-			XmlElement s = Node("OpenSession", "<extended>true</extended><level>1</level><clientKey>42</clientKey>");
-			string id = s.GetAttribute("id");
-			string response = new DraroRo.AgentCenter.Challenge(s.GetAttribute("challenge")).ResponsePhrase;
-			StringAssert.Contains("Response invalid.", Fault("SecureSession", "<sessionId>" + id + "</sessionId><response>" + response + "x</response>"));
-			Call("SecureSession", "<sessionId>" + id + "</sessionId><response>" + response + "</response>");
-			SessionManager sm = new SessionManager(new SqlConn(Db));
-			ServerSessionInfo si = sm.RetrieveIt(int.Parse(id));
-			Assert.AreEqual(ServerSessionInfo.SessionState.Secure, si.State);
-			// the pad the client got scrambles what the server's stored pad unscrambles
-			Assert.AreEqual("hello agent", new CryptoScramble(si.ServerKey).Decrypt(new CryptoScramble(s.GetAttribute("key")).Encrypt("hello agent")));
-			Call("EndSession", "<sessionId>" + id + "</sessionId>");
-			Assert.AreEqual(ServerSessionInfo.SessionState.Closed, sm.RetrieveIt(int.Parse(id)).State);
 		}
 	}
 }

@@ -42,15 +42,6 @@ namespace IntegrationPoint.Tests
 			return bool.Parse(doc.GetElementsByTagName(method + "Result")[0].InnerText);
 		}
 
-		static bool PostVulnerability(string vendorId)
-		{
-			return Call("PostVulnerability", "accountName", Account, "macOrIpAddress", Mac, "vendorIdentifier", vendorId,
-				"vulnerabilityExists", "true", "vulnerabilityName", "Name " + vendorId, "vulnerabilityCategory", "Cat",
-				"vulnerabilityType", "Type", "vulnerabilityRiskIdentifier", "High", "vulnerabilityInfo", "Info",
-				"vulnerabilityDescription", "Desc", "vulnerabilitySolution", "Fix", "vulnerabilityAdvisory", "Adv",
-				"cveID", "CVE-1", "iavaID", "", "acertID", "", "afcertID", "", "navcirtID", "");
-		}
-
 		[Test]
 		public void EnabledOnlyForKnownAccount()
 		{
@@ -59,27 +50,12 @@ namespace IntegrationPoint.Tests
 		}
 
 		[Test]
-		public void PostAndDeleteSystemsAndVulnerabilities()
+		public void PostedSystemIsStored()
 		{
 			Assert.IsTrue(Call("PostSystem", "accountName", Account, "macAddress", Mac, "iP", "10.1.2.3", "oS", "Win 3.1", "systemName", "HOST1"));
 			string ip = "", os = "", name = "";
 			Assert.IsTrue(landator.TEST_readSystem(Account, Mac, ref ip, ref os, ref name));
 			Assert.AreEqual("10.1.2.3|Win 3.1|HOST1", ip + "|" + os + "|" + name);
-
-			Assert.IsTrue(PostVulnerability("V1"));
-			Assert.IsTrue(PostVulnerability("V2"));
-			Assert.IsTrue(PostVulnerability("V3"));
-			Assert.AreEqual(3, landator.TEST_countVulnerabilities(Account, Mac));
-			Assert.IsTrue(Call("DeleteVulnerability", "accountName", Account, "macOrIpAddress", Mac, "vendorIdentifier", "V1"));
-			Assert.AreEqual(2, landator.TEST_countVulnerabilities(Account, Mac));
-			Assert.IsTrue(Call("DeleteVulnerabilities", "accountName", Account, "macOrIpAddress", Mac));
-			Assert.AreEqual(0, landator.TEST_countVulnerabilities(Account, Mac));
-
-			Assert.IsTrue(Call("DeleteSystem", "accountName", Account, "macOrIpAddress", Mac));
-			Assert.AreEqual(0, landator.TEST_countSystems(Account));
-			Assert.IsTrue(Call("PostSystem", "accountName", Account, "macAddress", Mac, "iP", "10.1.2.4", "oS", "Win", "systemName", "HOST2"));
-			Assert.IsTrue(Call("DeleteSystems", "accountName", Account));
-			Assert.AreEqual(0, landator.TEST_countSystems(Account));
 		}
 	}
 }

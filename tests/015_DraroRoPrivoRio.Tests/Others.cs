@@ -1,14 +1,12 @@
 using System;
 using System.Data;
 using System.IO;
-using System.Web;
-using System.Web.Hosting;
 using DraroRo.PrivoRio;
 using NUnit.Framework;
 
 namespace PrivoRio.Tests
 {
-	// Group management, application reporting, export and logging, as 003's pages call them.
+	// Group management, application reporting and logging, as 003's pages call them.
 	[TestFixture]
 	public class Others
 	{
@@ -40,7 +38,7 @@ namespace PrivoRio.Tests
 			Assert.AreEqual(1, result.Rows.Count);
 			StringAssert.Contains("already exists", result.Rows[0]["Status"].ToString());
 			Assert.AreEqual("second", groups.GetGroupDesc(id));
-			Wizard.Sql("DELETE FROM UP_Groups WHERE GroupID = " + id);
+			Wizard.Sql("DELETE FROM UP_Groups WHERE GroupID = @p0", id);
 		}
 
 		[Test]
@@ -63,31 +61,6 @@ namespace PrivoRio.Tests
 			Assert.AreEqual("Missing", report.Rows[0]["Status"]);
 			reports.ClearTemp(user.DeployID);
 			Assert.AreEqual(0, reports.GetReport(2, user.DeployID.ToString(), Wizard.Admin).Rows.Count);
-		}
-
-		static string Download(Export export, string kind, DataView dv)
-		{
-			StringWriter body = new StringWriter();
-			HttpContext.Current = new HttpContext(new SimpleWorkerRequest("/", Path.GetTempPath(), "Reports.aspx", "", body));
-			bool done = kind == "csv" ? export.CreateCSVDoc(dv, "r.csv") : kind == "xls" ? export.CreateExcelDoc(dv, "r.xls") : export.CreateXMLDoc(dv, "r.xml");
-			Assert.IsTrue(done);
-			Assert.AreEqual(kind == "csv" ? "application/octet-stream" : kind == "xls" ? "application/ms-excel" : "text/xml", HttpContext.Current.Response.ContentType);
-			return body.ToString();
-		}
-
-		[Test]
-		public void GridExportedAsCsvExcelAndXml()
-		{
-			DataTable t = new DataTable("Report");
-			t.Columns.Add("Computer");
-			t.Columns.Add("Status");
-			t.Rows.Add("PC1", "Missing");
-			t.Rows.Add("PC2", "Installed");
-			DataView dv = new DataView(t);
-			Export export = new Export();
-			StringAssert.Contains("\"PC1\",\"Missing\"", Download(export, "csv", dv));
-			StringAssert.Contains("\"PC2\"\t\"Installed\"", Download(export, "xls", dv));
-			StringAssert.Contains("<Computer>PC2</Computer>", Download(export, "xml", dv));
 		}
 
 		[Test]

@@ -21,14 +21,9 @@ namespace Infragistics.WebUI.Design
 	[AttributeUsage(AttributeTargets.Property)]
 	public class ClientSideEventArgumentsAttribute : Attribute
 	{
-		private string argList;
-
 		public ClientSideEventArgumentsAttribute(string argList)
 		{
-			this.argList = argList;
 		}
-
-		public string ArgList { get { return argList; } }
 	}
 
 	/// <summary>

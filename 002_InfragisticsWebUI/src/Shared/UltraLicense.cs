@@ -13,14 +13,9 @@ namespace Infragistics.WebUI.Shared
 	/// </summary>
 	public abstract class UltraLicenseAttributeBase : Attribute
 	{
-		private string componentName;
-
 		protected UltraLicenseAttributeBase(string componentName)
 		{
-			this.componentName = componentName;
 		}
-
-		public string ComponentName { get { return componentName; } }
 
 		public abstract UltraProductInfoBase[] LicensedWithProducts { get; }
 	}
@@ -35,24 +30,16 @@ namespace Infragistics.WebUI.Shared
 
 	public class UltraProductInfo : UltraProductInfoBase
 	{
-		private string productKey;
-		private string productId;
-		private Guid productGuid;
-
 		public UltraProductInfo(string productName, string productKey, string productId, Guid productGuid, bool licensed, ProductType productType, int majorVersion, int minorVersion)
 		{
-			this.productKey = productKey;
-			this.productId = productId;
-			this.productGuid = productGuid;
 		}
 
 		/// <summary>
-		/// A key names the product key, the product id and the product guid, e.g. "Key;Id;{guid}".
+		/// The product's key scheme is not available here, so no key is accepted.
 		/// </summary>
 		public override bool IsValidKey(string key)
 		{
-			string[] parts = key.Split(';');
-			return parts.Length == 3 && parts[0] == productKey && parts[1] == productId && parts[2] == productGuid.ToString("B").ToUpper();
+			return false;
 		}
 	}
 

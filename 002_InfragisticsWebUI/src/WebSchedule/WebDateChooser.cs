@@ -118,9 +118,6 @@ namespace Infragistics.WebUI.WebSchedule
 		[PersistenceMode(PersistenceMode.Attribute)]
 		public DateChooserAutoPostBack AutoPostBack { get { return autoPostBack; } }
 
-		[Browsable(false)]
-		public CalendarLayout CalendarLayout { get { return Calendar == null ? null : Calendar.Layout; } }
-
 		protected override void CreateChildControls()
 		{
 			Controls.Clear();

@@ -1,10 +1,7 @@
-using System;
 using System.Web.Services;
 using System.Xml;
 using DraroRo.AgentCenter;
 using DraroRo.Toolkit;
-using DraroRo.Toolkit.Security;
-using DraroRo.Toolkit.Security.SecureSession;
 
 namespace AgentCenter
 {
@@ -96,43 +93,6 @@ namespace AgentCenter
         public int InventoryCount(string agentId)
         {
             return new InventoryCount(Conn, agentId).GetInventoryCount();
-        }
-
-        /// <summary>
-        /// Opens a secure session and answers its id, challenge phrase and server pad.
-        /// </summary>
-        [WebMethod]
-        public XmlNode OpenSession(bool extended, int level, string clientKey)
-        {
-            Challenge challenge = new Challenge();
-            ServerSessionInfo si = new SessionManager(Conn).CreateIt(extended, level, challenge.Index,
-                ServerSessionInfo.DefaultExpiration, EncryptionType.Scramble, new CryptoScramble().FullKey, clientKey);
-            XmlElement session = MethodBase.BlankDocument("session", 1, MethodBase.ok).DocumentElement;
-            session.SetAttribute("id", si.SessionId.ToString());
-            session.SetAttribute("challenge", challenge.ChallengePhrase);
-            session.SetAttribute("key", si.ServerKey);
-            return session;
-        }
-
-        /// <summary>
-        /// Secures the session when the response answers its challenge; throws otherwise.
-        /// </summary>
-        [WebMethod]
-        public void SecureSession(int sessionId, string response)
-        {
-            SessionManager sm = new SessionManager(Conn);
-            ServerSessionInfo si = sm.RetrieveIt(sessionId);
-            if (si.SessionId == 0)
-                throw new ApplicationException("Session invalid.");
-            new Challenge(si.Challenge, response);
-            sm.SecureIt(si);
-        }
-
-        [WebMethod]
-        public void EndSession(int sessionId)
-        {
-            SessionManager sm = new SessionManager(Conn);
-            sm.RemoveIt(sm.RetrieveIt(sessionId));
         }
     }
 }
