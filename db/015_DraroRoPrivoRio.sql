@@ -334,7 +334,7 @@ END //
 
 CREATE OR REPLACE PROCEDURE sp_Packages_RefreshCache(IN packageList VARCHAR(4000), IN deleteFile INT)
 BEGIN
-	UPDATE UP_Packages p SET p.Cached = IF(deleteFile = 0, 1, 0) WHERE FIND_IN_SET(p.PackageID, REPLACE(packageList, ' ', '')) > 0;
+	UPDATE UP_Packages p SET p.Cached = IF(deleteFile = 0, 1, 0) WHERE FIND_IN_SET(p.PackageID, REPLACE(TRIM(packageList), ' ', ',')) > 0;
 END //
 
 CREATE OR REPLACE PROCEDURE sp_Subscription_GetStatus()
@@ -392,8 +392,8 @@ END //
 
 CREATE OR REPLACE PROCEDURE spGroups_GetComputerMembers(IN GroupID INT)
 BEGIN
-	SELECT a.AgentName AS ComputerName FROM UP_GroupMembers m JOIN UP_Agents a ON CAST(a.AgentID AS CHAR(36)) = m.AgentID
-		WHERE m.GroupID = GroupID ORDER BY a.AgentName;
+	SELECT a.AgentName AS ComputerName FROM UP_Agents a WHERE EXISTS (SELECT 1 FROM UP_GroupMembers m WHERE m.GroupID = GroupID AND m.AgentID = CAST(a.AgentID AS CHAR(36)))
+		OR EXISTS (SELECT 1 FROM UP_Groups g WHERE g.GroupID = GroupID AND g.GroupType = 'System') ORDER BY a.AgentName;
 END //
 
 CREATE OR REPLACE PROCEDURE spGroups_ManualCreation(IN Contact_ID VARCHAR(36), IN GroupName VARCHAR(255))

@@ -134,6 +134,8 @@ namespace FenmeFen.Tests
 		{
 			Browser b = new Browser();
 			b.Get("/DraroRo/VELVALIO/Groups/GroupMgMt.aspx");
+			b.Post("ddlGroupList1", System.Text.RegularExpressions.Regex.Match(b.Html, "<option value=\"(\\d+)\">All Computers<").Groups[1].Value);
+			StringAssert.Contains("T003G-PC1,T003G-PC2,T003G-PC3", b.Fields()["tbCompList"]);
 			b.Post("tbGroupName", "T003G New", "tbGroupDesc", "first", "tbCompList", "T003G-PC1\r\nT003G-PC2", "butSave", "Save");
 			StringAssert.Contains("ShowStatus();", b.Html);
 			StringAssert.Contains("T003G-PC2", b.Html);
@@ -207,6 +209,9 @@ namespace FenmeFen.Tests
 			StringAssert.Contains("<td>Computer</td><td>120</td><td>False</td>", b.Html);
 			b.Press("WizFooter1$NextButton");
 			StringAssert.Contains("<td>Status</td><td>0</td><td>True</td><td>False</td>", b.Html);
+			StringAssert.DoesNotContain("WizFooter1", b.Html);
+			b.Get("/DraroRo/VELVALIO/Includes/SizeTableCaller.aspx");
+			b.Press("WizFooter1$CloseButton");
 			StringAssert.DoesNotContain("WizFooter1", b.Html);
 		}
 

@@ -111,12 +111,12 @@ namespace FenmeFen.Tests
 		[Test]
 		public void UpdateCacheRequestsTheUncachedPackage()
 		{
-			Sql("UPDATE UP_Packages SET Cached = 0 WHERE PackageID = 'T003-P1'");
+			Sql("UPDATE UP_Packages SET Cached = 0 WHERE PackageID IN ('T003-P1', 'T003-P2')");
 			Browser b = ToCacheStatus();
 			StringAssert.Contains("Click Update Cache", b.Html);
 			b.Press("WizFooter1$CacheButton");
 			StringAssert.Contains("Now requesting the remaining packages.", b.Html);
-			Assert.AreEqual(1, Convert.ToInt32(Sql("SELECT Cached FROM UP_Packages WHERE PackageID = 'T003-P1'")));
+			Assert.AreEqual(2, Convert.ToInt32(Sql("SELECT SUM(Cached) FROM UP_Packages WHERE PackageID IN ('T003-P1', 'T003-P2')")));
 		}
 
 		[Test]
@@ -159,6 +159,7 @@ namespace FenmeFen.Tests
 			Browser b = ToOptions();
 			b.Press("WizFooter1$NextButton");
 			StringAssert.IsMatch("T003 Patch A.*T003 Patch B", Regex.Replace(b.Html, "\\s+", " "));
+			StringAssert.DoesNotContain("</script>}", b.Html);
 			string[] boxes = b.Names("dgSPackages\\$ctl\\d+\\$cbxSelection");
 			b.Post(boxes[1], "on", "FirstButton.x", "1", "FirstButton.y", "1");
 			StringAssert.IsMatch("T003 Patch B.*T003 Patch A", Regex.Replace(b.Html, "\\s+", " "));
@@ -176,6 +177,7 @@ namespace FenmeFen.Tests
 			Browser b = ToOptions();
 			b.Press("WizFooter1$NextButton");
 			b.Press("WizFooter1$NextButton");
+			StringAssert.Contains("id=\"DeployMessage\">\r\nThe download", b.Html);
 			b.Post("DeployNoteOption", "Notify", "DeployMessage", "Patching now", "WizFooter1$NextButton", "x");
 			StringAssert.Contains("Notify", b.Label("DeployNoteInfo"));
 			Assert.AreEqual("2", b.Label("PackageTotal").Trim());
@@ -189,6 +191,7 @@ namespace FenmeFen.Tests
 			b.Press("WizFooter1$FinishButton");
 			MatchCollection ids = Regex.Matches(b.Html, "TaskID=\"([^\"]+)\"");
 			Assert.AreEqual(2, ids.Count);
+			Assert.Less(b.Html.IndexOf("</script>"), b.Html.IndexOf("<form"));
 			StringAssert.Contains(ids[0].Groups[1].Value, b.Html.Substring(b.Html.IndexOf("</tr>")));
 			Assert.AreEqual("T003 T003 Patch A", Sql("SELECT Name FROM UP_Deployments WHERE DeploymentID = @p0", ids[0].Groups[1].Value));
 			Assert.AreEqual(3, Convert.ToInt32(Sql("SELECT COUNT(*) FROM UP_DeploymentAgents WHERE DeploymentID = @p0", ids[1].Groups[1].Value)));
@@ -200,6 +203,7 @@ namespace FenmeFen.Tests
 			b.Press("WizFooter1$NextButton");
 			b.Post("LicenseGrid$ctl00$rblLicense", "ACCEPT", "rdlDisclaimer", "ACCEPT", "rdlEULA", "ACCEPT", "WizFooter1$NextButton", "x");
 			Assert.AreEqual("T003 {Package Name}", b.Fields()["txtDeployName"]);
+			StringAssert.Contains("id=\"txtNotes\">\r\nCreated by ", b.Html);
 		}
 
 		[Test]

@@ -8,8 +8,8 @@
 <asp:Table id="DeployNoteTable" runat="server"><asp:TableRow><asp:TableCell>
 <asp:RadioButtonList id="DeployNoteOption" runat="server" AutoPostBack="true" RepeatDirection="Horizontal"><asp:ListItem Value="Notify">Notify the users</asp:ListItem><asp:ListItem Value="DoNotNotify">Do not notify the users</asp:ListItem></asp:RadioButtonList>
 </asp:TableCell></asp:TableRow></asp:Table>
+<p><asp:Label id="DeployMessageLabel" runat="server">Message:</asp:Label> <asp:TextBox id="DeployMessage" runat="server" TextMode="MultiLine" Rows="3" Columns="60" /></p>
 <asp:Table id="DeployNotifyUsersTable" runat="server">
-<asp:TableRow><asp:TableCell><asp:Label id="DeployMessageLabel" runat="server">Message:</asp:Label></asp:TableCell><asp:TableCell><asp:TextBox id="DeployMessage" runat="server" TextMode="MultiLine" Rows="3" Columns="60" /></asp:TableCell></asp:TableRow>
 <asp:TableRow><asp:TableCell><asp:Label id="DeployTimeoutLabel" runat="server">Time out:</asp:Label></asp:TableCell><asp:TableCell><asp:RadioButton id="DeployAgentTimeout" runat="server" GroupName="DeployTimeout" AutoPostBack="true" Text="Use the agent's setting" />
 <asp:RadioButton id="DeployCustomTimeout" runat="server" GroupName="DeployTimeout" AutoPostBack="true" Text="After" /> <asp:TextBox id="DeployCustomTimeoutMinutes" runat="server" Columns="4" /> minutes</asp:TableCell></asp:TableRow>
 <asp:TableRow><asp:TableCell /><asp:TableCell><asp:CheckBox id="DeployAllowSnooze" runat="server" AutoPostBack="true" Text="Allow the users to snooze" /></asp:TableCell></asp:TableRow>
@@ -26,8 +26,8 @@
 <asp:Table id="RebootNoteTable" runat="server"><asp:TableRow><asp:TableCell>
 <asp:RadioButtonList id="RebootNoteOption" runat="server" AutoPostBack="true" RepeatDirection="Horizontal"><asp:ListItem Value="Notify">Notify the users</asp:ListItem><asp:ListItem Value="DoNotNotify">Do not notify the users</asp:ListItem></asp:RadioButtonList>
 </asp:TableCell></asp:TableRow></asp:Table>
+<p><asp:Label id="RebootMessageLabel" runat="server">Message:</asp:Label> <asp:TextBox id="RebootMessage" runat="server" TextMode="MultiLine" Rows="3" Columns="60" /></p>
 <asp:Table id="RebootNotifyUsersTable" runat="server">
-<asp:TableRow><asp:TableCell><asp:Label id="RebootMessageLabel" runat="server">Message:</asp:Label></asp:TableCell><asp:TableCell><asp:TextBox id="RebootMessage" runat="server" TextMode="MultiLine" Rows="3" Columns="60" /></asp:TableCell></asp:TableRow>
 <asp:TableRow><asp:TableCell><asp:Label id="RebootTimeoutLabel" runat="server">Time out:</asp:Label></asp:TableCell><asp:TableCell><asp:RadioButton id="RebootAgentTimeout" runat="server" GroupName="RebootTimeout" AutoPostBack="true" Text="Use the agent's setting" />
 <asp:RadioButton id="RebootCustomTimeout" runat="server" GroupName="RebootTimeout" AutoPostBack="true" Text="After" /> <asp:TextBox id="RebootCustomTimeoutMinutes" runat="server" Columns="4" /> minutes</asp:TableCell></asp:TableRow>
 <asp:TableRow><asp:TableCell /><asp:TableCell><asp:CheckBox id="RebootAllowSnooze" runat="server" AutoPostBack="true" Text="Allow the users to snooze" /></asp:TableCell></asp:TableRow>

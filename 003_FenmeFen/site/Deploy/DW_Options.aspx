@@ -20,9 +20,8 @@
 <asp:TableCell><asp:Label id="SuspendOnFailureLabel" runat="server">Suspend the deployment on a failure</asp:Label></asp:TableCell></asp:TableRow>
 <asp:TableRow><asp:TableCell /><asp:TableCell><asp:CheckBox id="PatchThePatchedCheckbox" runat="server" /></asp:TableCell>
 <asp:TableCell><asp:Label id="PatchThePatchedLabel" runat="server">Deploy again to computers already patched</asp:Label></asp:TableCell></asp:TableRow>
-<asp:TableRow><asp:TableCell><asp:Label id="lblNotes" runat="server">Notes:</asp:Label></asp:TableCell>
-<asp:TableCell ColumnSpan="2"><asp:TextBox id="txtNotes" runat="server" TextMode="MultiLine" Rows="4" Columns="60" /> <asp:Label id="NotesError" runat="server" ForeColor="Red" /></asp:TableCell></asp:TableRow>
 </asp:Table>
+<p><asp:Label id="lblNotes" runat="server">Notes:</asp:Label> <asp:TextBox id="txtNotes" runat="server" TextMode="MultiLine" Rows="4" Columns="60" /> <asp:Label id="NotesError" runat="server" ForeColor="Red" /></p>
 <div style="display:none"><asp:Label id="DeployID" runat="server" /><asp:Label id="HelpLocation" runat="server" /><asp:Label id="SavedDeployTo" runat="server" /></div>
 <wiz:Footer id="WizFooter1" runat="server" />
 </form></body></html>

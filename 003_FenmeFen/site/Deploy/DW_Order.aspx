@@ -3,7 +3,7 @@
 <%@ Register TagPrefix="wiz" TagName="Footer" Src="wizfooter.ascx" %>
 <html><head><title>Deployment Wizard</title><script>function OrderItemCheck(box) { var row = box.parentNode; while (row && row.tagName != "TR") row = row.parentNode; if (row) row.style.backgroundColor = box.checked ? "LightSteelBlue" : ""; }</script></head>
 <body><form runat="server">
-<wiz:Header id="WizHeader1" runat="server" /></script>}
+<wiz:Header id="WizHeader1" runat="server" />
 <asp:ImageButton id="FirstButton" runat="server" ImageUrl="/images/icons/first.gif" AlternateText="First" />
 <asp:ImageButton id="UpButton" runat="server" ImageUrl="/images/icons/up.gif" AlternateText="Up" />
 <asp:ImageButton id="DownButton" runat="server" ImageUrl="/images/icons/down.gif" AlternateText="Down" />

@@ -1,9 +1,9 @@
 <%@ Page Language="c#" AutoEventWireup="false" Inherits="FenmeFen.VELVALIO.Web.DW_Summary" %>
 <%@ Register TagPrefix="wiz" TagName="Header" Src="wizheader.ascx" %>
 <%@ Register TagPrefix="wiz" TagName="Footer" Src="wizfooter.ascx" %>
-<html><head><title>Deployment Wizard</title><script>function OpenWin(url) { window.open(url, "_blank"); </head>
+<html><head><title>Deployment Wizard</title><script>function OpenWin(url) { window.open(url, "_blank"); }</script></head>
 <body><form runat="server">
-<wiz:Header id="WizHeader1" runat="server" /></script>}
+<wiz:Header id="WizHeader1" runat="server" />
 <p><asp:Label id="Create" runat="server" /></p>
 <p>Deployment name: <asp:Label id="DeploymentName" runat="server" /></p>
 <table>

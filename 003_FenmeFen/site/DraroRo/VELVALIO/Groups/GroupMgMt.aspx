@@ -1,7 +1,7 @@
 <%@ Page Language="c#" AutoEventWireup="false" Inherits="DraroRo.VELVALIO.Groups.GroupMgMt" %>
 <html><head><title>Advanced Group Management</title>
 <script type="text/javascript">
-function ValidateDesc() { return true; }
+function ValidateDesc() { var name = document.getElementById('tbGroupName'); if (name && name.value == '') { alert('Please enter a group name.'); return false; } return true; }
 function ShowStatus() { document.getElementById('divStatus').style.display = 'block'; }
 function CloseWin() { self.close(); }
 </script></head>

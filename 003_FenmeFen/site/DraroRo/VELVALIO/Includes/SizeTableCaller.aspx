@@ -4,7 +4,7 @@
 void Page_Load(object sender, EventArgs e)
 {
 	System.Data.DataTable sizes = (System.Data.DataTable)Context.Items["NewColumnSizeTable"];
-	if (sizes != null || IsPostBack)
+	if (sizes != null || PreviousPage != null)
 	{
 		dgSizes.DataSource = sizes;
 		dgSizes.DataBind();

@@ -67,8 +67,7 @@ namespace DraroRo.VELVALIO.Includes
 		private void FetchValues()
 		{
 			string firstpage;
-			// Mono's Server.Transfer sets Request.Path to this page; RawUrl stays the caller's.
-			firstpage= Request.RawUrl;
+			firstpage= Request.FilePath;
 			lblRequestLocation.Text = firstpage;
 
 			dgSelected = (DataGrid)this.Context.Items["SizeGrid"];
