@@ -8,6 +8,9 @@ CREATE TABLE IF NOT EXISTS InventoryTypes (
 );
 INSERT IGNORE INTO InventoryTypes (id, name) VALUES (1, 'Operating System'), (2, 'Software'), (3, 'Hardware'), (4, 'Service');
 
+-- The release of the whole system, answered by PlusVersion and VersionInfo.
+INSERT IGNORE INTO SystemConfig (SystemConfig_Name, SystemConfig_Value) VALUES ('PLUS_Version', '6.2.0.35');
+
 -- One row per item an agent reported; Detail is the service name or the device class.
 CREATE TABLE IF NOT EXISTS AgentInventory (
 	ItemID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,

@@ -187,8 +187,6 @@ namespace AgentCenter.Tests
 		[Test]
 		public void VersionInfoWithThePlusVersion()
 		{
-			if (Call("PlusVersion", "").InnerText == "")
-				Sql("CALL sp_SystemConfig_SaveConfigItem('PLUS_Version', '6.2.0.35')");
 			string plus = Call("PlusVersion", "").InnerText;
 			XmlElement r = Node("VersionInfo", "<version>1</version>");
 			Assert.AreEqual("ok", r.GetAttribute("status"));
