@@ -5,8 +5,8 @@ source "$(dirname "$0")/scripts/env.sh"
 source "$ROOT/stubs/SqlServer/service.sh"
 install_packages
 dotnet build "$ROOT/Program.sln" -nologo -v q || exit 1
-setup
 rm -rf "$ROOT/var/eventlog"
+setup
 stop_all() { web_stop; updateserver_stop; sqlserver_stop; }
 trap stop_all EXIT
 sqlserver_start fresh || exit 1

@@ -28,7 +28,19 @@ UPD="mono $ROOT/stubs/UpdateServer/bin/UpdateServer.exe"
 reg_put "$S/draroro update" Port 8014
 reg_put "$S/draroro update" ImagePath "$UPD service 8014"
 reg_put "$S/w3svc" Port 8013
-reg_put "$S/w3svc" ImagePath "$UPD isapi 8013"
+reg_put "$S/w3svc" ImagePath "$UPD isapi 8013 $ROOT/var/updateserver.pfx"
 reg_put "$S/iisadmin" Port 8013
 reg_put "$S/mssqlserver" Port 1433
 reg_put "$S/sqlserveragent" Port 1433
+
+# The certificate of the outside hosts 013 names, which the update server stand-in (isapi) answers over TLS
+# after a proxy's CONNECT; Mono trusts it from the user's store. Its subject is new each time, as Mono's
+# store keeps one certificate per subject.
+C="$ROOT/var/updateserver"
+if [ ! -f "$C.pfx" ]; then
+	openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=www.draroro.com/OU=update server stand-in $(date +%s)" \
+		-addext "subjectAltName=DNS:www.draroro.com,DNS:update.draroro.com" -keyout "$C.key" -out "$C.crt" 2>/dev/null
+	openssl pkcs12 -export -in "$C.crt" -inkey "$C.key" -passout pass: -out "$C.pfx" \
+		-keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1	# the PKCS#12 forms Mono reads
+	cert-sync --user "$C.crt" >/dev/null
+fi

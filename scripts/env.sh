@@ -17,6 +17,8 @@ install_packages() {
 	command -v xvfb-run >/dev/null || need="$need xvfb xauth"
 	[ -e /etc/gss/mech.d/mech.ntlmssp.conf ] || need="$need gss-ntlmssp"
 	[ -e /usr/lib/libgdiplus.so ] || [ -e /usr/lib/libgdiplus.so.0 ] || need="$need libgdiplus"
+	command -v openssl >/dev/null || need="$need openssl"
+	command -v cert-sync >/dev/null || need="$need ca-certificates-mono"
 	if [ -n "$need" ]; then
 		apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $need >/dev/null
 	fi
@@ -35,7 +37,7 @@ reg_put() { # key (under LocalMachine, lower case, / separated) name value
 }
 
 setup() {
-	mkdir -p "$ROOT/var/log" "$ROOT/var/run/sites" "$ROOT/var/eventlog"
+	mkdir -p "$ROOT/var/log" "$ROOT/var/run/sites" "$ROOT/var/eventlog/Application/Application"	# Windows' own Application log
 	reg_put software/draroro.com/gravitix sNetConnect "$CONN"
 	source "$ROOT/013_DalriVan/setup.sh"
 }
@@ -74,7 +76,7 @@ web_start() {
 # The update server that 013 checks: its web side (8013) and its Windows service (8014), both stand-ins.
 updateserver_start() {
 	updateserver_stop
-	mono "$ROOT/stubs/UpdateServer/bin/UpdateServer.exe" isapi 8013 >>"$ROOT/var/log/updateserver.log" 2>&1 &
+	mono "$ROOT/stubs/UpdateServer/bin/UpdateServer.exe" isapi 8013 "$ROOT/var/updateserver.pfx" >>"$ROOT/var/log/updateserver.log" 2>&1 &
 	mono "$ROOT/stubs/UpdateServer/bin/UpdateServer.exe" service 8014 >>"$ROOT/var/log/updateserver.log" 2>&1 &
 }
 

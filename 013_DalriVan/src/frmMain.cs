@@ -1802,6 +1802,8 @@ namespace DalriVan
 					//Now run the update
 					RunCommandLine(Flags);
 				}
+				//Mono does not close a disabled form
+				this.Enabled = true;
 				this.Invoke(new MethodInvoker(this.Close));
 				this.Dispose();
 				return;
@@ -2998,7 +3000,7 @@ namespace DalriVan
 			this.Text = "DraroRo Update Server Diagnostic Tool";
 			this.Resize += new System.EventHandler(this.frmMain_Resize);
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.frmMain_Closing);
-			this.Load += new System.EventHandler(this.frmMain_Load);
+			this.Shown += new System.EventHandler(this.frmMain_Shown);
 			this.tbMain.ResumeLayout(false);
 			this.tabPage1.ResumeLayout(false);
 			this.groupBox1.ResumeLayout(false);
@@ -3131,7 +3133,7 @@ namespace DalriVan
 		}
 		#endregion
 
-		private void frmMain_Load(object sender, System.EventArgs e)
+		private void frmMain_Shown(object sender, System.EventArgs e)
 		{
 			StartupThread = new Thread(new ThreadStart(LoadFormThread));
 			StartupThread.Start();

@@ -1,6 +1,6 @@
 # Starts and stops the SQL Server stand-in: MariaDB (data in var/mariadb) and the TDS listener on
 # 127.0.0.1:1433 (stubs/SqlServer). Sourced by test.sh and start.sh; the listener must be built first.
-#   sqlserver_start fresh   drops and reloads the databases PLUS and msdb from db/*.sql
+#   sqlserver_start fresh   drops and reloads the databases msdb (msdb.sql) and PLUS (db/*.sql)
 #   sqlserver_start keep    keeps the data under var/ (loads db/*.sql only into a new data dir)
 #   sqlserver_stop
 SQLSERVER_ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")/../.." && pwd)"
@@ -39,7 +39,7 @@ sqlserver_start() {
 	fi
 	if ! sqlserver_sql -e "USE PLUS" >/dev/null 2>&1; then
 		sqlserver_sql -e "CREATE DATABASE IF NOT EXISTS PLUS; CREATE DATABASE IF NOT EXISTS msdb;" || return 1
-		for f in "$SQLSERVER_ROOT"/db/*.sql; do
+		for f in "$SQLSERVER_ROOT/stubs/SqlServer/msdb.sql" "$SQLSERVER_ROOT"/db/*.sql; do
 			[ -f "$f" ] || continue
 			sqlserver_sql PLUS <"$f" || { echo "error loading $f" >&2; return 1; }
 		done

@@ -1,18 +1,26 @@
 // Stand-in for the update server's side of 013 (DalriVan), run on this machine:
-//   UpdateServer.exe isapi <port>   the IIS site with the gravitixISAPI.dll extension under /update/
+//   UpdateServer.exe isapi <port> <pfx file>
+//                                   the IIS site with the gravitixISAPI.dll extension under /update/
 //                                   (action=test, action=sql, Action=GetCounter&Counter=..., and
-//                                   action=register for a subscribing agent), the /gravitix/ folder,
-//                                   and, for requests sent to it as a proxy, the outside web sites.
+//                                   action=register for a subscribing agent, also as the outside
+//                                   subscription hosts), the /gravitix/ folder, and, for requests sent
+//                                   to it as a proxy, the outside web sites; a proxy's CONNECT to one
+//                                   of them is answered over TLS with the certificate that setup makes
+//                                   for the hosts 013 names (<pfx file>).
 //   UpdateServer.exe service <port> the "DraroRo Update" service: it carries out the SQL Agent job
 //                                   "PLUS: Register Server Agent" (started by msdb..sp_start_job) by
 //                                   registering the SubAgent with the subscription host (SystemConfig
-//                                   SubHostURL) and writing HKLM\SOFTWARE\DraroRo.com\Gravitix\SubAgent.
+//                                   SubHostURL, through the proxy in Discovery Agent\Proxy) and writing
+//                                   HKLM\SOFTWARE\DraroRo.com\Gravitix\SubAgent.
 // Both read the connection string from HKLM\SOFTWARE\DraroRo.com\Gravitix sConnect.
 using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.IO;
 using System.Net;
+using System.Net.Security;
+using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.Xml;
@@ -24,11 +32,23 @@ class UpdateServer
 	static int FailedCount = 0;
 	static int ThreadCount = 0;
 	static bool Running = true;
+	static X509Certificate2 Certificate;
+	static int Inner;
 
 	static int Main(string[] args)
 	{
 		HttpListener listener = new HttpListener();
-		listener.Prefixes.Add("http://*:" + args[1] + "/");
+		Inner = int.Parse(args[1]);
+		if (args[0] == "isapi")
+		{
+			// Front takes the port and hands every connection on to the listener on port + 10000.
+			Certificate = new X509Certificate2(args[2]);
+			TcpListener front = new TcpListener(IPAddress.Any, Inner);
+			front.Start();
+			Inner += 10000;
+			new Thread(new ParameterizedThreadStart(Accept)).Start(front);
+		}
+		listener.Prefixes.Add("http://*:" + Inner + "/");
 		listener.Start();
 		if (args[0] == "service")
 		{
@@ -51,6 +71,66 @@ class UpdateServer
 		}
 		listener.Stop();
 		return 0;
+	}
+
+	static void Accept(object front)
+	{
+		while (true)
+		{
+			new Thread(new ParameterizedThreadStart(Front)).Start(((TcpListener)front).AcceptTcpClient());
+		}
+	}
+
+	// A proxy's CONNECT is answered and its tunnel taken over TLS; then the requests go to the listener
+	// and its answers back, as on a plain connection.
+	static void Front(object state)
+	{
+		TcpClient client = (TcpClient)state;
+		TcpClient inner = new TcpClient();
+		try
+		{
+			inner.Connect(IPAddress.Loopback, Inner);
+			Stream stream = client.GetStream();
+			MemoryStream head = new MemoryStream();
+			int b = 0;
+			while (!Encoding.ASCII.GetString(head.ToArray()).EndsWith("\r\n\r\n") && (b = stream.ReadByte()) != -1)
+			{
+				head.WriteByte((byte)b);
+			}
+			if (Encoding.ASCII.GetString(head.ToArray()).StartsWith("CONNECT "))
+			{
+				byte[] ok = Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n");
+				stream.Write(ok, 0, ok.Length);
+				SslStream ssl = new SslStream(stream);
+				ssl.AuthenticateAsServer(Certificate);
+				stream = ssl;
+			}
+			else
+			{
+				inner.GetStream().Write(head.ToArray(), 0, (int)head.Length);
+			}
+			new Thread(new ParameterizedThreadStart(Pipe)).Start(new object[] {inner.GetStream(), stream, client, inner});
+			Pipe(new object[] {stream, inner.GetStream(), client, inner});
+		}
+		catch
+		{
+			client.Close();
+			inner.Close();
+		}
+	}
+
+	static void Pipe(object state)
+	{
+		object[] ends = (object[])state;
+		try
+		{
+			((Stream)ends[0]).CopyTo((Stream)ends[1]);
+		}
+		catch
+		{
+		}
+		((TcpClient)ends[2]).Close();
+		((TcpClient)ends[3]).Close();
 	}
 
 	static string Registry(string key, string name)
@@ -130,17 +210,17 @@ class UpdateServer
 		Interlocked.Increment(ref ThreadCount);
 		try
 		{
-			if (request.Url.Host != "127.0.0.1" && request.Url.Host != "localhost")
+			if (path == "/update/gravitixisapi.dll" && request.QueryString["action"] == "register")
+			{
+				Answer(context, 200, "<Agent><AgentID>" + Guid.NewGuid() + "</AgentID></Agent>");
+			}
+			else if (request.Url.Host != "127.0.0.1" && request.Url.Host != "localhost")
 			{
 				Answer(context, 200, "<html><body>" + request.Url.Host + "</body></html>");
 			}
 			else if (path == "/" || path == "/update/")
 			{
 				Answer(context, 200, "<html><body>PLUS Update Server</body></html>");
-			}
-			else if (path == "/update/gravitixisapi.dll" && request.QueryString["action"] == "register")
-			{
-				Answer(context, 200, "<Agent><AgentID>" + Guid.NewGuid() + "</AgentID></Agent>");
 			}
 			else if (path == "/update/gravitixisapi.dll" || path == "/gravitix/")
 			{
@@ -243,7 +323,7 @@ class UpdateServer
 		try
 		{
 			WebClient client = new WebClient();
-			client.Proxy = null;
+			client.Proxy = new WebProxy(Registry("Discovery Agent", "Proxy"), true);
 			XmlDocument doc = new XmlDocument();
 			doc.LoadXml(client.DownloadString(Config("SubHostURL") + "gravitixISAPI.dll?action=register&AgentName=" + Environment.MachineName));
 			key.SetValue("AccountID", Registry("Gravitix\\Agent", "AccountID"));

@@ -69,7 +69,7 @@ public class DalriVanTests
 	{
 		Assert.AreEqual(Sql("SELECT SystemConfig_Value FROM SystemConfig WHERE SystemConfig_Name = 'SerialNumber'", null, null), Field<TextBox>("txtSerial").Text);
 		Assert.AreEqual("http://127.0.0.1:8013", Field<TextBox>("txtHost").Text);
-		StringAssert.Contains("MariaDB", Field<Label>("lblSQLVer").Text);
+		Assert.AreEqual("SQL Version: " + Sql("EXEC spPLUS_GetSQLType", null, null), Field<Label>("lblSQLVer").Text);
 	}
 
 	[Test]
@@ -87,6 +87,7 @@ public class DalriVanTests
 		Validate("rdoWeb");
 		Assert.AreEqual("Success", Row("Web Request: PLUS_Agent ISAPI SQL Test").SubItems[1].Text);
 		Assert.AreEqual("Success", Row("Web Request: Anonymous HEAD Request to gravitix/").SubItems[1].Text);
+		Assert.AreEqual("Success", Row("Web Request: Contact https://www.draroro.com/").SubItems[1].Text);
 		Validate("rdoWindows");
 		Assert.AreEqual("Success", Row("Windows Services: MSSQLSERVER").SubItems[1].Text);
 		Assert.AreEqual("Success", Row("Windows Disk: PLUS Free Space").SubItems[1].Text);
@@ -136,14 +137,14 @@ public class DalriVanTests
 	{
 		Call("btnRefresh_Click", null, EventArgs.Empty);
 		Assert.AreEqual("25", Field<TextBox>("txtThreadLimit").Text);
-		Assert.That(int.Parse(Field<TextBox>("txtSuccess").Text), Is.GreaterThan(0));
+		Assert.AreEqual(Registry.LocalMachine.OpenSubKey("SOFTWARE\\DraroRo.com\\Update\\ISAPI").GetValue("ThreadLimitSP"), Field<TextBox>("txtThreadLimitSP").Text);
 		Call("btnStart_Click", null, EventArgs.Empty);
 		Assert.IsTrue(Field<Timer>("tmrThreadCount").Enabled);
 		Call("btnStart_Click", null, EventArgs.Empty);
 		Assert.IsFalse(Field<Timer>("tmrThreadCount").Enabled);
 	}
 
-	static void Headless(string host)
+	static int Headless(string host)
 	{
 		string exe = typeof(frmMain).Assembly.Location;
 		ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\" -r -h \"\\\"" + host + "\\\"\"");
@@ -151,12 +152,13 @@ public class DalriVanTests
 		info.WorkingDirectory = Path.GetTempPath();
 		Process p = Process.Start(info);
 		Assert.IsTrue(p.WaitForExit(240000), "headless run did not end");
+		return p.ExitCode;
 	}
 
 	[Test]
 	public void HeadlessHostChangeAndRollback()
 	{
-		Headless("http://127.0.0.1:8013/update/");
+		Assert.AreEqual(0, Headless("http://127.0.0.1:8013/update/"));
 		Assert.AreEqual("http://127.0.0.1:8013/update/", Sql("SELECT SystemConfig_Value FROM SystemConfig WHERE SystemConfig_Name = 'SubHostURL'", null, null));
 		Assert.AreEqual("http://127.0.0.1:8013/update/", Registry.LocalMachine.OpenSubKey("SOFTWARE\\DraroRo\\Update Server").GetValue("PLHOST"));
 		string agent = (string)Registry.LocalMachine.OpenSubKey("SOFTWARE\\DraroRo.com\\Gravitix\\SubAgent").GetValue("AgentID");
