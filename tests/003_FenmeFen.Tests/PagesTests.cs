@@ -16,7 +16,7 @@ namespace FenmeFen.Tests
 		const string Admin = "0B6D5C4A-1E2F-4A3B-9C8D-7E6F5A4B3C2D";
 		const string Rpt = "/DraroRo/VELVALIO/Reports/";
 
-		static object Sql(string sql, params object[] values)
+		internal static object Sql(string sql, params object[] values)
 		{
 			using (SqlConnection c = new SqlConnection(Db))
 			{

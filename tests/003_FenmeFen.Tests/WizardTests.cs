@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlClient;
 using System.Text.RegularExpressions;
 using NUnit.Framework;
 
@@ -10,32 +9,18 @@ namespace FenmeFen.Tests
 	[TestFixture]
 	public class WizardTests
 	{
-		const string Db = "Data Source=127.0.0.1;Initial Catalog=PLUS;User ID=plus;Password=plus";
-
-		static object Sql(string sql, params object[] values)
-		{
-			using (SqlConnection c = new SqlConnection(Db))
-			{
-				c.Open();
-				SqlCommand cmd = new SqlCommand(sql, c);
-				for (int i = 0; i < values.Length; i++)
-					cmd.Parameters.AddWithValue("@p" + i, values[i]);
-				return cmd.ExecuteScalar();
-			}
-		}
-
 		[OneTimeSetUp]
 		public void Data()
 		{
-			Sql("DELETE FROM UP_Agents WHERE OS = 'T003 OS'");
+			PagesTests.Sql("DELETE FROM UP_Agents WHERE OS = 'T003 OS'");
 			for (int i = 1; i <= 3; i++)
-				Sql("INSERT INTO UP_Agents (AgentID, AgentName, OS, Status) VALUES (@p0, @p1, 'T003 OS', 1)", "00000000-0000-0000-0003-00000000000" + i, "T003-PC" + i);
-			Sql("DELETE FROM UP_Packages WHERE VendorName = 'T003 Vendor'");
-			Sql("INSERT INTO UP_Packages (PackageID, PackageName, PackageDescription, VendorName, LicenseURL, ReportImpact, Cached) VALUES "
+				PagesTests.Sql("INSERT INTO UP_Agents (AgentID, AgentName, OS, Status) VALUES (@p0, @p1, 'T003 OS', 1)", "00000000-0000-0000-0003-00000000000" + i, "T003-PC" + i);
+			PagesTests.Sql("DELETE FROM UP_Packages WHERE VendorName = 'T003 Vendor'");
+			PagesTests.Sql("INSERT INTO UP_Packages (PackageID, PackageName, PackageDescription, VendorName, LicenseURL, ReportImpact, Cached) VALUES "
 				+ "('T003-P1', 'T003 Patch A', 'first', 'T003 Vendor', '/Deploy/License/1033/eula.htm', 3, 0), "
 				+ "('T003-P2', 'T003 Patch B', 'second', 'T003 Vendor', NULL, 2, 1), ('T003-P3', 'T003 Patch C', 'third', 'T003 Vendor', NULL, 1, 1)");
-			Sql("DELETE FROM UP_PackageResults WHERE PackageID LIKE 'T003-%'");
-			Sql("INSERT INTO UP_PackageResults (AgentID, PackageID, Applicable) SELECT UPPER(CAST(a.AgentID AS CHAR(36))), p.PackageID, 1 "
+			PagesTests.Sql("DELETE FROM UP_PackageResults WHERE PackageID LIKE 'T003-%'");
+			PagesTests.Sql("INSERT INTO UP_PackageResults (AgentID, PackageID, Applicable) SELECT UPPER(CAST(a.AgentID AS CHAR(36))), p.PackageID, 1 "
 				+ "FROM UP_Agents a, UP_Packages p WHERE a.OS = 'T003 OS' AND p.VendorName = 'T003 Vendor'");
 		}
 
@@ -111,12 +96,12 @@ namespace FenmeFen.Tests
 		[Test]
 		public void UpdateCacheRequestsTheUncachedPackage()
 		{
-			Sql("UPDATE UP_Packages SET Cached = 0 WHERE PackageID IN ('T003-P1', 'T003-P2')");
+			PagesTests.Sql("UPDATE UP_Packages SET Cached = 0 WHERE PackageID IN ('T003-P1', 'T003-P2')");
 			Browser b = ToCacheStatus();
 			StringAssert.Contains("Click Update Cache", b.Html);
 			b.Press("WizFooter1$CacheButton");
 			StringAssert.Contains("Now requesting the remaining packages.", b.Html);
-			Assert.AreEqual(2, Convert.ToInt32(Sql("SELECT SUM(Cached) FROM UP_Packages WHERE PackageID IN ('T003-P1', 'T003-P2')")));
+			Assert.AreEqual(2, Convert.ToInt32(PagesTests.Sql("SELECT SUM(Cached) FROM UP_Packages WHERE PackageID IN ('T003-P1', 'T003-P2')")));
 		}
 
 		[Test]
@@ -193,8 +178,8 @@ namespace FenmeFen.Tests
 			Assert.AreEqual(2, ids.Count);
 			Assert.Less(b.Html.IndexOf("</script>"), b.Html.IndexOf("<form"));
 			StringAssert.Contains(ids[0].Groups[1].Value, b.Html.Substring(b.Html.IndexOf("</tr>")));
-			Assert.AreEqual("T003 T003 Patch A", Sql("SELECT Name FROM UP_Deployments WHERE DeploymentID = @p0", ids[0].Groups[1].Value));
-			Assert.AreEqual(3, Convert.ToInt32(Sql("SELECT COUNT(*) FROM UP_DeploymentAgents WHERE DeploymentID = @p0", ids[1].Groups[1].Value)));
+			Assert.AreEqual("T003 T003 Patch A", PagesTests.Sql("SELECT Name FROM UP_Deployments WHERE DeploymentID = @p0", ids[0].Groups[1].Value));
+			Assert.AreEqual(3, Convert.ToInt32(PagesTests.Sql("SELECT COUNT(*) FROM UP_DeploymentAgents WHERE DeploymentID = @p0", ids[1].Groups[1].Value)));
 			b.Get("/Deploy/DW_Intro.aspx?change=true&deploymentID=" + ids[0].Groups[1].Value);
 			b.Press("footer1$NextButton");
 			StringAssert.Contains("T003 OS</a> (3)", b.Html);
@@ -211,10 +196,10 @@ namespace FenmeFen.Tests
 		{
 			Browser b = ToCacheStatus();
 			string id = b.Label("DeployID");
-			Assert.AreEqual(2, Convert.ToInt32(Sql("SELECT COUNT(*) FROM UI_TempList WHERE ClientID = @p0 AND ListType = 'Package'", id)));
+			Assert.AreEqual(2, Convert.ToInt32(PagesTests.Sql("SELECT COUNT(*) FROM UI_TempList WHERE ClientID = @p0 AND ListType = 'Package'", id)));
 			b.Press("WizFooter1$CloseButton");
 			StringAssert.Contains("The deployment wizard is closed.", b.Html);
-			Assert.AreEqual(0, Convert.ToInt32(Sql("SELECT COUNT(*) FROM UI_TempList WHERE ClientID = @p0", id)));
+			Assert.AreEqual(0, Convert.ToInt32(PagesTests.Sql("SELECT COUNT(*) FROM UI_TempList WHERE ClientID = @p0", id)));
 		}
 	}
 }
