@@ -187,21 +187,30 @@ namespace Infragistics.WebUI.WebDropDown
 
 			w(" style='" + writeStyles(rp.Style));
 
-			// Inline CSS attributes are copied onto the table, and a height below 22 is raised to
-			// "22px". int.Parse throws for values with units, such as "30px".
+			// Inline CSS attributes are copied onto the table, and a pixel height below 22 is raised to
+			// "22px". A height that is missing or cannot be read as a unit is left as it is.
 			if(rp.combo.Attributes.CssStyle != null)
 			{
 				foreach(string key in rp.combo.Attributes.CssStyle.Keys)
 				{
+					string sHeight = rp.combo.Attributes.CssStyle[key];
 					if(key.ToLower(System.Globalization.CultureInfo.InvariantCulture) == "height")
 					{
-						int iHeight = int.Parse(rp.combo.Attributes[key]);
-						if(iHeight < 22)
+						System.Web.UI.WebControls.Unit uHeight;
+						try
 						{
-							rp.combo.Attributes[key] = "22px";
+							uHeight = new System.Web.UI.WebControls.Unit(sHeight);
+						}
+						catch (FormatException)
+						{
+							uHeight = System.Web.UI.WebControls.Unit.Empty;
+						}
+						if(uHeight.Type == System.Web.UI.WebControls.UnitType.Pixel && !uHeight.IsEmpty && uHeight.Value < 22)
+						{
+							sHeight = "22px";
 						}
 					}
-					w(key + ":" + rp.combo.Attributes.CssStyle[key] + ";");
+					w(key + ":" + sHeight + ";");
 				}
 			}
 
