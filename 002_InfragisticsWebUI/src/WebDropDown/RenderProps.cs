@@ -418,9 +418,9 @@ namespace Infragistics.WebUI.WebDropDown
 			object panelStyleViewState = ((IStateManager)PanelStyle).SaveViewState();
 			object editStyleViewState = ((IStateManager)EditStyle).SaveViewState();
 
-			// The whole state is dropped when only the panel or edit style changed; those two are
-			// saved only alongside one of the other three.
-			if (expandEffectsViewState != null || stateBagViewState != null || clientSideEventsViewState != null)
+			// The whole state is dropped only when none of the five parts has anything to save.
+			if (expandEffectsViewState != null || stateBagViewState != null || clientSideEventsViewState != null
+				|| panelStyleViewState != null || editStyleViewState != null)
 			{
 				object[] viewStateArray = new object[5];
 				viewStateArray[0] = stateBagViewState;
@@ -442,23 +442,23 @@ namespace Infragistics.WebUI.WebDropDown
 			{
 				((IStateManager)expandEffects).TrackViewState();
 			}
-			// Client events and both styles are told to track only when the state bag already
-			// exists.
+			// Client events and both styles are told to track whether or not the state bag
+			// exists yet.
 			if (_viewState != null)
 			{
 				((IStateManager)_viewState).TrackViewState();
-				if (clientSideEvents != null)
-				{
-					((IStateManager)clientSideEvents).TrackViewState();
-				}
-				if (panelStyle != null)
-				{
-					((IStateManager)panelStyle).TrackViewState();
-				}
-				if (editStyle != null)
-				{
-					((IStateManager)editStyle).TrackViewState();
-				}
+			}
+			if (clientSideEvents != null)
+			{
+				((IStateManager)clientSideEvents).TrackViewState();
+			}
+			if (panelStyle != null)
+			{
+				((IStateManager)panelStyle).TrackViewState();
+			}
+			if (editStyle != null)
+			{
+				((IStateManager)editStyle).TrackViewState();
 			}
 		}
 	}
