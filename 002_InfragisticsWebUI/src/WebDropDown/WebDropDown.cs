@@ -36,10 +36,10 @@ namespace Infragistics.WebUI.WebDropDown
 		ComboRendererBase renderer = null;
 
 		/// <summary>
-		/// Internal, so pages get an instance only through the framework or other code in this
-		/// assembly. The defaults give a 200x22 white inset box.
+		/// Public, so pages, the toolbox and the designer can create an instance. The defaults
+		/// give a 200x22 white inset box.
 		/// </summary>
-		internal WebDropDown() 
+		public WebDropDown() 
 		{
 			rp = new RenderProps();
 			rp.combo = this;
