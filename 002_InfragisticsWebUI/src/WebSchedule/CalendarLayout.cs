@@ -994,22 +994,23 @@ namespace Infragistics.WebUI.WebSchedule
 		/// all = true clears every stored property. all = false removes only the single-letter keys
 		/// "A" to "M", the cell, format, image, drop-down, grid, footer and title settings. Keys
 		/// "P" onward, the texts, dates and flags, and the two-character keys such as "A1" are
-		/// kept. Styles are reset either way. With no bag yet, nothing was ever set, and the styles
-		/// are left untouched too.
+		/// kept. Styles are reset either way. With no bag yet, only the styles are reset.
 		/// </summary>
 		private void Reset(bool all)
 		{ 
-			if(viewState == null) return;
-			if(all)
-				viewState.Clear();
-			else
+			if(viewState != null)
 			{
-				// The range relies on the key letters being in alphabetical order. Renumbering the
-				// ID constants changes which settings ResetAppearance clears.
-				for( char i='A'; i<='M'; i++)
+				if(all)
+					viewState.Clear();
+				else
 				{
-					string prop = ((char)i).ToString();
-					if(this.viewState[prop] != null) viewState.Remove(prop);
+					// The range relies on the key letters being in alphabetical order. Renumbering the
+					// ID constants changes which settings ResetAppearance clears.
+					for( char i='A'; i<='M'; i++)
+					{
+						string prop = ((char)i).ToString();
+						if(this.viewState[prop] != null) viewState.Remove(prop);
+					}
 				}
 			}
 			if(this.calendarStyle != null) this.calendarStyle.Reset(true);
@@ -1152,11 +1153,9 @@ namespace Infragistics.WebUI.WebSchedule
 		void IStateManager.TrackViewState()
 		{
 			isTrackingViewState = true;
-			// If the bag has not been created yet, the function returns here and existing styles
-			// are not told to track. Only styles created after this call pick up tracking, through
-			// CreateStyle.
-			if(viewState == null) return;
-			((IStateManager)this.ViewState).TrackViewState();
+			// If the bag has not been created yet, it is skipped here; the ViewState getter starts
+			// tracking when it creates the bag. Existing styles are told to track below.
+			if(viewState != null) ((IStateManager)this.viewState).TrackViewState();
 			if(this.calendarStyle != null) ((IStateManager)this.calendarStyle).TrackViewState();
 			if(this.dayHeaderStyle != null) ((IStateManager)this.DayHeaderStyle).TrackViewState();
 			if(this.dayStyle != null) ((IStateManager)this.DayStyle).TrackViewState();
