@@ -66,15 +66,15 @@ namespace Infragistics.WebUI.WebSchedule
 				if(dateChooser.Attributes.CssStyle != null){
 					foreach(string attribute in dateChooser.Attributes.CssStyle.Keys){
 						// A height below 22 is raised to 22px before the style is written, so the
-						// text box and button keep room. Int32.Parse throws if the value carries a
-						// unit suffix such as "px".
+						// text box and button keep room. The value may carry a unit suffix such as "px".
+						string styleValue = dateChooser.Attributes.CssStyle[attribute];
 						if(attribute.ToLower(System.Globalization.CultureInfo.InvariantCulture)=="height")
 						{
-							int height = Int32.Parse(dateChooser.Attributes[attribute]);
-							if(height<22)
-								dateChooser.Attributes[attribute] = "22px";
+							Unit height = Unit.Parse(styleValue, System.Globalization.CultureInfo.InvariantCulture);
+							if(height.Type == UnitType.Pixel && height.Value<22)
+								styleValue = "22px";
 						}
-						w(attribute+":"+(dateChooser.Attributes.CssStyle[attribute])+";");
+						w(attribute+":"+styleValue+";");
 					}
 				}
 		
