@@ -81,7 +81,7 @@ namespace Infragistics.WebUI.WebSchedule
 			sb.Append("\t\treturn this.editor.getMaxValue();\n");
 			sb.Append("\t}\n");
 			sb.Append("\tthis.setMinDate=function(date){\n");
-			sb.Append("\t\tthis.editor.setMinDate(date);\n");
+			sb.Append("\t\tthis.editor.setMinValue(date);\n");
 			sb.Append("\t\tig_ClientState.setPropertyValue(this.stateNode,\"MinDate\",date);\n");
 			sb.Append("\t}\n");
 			sb.Append("\tthis.getMinDate=function(){\n");
@@ -178,9 +178,9 @@ namespace Infragistics.WebUI.WebSchedule
 			sb.Append("\nigdrp_"+rp.Name +"_Props[12]=");
 			sb.Append( this.RenderStringArray(DateUtil.ConvertDateToStringArray(dateChooser.MaxDate)) + ";\n");
 			
-			// The label is placed inside single quotes without escaping, so a quote in the text
-			// ends the JavaScript string early.
-			sb.AppendFormat("\nigdrp_"+rp.Name +"_Props[13]='{0}';\n", dateChooser.NullDateLabel);
+			// The label is placed inside single quotes, so backslashes and quotes in the text
+			// are escaped.
+			sb.AppendFormat("\nigdrp_"+rp.Name +"_Props[13]='{0}';\n", dateChooser.NullDateLabel==null?null:dateChooser.NullDateLabel.Replace("\\","\\\\").Replace("'","\\'"));
 			sb.AppendFormat("\nigdrp_"+rp.Name +"_Props[14]='{0}';\n",((int)dateChooser.Format).ToString());
 
 			sb.Append(this.RenderClientSideEvents());
@@ -318,19 +318,19 @@ namespace Infragistics.WebUI.WebSchedule
 			{
 				foreach(string p in this.dateChooser.Attributes.CssStyle.Keys)
 				{
+					string styleValue = this.dateChooser.Attributes.CssStyle[p];
 					if(p.ToLower(CultureInfo.InvariantCulture)=="height")
 					{
-						// Parsing assumes a plain number; a value carrying a unit such as "30px"
-						// throws a FormatException.
-						int height =int.Parse(this.dateChooser.Attributes[p]);
+						// The value is read from the style and may carry a unit such as "30px".
+						Unit height = Unit.Parse(styleValue, CultureInfo.InvariantCulture);
 						// Heights below 22 are raised to 22px so the input and button still fit.
-						if(height<22 )
+						if(height.Type==UnitType.Pixel && height.Value<22 )
 						{
-							this.dateChooser.Attributes[p]="22px";
+							styleValue="22px";
 						}
 					}
 
-					this.w(p + ":" + this.dateChooser.Attributes.CssStyle[p]+";");
+					this.w(p + ":" + styleValue+";");
 				}
 			}
 			
