@@ -91,6 +91,7 @@ namespace DraroRo.VELVALIO.Includes
 			dtSize.Columns.Add("Width");
 			dtSize.Columns.Add("AutoSize");
 			dtSize.Columns.Add("TextEnabled");
+			int widthRow = dgTemp.Items.Count > 1 ? 1 : 0;
 			for (int col=0;col<dgTemp.Items[0].Cells.Count;col++)
 			{
 				bool isAutoSize=false;
@@ -98,8 +99,8 @@ namespace DraroRo.VELVALIO.Includes
 				DataRow dr = dtSize.NewRow();
 				dr.BeginEdit();
 				dr["Column Name"] = dtSelected.Columns[col].ColumnName;
-				dr["Width"] = dgTemp.Items[1].Cells[col].Width.Value;
-				if (dgTemp.Items[1].Cells[col].Width.Value.ToString()=="0")
+				dr["Width"] = dgTemp.Items[widthRow].Cells[col].Width.Value;
+				if (dgTemp.Items[widthRow].Cells[col].Width.Value.ToString()=="0")
 				{
 					isAutoSize=true;
 					isTextBoxEnabled=false;
