@@ -260,7 +260,7 @@ namespace DraroRo.VELVALIO.Reports.Components
 
 			//BUILD THE CURRENT HOUR STRING AS AN INT
 			if(CurrentHourString.Length > 0)
-				iNewHour = Convert.ToInt32(CurrentHourString);//Try to convert the hour string to an int
+				iNewHour = GetTime(CurrentHourString);//Try to convert the hour string to an int
 			else if(Clock12Flag) //Default to 12 for a Clock12Flag set to true
 				iNewHour= 12;
 			else //Default to 0 when Clock12Flag is false
