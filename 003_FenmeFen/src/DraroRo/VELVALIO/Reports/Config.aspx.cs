@@ -285,8 +285,11 @@ namespace DraroRo.VELVALIO.Reports
 				CurrentIndex = 0;
 			}
 
-			ControlType = ParamsTable.Rows[CurrentIndex]["AppControlName"].ToString();
-			ParamName = ParamsTable.Rows[CurrentIndex]["ParameterName"].ToString();
+			if(ParamsTable.Rows.Count > 0)
+			{
+				ControlType = ParamsTable.Rows[CurrentIndex]["AppControlName"].ToString();
+				ParamName = ParamsTable.Rows[CurrentIndex]["ParameterName"].ToString();
+			}
 
 			switch(ControlType)
 			{
