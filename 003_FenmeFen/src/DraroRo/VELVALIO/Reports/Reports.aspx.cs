@@ -109,7 +109,7 @@ namespace DraroRo.VELVALIO.Reports
 				dgReports.DataSource = dvReports;
 			}
 			else
-				dgReports.DataSource = UpdateDateTime(dtReports,UCFooter.PLUSLocalTimeSelected);
+				dgReports.DataSource = null;
 
 			//Having the complete recordset stored
 			Session.Add("ResultTable" + lblCID.Text, dtReports);
@@ -118,7 +118,7 @@ namespace DraroRo.VELVALIO.Reports
 			dgReports.DataBind();
 			
 			//Get 1st column name for default Sorting.  Always ASC during 1st sort.
-			if ((dtReports.Columns.Count > 0))
+			if ((dtReports != null && dtReports.Columns.Count > 0))
 			{	
 				SortColumn.Text = dtReports.Columns[0].ColumnName;
 				SortOrder.Text = "ASC";
