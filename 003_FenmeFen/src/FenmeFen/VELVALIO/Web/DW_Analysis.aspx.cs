@@ -71,14 +71,18 @@ namespace FenmeFen.VELVALIO.Web{
         private void Page_Load(object sender, EventArgs e) {
             PageFound = LinkPage.Text;
             StartPage = StartupPage.Text;
+            SqlConnString = ConfigurationSettings.AppSettings["plus"].ToString();
 
             if (!Page.IsPostBack) {
                 FetchValues();
+                ViewState["SelectedPackageID"] = SelectedPackageID;
+            }
+            else {
+                SelectedPackageID = Convert.ToString(ViewState["SelectedPackageID"]);
             }
             WizFooter1.BackClick += new BackClickDelegate(WizFooter1_BackClick);
             dgReportResults.PageIndexChanged += new DataGridPageChangedEventHandler(dgReportResults_Page) ;
             PaginationCount.TextChanged += new EventHandler(PageinationCount_Change) ;
-            SqlConnString = ConfigurationSettings.AppSettings["plus"].ToString();
             PkgObj = new PackageSelect(SqlConnString);
             GetData();
             
