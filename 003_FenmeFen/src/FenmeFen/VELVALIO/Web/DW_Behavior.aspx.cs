@@ -139,7 +139,7 @@ namespace FenmeFen.VELVALIO.Web
 				// either is missing, ToString throws.
 				UserObj.Account_ID = Session["Account_ID"].ToString();
 				UserObj.Contact_ID  = Session["Contact_ID"].ToString();
-				UserObj.SQLConnectionString = SqlConnString;
+				UserObj.SQLConnectionString = System.Configuration.ConfigurationSettings.AppSettings["plus"].ToString();
 				UserObj.FillProfile();
 				UserObj.Debug = Debug;
 				// Allows for long sessions
@@ -396,6 +396,18 @@ namespace FenmeFen.VELVALIO.Web
 			// The dataset is shared through the cache between the wizard pages of one deployment,
 			// keyed by DeployID.
 			dsDeployData = (DraroRo.PrivoRio.dsDeploy)Cache[DraroRo.PrivoRio.DWUtils.GetDSTitle(DeployID.Text)];
+			if (UserObj == null && (dsDeployData == null || dsDeployData.Tables["Packages"].Rows.Count == 0))
+			{
+				UserObj = (DraroRo.PrivoRio.UserProfile)Cache[DraroRo.PrivoRio.DWUtils.GetUserTitle(DeployID.Text)];
+				if (UserObj == null)
+				{
+					UserObj = new DraroRo.PrivoRio.UserProfile();
+					UserObj.Account_ID = Session["Account_ID"].ToString();
+					UserObj.Contact_ID  = Session["Contact_ID"].ToString();
+					UserObj.SQLConnectionString = SqlConnString;
+					UserObj.FillProfile();
+				}
+			}
 			if (dsDeployData == null)
 			{
 				if (PkgObj.FillDataSet(ref dsDeployData, Convert.ToInt32(DeployID.Text), UserObj.StartPage))
