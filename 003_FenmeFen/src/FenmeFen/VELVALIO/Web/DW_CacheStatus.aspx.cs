@@ -156,10 +156,15 @@ namespace FenmeFen.VELVALIO.Web
 			UserObj = (UserProfile)Cache[DWUtils.GetUserTitle(DeployID.Text)];
 			if(UserObj == null) 
 			{
+				if (Session["Account_ID"] == null || Session["Contact_ID"] == null) 
+				{ 
+					Response.Redirect("/ErrorMessages/InvalidAccess.asp"); 
+					Response.End(); 
+				} 
 				UserObj = new UserProfile();
 				UserObj.Account_ID = Session["Account_ID"].ToString();
 				UserObj.Contact_ID = Session["Contact_ID"].ToString();
-				UserObj.SQLConnectionString = SqlConnString;
+				UserObj.SQLConnectionString = ConfigurationSettings.AppSettings["plus"].ToString();
 				UserObj.FillProfile();
 				Cache.Insert(DWUtils.GetUserTitle(DeployID.Text), UserObj, null, System.Web.Caching.Cache.NoAbsoluteExpiration, new TimeSpan(0, 30, 0), System.Web.Caching.CacheItemPriority.AboveNormal, null);
 			}
@@ -169,7 +174,7 @@ namespace FenmeFen.VELVALIO.Web
 			this.PaginationCount.MaxLength = UserObj.MaxPaginationValue;
 
 			// Invalid access if Account or Contact ID not specified
-			if (Session["Contact_ID"].ToString().Length == 0 || Session["Contact_ID"].ToString() == null || ! Convert.ToBoolean(UserObj.UserSecurityAccess)) 
+			if (Session["Contact_ID"] == null || Session["Contact_ID"].ToString().Length == 0 || ! Convert.ToBoolean(UserObj.UserSecurityAccess)) 
 			{ 
 				Response.Redirect("/ErrorMessages/InvalidAccess.asp"); 
 				Response.End(); 
