@@ -290,7 +290,7 @@ namespace FenmeFen.VELVALIO.Web
 				if(iPos == -1)
 					result = Mesg;
 				else
-					result = Mesg.Substring(0,iPos-1) + " " + dtResult.ToString();
+					result = Mesg.Substring(0,Math.Max(iPos-1, 0)) + " " + dtResult.ToString();
 			}
 			return result;
 		}
@@ -309,7 +309,7 @@ namespace FenmeFen.VELVALIO.Web
 				if(pos == 0)
 					Message = LastContactDate.ToString() + Message.Substring(7);
 				else
-					Message = Message.Substring(0,pos) + LastContactDate.ToString() + Message.Substring(pos+8);
+					Message = Message.Substring(0,pos) + LastContactDate.ToString() + Message.Substring(Math.Min(pos+8, Message.Length));
 			}
 			else if(pos==0 && Message.Length ==7)
 				Message = LastContactDate.ToString();
@@ -506,9 +506,9 @@ namespace FenmeFen.VELVALIO.Web
 						OrderList.Add(dgGroups.Items[iCounter].BackColor);
 					}
 				}
-				// The item colours are stored in Application state, which all sessions share.
+				// The item colours are stored in Session state for the current user.
 				// OnCheckedChanged reads them back by item position to restore unchecked rows.
-				Application["[OrderGridColorList]"] = OrderList;
+				Session["[OrderGridColorList]"] = OrderList;
 
 				for (int iCounter = 0; iCounter < dgGroups.Items.Count; iCounter++)
 				{
@@ -559,7 +559,7 @@ namespace FenmeFen.VELVALIO.Web
 				ArrayList	OrderList = new ArrayList(); 
 				for (int iCounter = 0; iCounter < dgComputers.Items.Count; iCounter++)
 					OrderList.Add(dgComputers.Items[iCounter].BackColor);
-				Application["[OrderGridColorList]"] = OrderList;
+				Session["[OrderGridColorList]"] = OrderList;
 
 				for (int iCounter = 0; iCounter < dgComputers.Items.Count; iCounter++)
 				{
@@ -1204,7 +1204,7 @@ namespace FenmeFen.VELVALIO.Web
 		{
 			// OrderList is indexed by item position. It relies on the grid still holding the items
 			// whose colours BindGrid stored.
-			ArrayList OrderList = (ArrayList)Application["[OrderGridColorList]"];
+			ArrayList OrderList = (ArrayList)Session["[OrderGridColorList]"];
 			if(dgGroups.Visible)
 			{
 				for (int iCounter = 0; iCounter < dgGroups.Items.Count; iCounter++)
@@ -1368,8 +1368,8 @@ namespace FenmeFen.VELVALIO.Web
 			{
 				number = int.Parse(PaginationCount.Text);
 
-				// Zero is raised to 1. Text that does not parse reverts to the current page size.
-				if (number == 0)
+				// Zero or less is raised to 1. Text that does not parse reverts to the current page size.
+				if (number < 1)
 				{
 					number = 1;
 					PaginationCount.Text = number.ToString();
