@@ -72,6 +72,7 @@ namespace FenmeFen.VELVALIO.Web
 			// Page fields are rebuilt on every request, so StartPage is read back from the label
 			// that FetchValues filled on the first load.
 			StartPage = StartupPage.Text;
+			SqlConnString = System.Configuration.ConfigurationSettings.AppSettings["plus"].ToString();
 			// Context.Handler is the sending page only on the first request after a
 			// Server.Transfer, so the deployment ID is taken from it only when this is not a
 			// postback.
@@ -84,7 +85,6 @@ namespace FenmeFen.VELVALIO.Web
 			SummaryGrid.PageIndexChanged+=new DataGridPageChangedEventHandler(this.SummaryGrid_Page);
 			PaginationCount.TextChanged+=new EventHandler(this.PageinationCount_Change);
 
-			SqlConnString = System.Configuration.ConfigurationSettings.AppSettings["plus"].ToString();
 			PkgObj = new PackageSelect(SqlConnString);
 			// GetData runs on every request and reads the cached data set, so DeployID must
 			// already hold the ID, either from FetchValues or from view state.
@@ -178,12 +178,12 @@ namespace FenmeFen.VELVALIO.Web
 			PaginationCount.MaxLength = UserObj.MaxPaginationValue;			
 			ShowReboot = UserObj.ShowReboot;
 
-			string Contact_ID = Session["Contact_ID"].ToString();
+			string Contact_ID = Convert.ToString(Session["Contact_ID"]);
 			bool SecurityUser = Convert.ToBoolean(UserObj.UserSecurityAccess);
 
 			// Redirects away when the session has no contact or the profile lacks security access;
 			// Response.End stops the rest of the request.
-			if(Session["Contact_ID"].ToString().Length == 0 || Session["Contact_ID"].ToString() == null || !Convert.ToBoolean(UserObj.UserSecurityAccess))
+			if(Contact_ID == null || Contact_ID.Length == 0 || !Convert.ToBoolean(UserObj.UserSecurityAccess))
 			{	
 				Response.Redirect("/ErrorMessages/InvalidAccess.asp");
 				Response.End();
