@@ -175,7 +175,7 @@ namespace FenmeFen.VELVALIO.Web
                 UserObj = new UserProfile();
                 UserObj.Account_ID = Session["Account_ID"].ToString();
                 UserObj.Contact_ID = Session["Contact_ID"].ToString();
-                UserObj.SQLConnectionString = SqlConnString;
+                UserObj.SQLConnectionString = ConfigurationSettings.AppSettings["plus"].ToString();
                 UserObj.FillProfile();
                 // The profile is cached per deployment id with the same 30 minute sliding
                 // expiration as the wizard dataset.
