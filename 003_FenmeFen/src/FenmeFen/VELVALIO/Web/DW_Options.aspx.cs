@@ -144,7 +144,7 @@ namespace FenmeFen.VELVALIO.Web
 				UserObj = new UserProfile();
 				UserObj.Account_ID = Session["Account_ID"].ToString();
 				UserObj.Contact_ID = Session["Contact_ID"].ToString();
-				UserObj.SQLConnectionString = SqlConnString;
+				UserObj.SQLConnectionString = System.Configuration.ConfigurationSettings.AppSettings["plus"].ToString();
 				UserObj.FillProfile();
 				// A sliding 30 minute expiry means the profile stays cached while the wizard is in
 				// use and drops out after 30 idle minutes. The next load then rebuilds it from the
@@ -156,7 +156,7 @@ namespace FenmeFen.VELVALIO.Web
 			f = Convert.ToBoolean(UserObj.UserSecurityAccess);
 			// Access requires a non-empty Contact_ID and UserSecurityAccess being true. Otherwise
 			// the user is redirected, and Response.End stops the rest of the page.
-			if (((Session["Contact_ID"].ToString().Length == 0) || (Session["Contact_ID"].ToString() == null) || (f == false))) {
+			if (((Session["Contact_ID"] == null) || (Session["Contact_ID"].ToString().Length == 0) || (f == false))) {
 				Response.Redirect("/ErrorMessages/InvalidAccess.asp");
 				Response.End();
 			}
@@ -199,6 +199,7 @@ namespace FenmeFen.VELVALIO.Web
 			dsDeployData = (dsDeploy) Cache[DWUtils.GetDSTitle(DeployID.Text)];
 			if (dsDeployData == null){
 				dsDeployData = new dsDeploy();
+				if(UserObj == null){ FetchValues(); }
 				// When the cached DataSet has expired, FillDataSet sees an empty DeployData table
 				// and adds a default row. On a postback this means the user's edits are not copied
 				// in here; that only happens when PageDone calls FillDataSet again with the row
