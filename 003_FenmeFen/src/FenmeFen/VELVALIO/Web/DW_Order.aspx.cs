@@ -148,7 +148,7 @@ namespace FenmeFen.VELVALIO.Web
 
 				// A new deployment step starts with no remembered selection.
 				ArrayList	OrderSelectList = new ArrayList();
-				Application[ "[OrderSelectList]" ] = OrderSelectList;
+				Session[ "[OrderSelectList]" ] = OrderSelectList;
 
 				BindOrderGrid();
 			}
@@ -222,11 +222,11 @@ namespace FenmeFen.VELVALIO.Web
 			{
 				OrderGridColorList.Add(dgSPackages.Items[i].BackColor);
 			}
-			Application[ "[OrderGridColorList]" ] = OrderGridColorList;
+			Session[ "[OrderGridColorList]" ] = OrderGridColorList;
 
 			// Click/Reclick any items that were selected on paginatin change
-			ArrayList	OrderSelectList = (ArrayList)Application["[OrderSelectList]"];
-			// Re-checks and highlights the rows whose cell 7 text is in the shared selection list.
+			ArrayList	OrderSelectList = (ArrayList)Session["[OrderSelectList]"];
+			// Re-checks and highlights the rows whose cell 7 text is in the session's selection list.
 			// This keeps a selection across rebinds and page changes.
 			for(int ItemCount=0;ItemCount<dgSPackages.Items.Count;++ItemCount)
 			{
@@ -342,6 +342,10 @@ namespace FenmeFen.VELVALIO.Web
 			this.dsDeployData = ( dsDeploy ) Cache[ DWUtils.GetDSTitle( this.DeployID.Text ) ];
 			if( this.dsDeployData == null )
 			{
+				if( this.UserObj == null )
+				{
+					FetchValues( );
+				}
 				if( PkgObj.FillDataSet( ref this.dsDeployData, Convert.ToInt32( DeployID.Text ), UserObj.StartPage ) == true )
 				{
 					// Everything is good, just cache it for later processing
@@ -354,6 +358,10 @@ namespace FenmeFen.VELVALIO.Web
 				if( this.dsDeployData.Tables[ "Packages" ].Rows.Count == 0 )
 				{
 					// retrieve the packages, if there are any packages there.
+					if( this.UserObj == null )
+					{
+						FetchValues( );
+					}
 					if( PkgObj.FillDataSet( ref this.dsDeployData, Convert.ToInt32( DeployID.Text ), UserObj.StartPage ) == true )
 					{
 						// Everything is good, just cache it for later processing
@@ -450,7 +458,7 @@ namespace FenmeFen.VELVALIO.Web
 				UserObj = new UserProfile( );
                 UserObj.Account_ID = Session["Account_ID"].ToString();
                 UserObj.Contact_ID = Session["Contact_ID"].ToString();
-				UserObj.SQLConnectionString = SqlConnString;
+				UserObj.SQLConnectionString = System.Configuration.ConfigurationSettings.AppSettings["plus"].ToString( );
 				UserObj.FillProfile( );
                 // Sliding 30 minute expiration: the profile stays cached while it keeps being
                 // read.
@@ -588,9 +596,14 @@ namespace FenmeFen.VELVALIO.Web
 					if( TableIndex != firstOrdered_index )
 					{
 						// Shift downwards
+						DataRow[] shiftRows = new DataRow[ Math.Max( 0, TableIndex - firstOrdered_index ) ];
 						for( int ii = firstOrdered_index - 1; ii < TableIndex - 1; ii++ )
 						{
-							dr = orderByDataView[ ii ].Row;
+							shiftRows[ ii - firstOrdered_index + 1 ] = orderByDataView[ ii ].Row;
+						}
+						for( int ii = firstOrdered_index - 1; ii < TableIndex - 1; ii++ )
+						{
+							dr = shiftRows[ ii - firstOrdered_index + 1 ];
 							dr.BeginEdit( );
 							dr[ "Order_Number" ] = ii + 2;
 							dr.EndEdit( );
@@ -847,7 +860,7 @@ namespace FenmeFen.VELVALIO.Web
 				dr[ "DisplayedFlags" ] = dr[ "DupDisplayedFlags" ];
 				dr.EndEdit();
 			}
-			ArrayList	OrderSelectList = (ArrayList)Application[ "[OrderSelectList]" ];
+			ArrayList	OrderSelectList = (ArrayList)Session[ "[OrderSelectList]" ];
 			OrderSelectList.Clear();
 			if( this.PkgObj.OrderSelectedPackages(true, ref this.dsDeployData) == true )
 			{
@@ -858,8 +871,8 @@ namespace FenmeFen.VELVALIO.Web
 		}
 		public void SelectChanged(object sender, EventArgs e)
 		{
-			ArrayList	OrderSelectList = (ArrayList)Application[ "[OrderSelectList]" ];
-			ArrayList OrderGridColorList = (ArrayList)Application[ "[OrderGridColorList]" ];
+			ArrayList	OrderSelectList = (ArrayList)Session[ "[OrderSelectList]" ];
+			ArrayList OrderGridColorList = (ArrayList)Session[ "[OrderGridColorList]" ];
 			// Rebuilt from the items on the current page only, using cell 7 as the key that
 			// BindOrderGrid matches.
 			OrderSelectList.Clear();
