@@ -189,7 +189,7 @@ namespace FenmeFen.VELVALIO.Web
 				UserObj = new UserProfile();
 				UserObj.Account_ID = Session["Account_ID"].ToString();
 				UserObj.Contact_ID = Session["Contact_ID"].ToString();
-				UserObj.SQLConnectionString = SqlConnString;
+				UserObj.SQLConnectionString = System.Configuration.ConfigurationSettings.AppSettings["plus"].ToString();
 				UserObj.FillProfile();
 				Cache.Insert(DWUtils.GetUserTitle(DeployID.Text),UserObj, null,
 					System.Web.Caching.Cache.NoAbsoluteExpiration,new TimeSpan(0,30,0),System.Web.Caching.CacheItemPriority.AboveNormal,null);
@@ -201,7 +201,7 @@ namespace FenmeFen.VELVALIO.Web
 			PaginationCount.MaxLength = UserObj.MaxPaginationValue;
 			// Sends the user to the invalid access page when there is no contact ID or the profile
 			// denies access.
-			if (Session["Contact_ID"].ToString().Length == 0 || Session["Contact_ID"].ToString() == null || !Convert.ToBoolean(UserObj.UserSecurityAccess))
+			if (Session["Contact_ID"] == null || Session["Contact_ID"].ToString().Length == 0 || !Convert.ToBoolean(UserObj.UserSecurityAccess))
 			{
 				this.Response.Redirect("/ErrorMessages/InvalidAccess.asp");
 				this.Response.End();
@@ -347,15 +347,15 @@ namespace FenmeFen.VELVALIO.Web
 			// bound read-only.
 			if (EditTaskID != "")				
 				DisableCheckBox();
-			// Stores each row's base color so unchecked rows can get it back; the list is shared
-			// application-wide and indexed by row position on this page.
+			// Stores each row's base color so unchecked rows can get it back; the list is kept
+			// per session and indexed by row position on this page.
 			ArrayList ColorList = new ArrayList();
 			for (int i = 0; i < dgPackages.Items.Count; i++)
 			{
 				ColorList.Add(dgPackages.Items[i].BackColor);
 
 			}
-			Application["[OrderGridColorList]"] = ColorList;
+			Session["[OrderGridColorList]"] = ColorList;
 			for (int Counter=0; Counter < dgPackages.Items.Count; Counter++)
 			{
 				CheckBox ItemCheckBox = (CheckBox)dgPackages.Items[Counter].Cells[0].FindControl("ItemPkgCheckbox");
@@ -594,7 +594,7 @@ namespace FenmeFen.VELVALIO.Web
 			string strFilter;
 			strFilter = "VendorName = '" + FilterValue(ItemType.ToString()) + "'";
 			string strSortOrder;
-			strSortOrder = "ReportImpact asc, PackageName asc";
+			strSortOrder = this.strSortOrder.Length > 0 ? this.strSortOrder : "ReportImpact asc, PackageName asc";
 			DataView dvSource = new DataView(dsDeployData.Tables["Packages"], strFilter, strSortOrder,DataViewRowState.CurrentRows);
 			DataTable dtTable = new DataTable();
 			DataTable oldDTTable = dsDeployData.Tables["Packages"];
@@ -614,8 +614,7 @@ namespace FenmeFen.VELVALIO.Web
 				}
 			}
 			DataView returnMe = new DataView(dtTable);
-			// The page slice is re-sorted by the grid sort, but only within the rows already cut
-			// out by the ReportImpact and PackageName order.
+			// The page slice is cut out in the grid sort order and kept in that order.
 			returnMe.Sort = this.strSortOrder;
 			
 			dtTable = null;
@@ -835,7 +834,7 @@ namespace FenmeFen.VELVALIO.Web
 				}
 				else
 				{
-					ArrayList List = (ArrayList) Application["[OrderGridColorList]"];
+					ArrayList List = (ArrayList) Session["[OrderGridColorList]"];
 
 					for (int j = 0; j < dgPackages.Items[i].Cells.Count; j++)
 					{
@@ -862,9 +861,9 @@ namespace FenmeFen.VELVALIO.Web
 			try 
 			{
 				value = int.Parse(PaginationCount.Text);
-				// A page size of zero becomes 1; text that does not parse keeps the previous page
-				// size.
-				if(value == 0)
+				// A page size of zero or less becomes 1; text that does not parse keeps the previous
+				// page size.
+				if(value <= 0)
 				{
 					value = 1;
 					PaginationCount.Text = value.ToString();
@@ -938,7 +937,7 @@ namespace FenmeFen.VELVALIO.Web
 		#endregion Datagrid Event Handlers
 		public void OnCheckedChanged(object sender,EventArgs e)
 		{
-			ArrayList ColorList = (ArrayList) Application["[OrderGridColorList]"];
+			ArrayList ColorList = (ArrayList) Session["[OrderGridColorList]"];
 
 			for (int i = 0; i < dgPackages.Items.Count; i++)
 			{
