@@ -65,6 +65,9 @@ namespace FenmeFen.VELVALIO.Web
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			// Put user code to initialize the page here
+			// Read before FetchValues and GetData, because the profile, FillDataSet and the cache
+			// keys depend on it.
+			SqlConnString = System.Configuration.ConfigurationSettings.AppSettings["plus"].ToString();
             if (!Page.IsPostBack)
             {
                 // Only on the first load does Context.Handler still point at the page that
@@ -82,9 +85,6 @@ namespace FenmeFen.VELVALIO.Web
 			this.AgentTimeout.CheckedChanged += new System.EventHandler(this.Timeout_CheckChanged);
 			this.CustomTimeout.CheckedChanged += new System.EventHandler(this.Timeout_CheckChanged);
 			this.AllowSnooze.CheckedChanged += new System.EventHandler(this.AllowSnooze_CheckChanged);
-
-			// Read before GetData, because FillDataSet and the cache keys depend on it.
-			SqlConnString = System.Configuration.ConfigurationSettings.AppSettings["plus"].ToString();
 
 			// Load the wizard
 			this.GetData();
@@ -438,11 +438,13 @@ namespace FenmeFen.VELVALIO.Web
 			try
 			{
 				itemp = int.Parse(this.CustomTimeoutMinutes.Text);
-				// A value of 0 fails without a red label or any message text. Negative values
-				// pass.
-				if (itemp == 0)
+				// A value of 0 fails, with a red label and message text, only when the setting is
+				// in use. Negative values pass.
+				if ((itemp == 0) && (this.CustomTimeout.Checked) && (this.RebootNoteOption.SelectedValue == "Notify"))
 				{
 					boolTemp1 = false;
+					this.TimeoutLabel.ForeColor = System.Drawing.Color.Red;
+					this.ValidatorMessage.Text += "The Custom Timeout may not be zero.<br>";
 				}
 			}
 			catch
@@ -468,9 +470,11 @@ namespace FenmeFen.VELVALIO.Web
 			try
 			{
 				itemp = int.Parse(this.CustomSnoozeDuration.Text);
-				if (itemp == 0)
+				if ((itemp == 0) && (this.AllowSnooze.Checked) && (this.SnoozeOption.SelectedValue == "CustomSnooze") && (this.RebootNoteOption.SelectedValue == "Notify"))
 				{
 					boolTemp2 = false;
+					this.SnoozeDurationLabel.ForeColor = System.Drawing.Color.Red;
+					this.ValidatorMessage.Text += "The Custom Snooze Duration may not be zero.<br>";
 				}
 			}
 			catch
@@ -494,9 +498,11 @@ namespace FenmeFen.VELVALIO.Web
 			try
 			{
 				itemp = int.Parse(this.CustomSnoozeLimit.Text);
-				if (itemp == 0)
+				if ((itemp == 0) && (this.AllowSnooze.Checked) && (this.SnoozeOption.SelectedValue == "CustomSnooze") && (this.RebootNoteOption.SelectedValue == "Notify"))
 				{
 					boolTemp3 = false;
+					this.SnoozeLimitLabel.ForeColor = System.Drawing.Color.Red;
+					this.ValidatorMessage.Text += "The Custom Snooze Limit may not be zero.<br>";
 				}
 			}
 			catch
