@@ -113,6 +113,7 @@ namespace FenmeFen.VELVALIO.Web
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
+			SqlConnString = System.Configuration.ConfigurationSettings.AppSettings["plus"].ToString();
 			// FetchValues runs first because the cache keys in FetchValues and GetData are built
 			// from DeployID.Text, which is only filled here when the request arrives from
 			// DW_Options.
@@ -147,7 +148,6 @@ namespace FenmeFen.VELVALIO.Web
 			AMPM4.SelectedIndexChanged += new System.EventHandler(TimeDate_Changed);
 			#endregion
 
-			SqlConnString = System.Configuration.ConfigurationSettings.AppSettings["plus"].ToString();
 			GetData();
 
 			if (!Page.IsPostBack)
@@ -509,7 +509,7 @@ namespace FenmeFen.VELVALIO.Web
 					// "0#" pads to two digits, such as 5 to "05", to match the minute items "00"
 					// to "59".
 					Minute.SelectedValue = startDate.Minute.ToString("0#");
-					AMPM.SelectedValue = startDate.ToString(" tt").Trim();
+					AMPM.SelectedValue = GetAMPM(startDate.Hour);
 				}
 				else
 				{
@@ -815,7 +815,7 @@ namespace FenmeFen.VELVALIO.Web
 					drSchedule["Thur"] = 0;
 					drSchedule["Fri"] = 0;
 					drSchedule["Sat"] = 0;
-					drSchedule["Sun"] = 1;
+					drSchedule["Sun"] = 0;
 					drSchedule["Day"] = 0;
 					drSchedule["Weekday"] = 0;
 					drSchedule["WeekendDay"] = 0;
@@ -922,7 +922,7 @@ namespace FenmeFen.VELVALIO.Web
 										drSchedule["WeekendDay"] = 1;
 										break;
 									default:
-										drSchedule["Sun"] = 0;
+										drSchedule["Sun"] = 1;
 										break;
 								}
 							}
@@ -1019,8 +1019,11 @@ namespace FenmeFen.VELVALIO.Web
 					Hour3.Items.Add(i.ToString());
 					Hour4.Items.Add(i.ToString());
 				}
-				// Values from 1 to 12 are taken as they are, so "3" (3 PM on the 12-hour clock)
-				// becomes 03:00 in 24-hour mode.
+				// Values from 1 to 12 are read with their designator, so "3" (3 PM on the 12-hour
+				// clock) becomes 15:00 in 24-hour mode.
+				hour2Value = ConvertHourTo24(Convert.ToInt32(hour2Value), AMPM2.SelectedValue).ToString();
+				hour3Value = ConvertHourTo24(Convert.ToInt32(hour3Value), AMPM3.SelectedValue).ToString();
+				hour4Value = ConvertHourTo24(Convert.ToInt32(hour4Value), AMPM4.SelectedValue).ToString();
 				Hour2.SelectedValue = hour2Value;
 				Hour3.SelectedValue = hour3Value;
 				Hour4.SelectedValue = hour4Value;
@@ -1067,20 +1070,23 @@ namespace FenmeFen.VELVALIO.Web
 				Hour.SelectedValue = NewDate.ToString(" h").Trim();
 				Minute.SelectedValue = NewDate.Minute.ToString("0#");
 				AMPM.SelectedValue = NewDate.ToString(" tt").Trim();
-				// Hours outside 1 to 12 fall back to 12. For example, "13" and "0" both become
-				// "12".
+				// Hours outside 1 to 12 become their 12-hour form, and the designator follows the
+				// 24-hour value. For example, "13" becomes "1" PM and "0" becomes "12" AM.
+				AMPM2.SelectedValue = GetAMPM(Convert.ToInt32(hour2Value));
+				AMPM3.SelectedValue = GetAMPM(Convert.ToInt32(hour3Value));
+				AMPM4.SelectedValue = GetAMPM(Convert.ToInt32(hour4Value));
 				if (Convert.ToInt32(hour2Value) <= 12 && Convert.ToInt32(hour2Value) > 0)
 					Hour2.SelectedValue = hour2Value;
 				else
-					Hour2.SelectedValue = "12";
+					Hour2.SelectedValue = (Convert.ToInt32(hour2Value) == 0 ? 12 : Convert.ToInt32(hour2Value) - 12).ToString();
 				if (Convert.ToInt32(hour3Value) <= 12 && Convert.ToInt32(hour3Value) > 0)
 					Hour3.SelectedValue = hour3Value;
 				else
-					Hour3.SelectedValue = "12";
+					Hour3.SelectedValue = (Convert.ToInt32(hour3Value) == 0 ? 12 : Convert.ToInt32(hour3Value) - 12).ToString();
 				if (Convert.ToInt32(hour4Value) <= 12 && Convert.ToInt32(hour4Value) > 0)
 					Hour4.SelectedValue = hour4Value;
 				else
-					Hour4.SelectedValue = "12";
+					Hour4.SelectedValue = (Convert.ToInt32(hour4Value) == 0 ? 12 : Convert.ToInt32(hour4Value) - 12).ToString();
 			}
 			// Rebuilds NewDate and EndDateTxt so the stored values follow the new clock.
 			UpdateTimeDate();
