@@ -84,6 +84,7 @@ namespace FenmeFen.VELVALIO.Web {
         #region Events
         private void Page_Load(object sender, System.EventArgs e) {
             StartPage = StartupPage.Text;
+            this.SqlConnString = ConfigurationSettings.AppSettings["plus"].ToString();
 
             if (!this.Page.IsPostBack) {
                 //Fetch values
@@ -97,9 +98,6 @@ namespace FenmeFen.VELVALIO.Web {
 			WizFooter1.AgainClick += new FenmeFen.VELVALIO.WebComponents.AgainClickDelegate(WizFooter1_AgainClick);
 			this.SummaryGrid.PageIndexChanged += new DataGridPageChangedEventHandler(SummaryGrid_Page);
 			this.PaginationCount.TextChanged += new System.EventHandler(PageinationCount_Change);
-			// The connection string must be read before PackageSelect is built, because PkgObj is
-			// created from it.
-			this.SqlConnString = ConfigurationSettings.AppSettings["plus"].ToString();
 			this.PkgObj = new PackageSelect(SqlConnString);
 
 			//Fetch required data for binding the grid
@@ -341,8 +339,8 @@ namespace FenmeFen.VELVALIO.Web {
 			ShowReboot = UserObj.ShowReboot;
 
             //ckech for valid access
-            if(((Session["Contact_ID"].ToString()).Length == 0) 
-                || ((Session["Contact_ID"].ToString()) == null)
+            if((Session["Contact_ID"] == null)
+                || ((Session["Contact_ID"].ToString()).Length == 0)
                 || (Convert.ToBoolean(UserObj.UserSecurityAccess) == false)) {
                 // Response.End stops the request so nothing below runs for a user without access.
                 Response.Redirect("/ErrorMessages/InvalidAccess.asp");
