@@ -206,11 +206,11 @@ namespace FenmeFen.Welcome
 
 		#endregion
 		/// <summary>
-		/// The deployment identifier is taken from the second cell's text.
+		/// The deployment identifier is taken from the first (hidden) cell's text.
 		/// </summary>
 		private void View_Clicked(object source, DataGridCommandEventArgs e)
 		{
-			string url = "/default.asp?page=deploymentdetail&taskID=" + HttpUtility.UrlEncode(e.Item.Cells[1].Text.ToString());
+			string url = "/default.asp?page=deploymentdetail&taskID=" + HttpUtility.UrlEncode(e.Item.Cells[0].Text.ToString());
 			Response.Write("<script language=\"JavaScript\"> top.location.href=\"" + url + "\" </script>");
 
 		}
