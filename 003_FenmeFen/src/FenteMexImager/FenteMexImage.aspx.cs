@@ -231,8 +231,8 @@ namespace FenteMexImager
 			try 
 			{
 				graph.Fill(sqlConn, graphparams);
-				Bitmap image = graph.Render();
-				image.Save(this.Response.OutputStream,ImageFormat.Jpeg);;
+				using (Bitmap image = graph.Render())
+					image.Save(this.Response.OutputStream,ImageFormat.Jpeg);;
 			}
 			catch (Exception ex)
 			{
