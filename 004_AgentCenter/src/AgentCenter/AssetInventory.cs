@@ -482,7 +482,7 @@ namespace AgentCenter
                 spTransaction.Value = (int)transactionid;
 
                 // call the proc
-                command.ExecuteNonQuery();
+                if (!testmode_) command.ExecuteNonQuery();
 
                 // The output must come back as a boxed int. A DBNull or other type throws and is
                 // wrapped below.
@@ -732,7 +732,7 @@ namespace AgentCenter
                 spTransaction.Value = (int)transactionid;
 
                 // call the proc
-                command.ExecuteNonQuery();
+                if (!testmode_) command.ExecuteNonQuery();
 
                 // The output must be a boxed int, otherwise the error is wrapped and sent back as
                 // a failure reply.
