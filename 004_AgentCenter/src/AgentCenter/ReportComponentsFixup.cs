@@ -59,8 +59,8 @@ namespace AgentCenter
 			//
 
 			xml = FixIt(xml, "fileversion");
-			// Each call changes only the first matching start tag; later tags with the same name
-			// keep their raw operator text.
+			// Each call changes every matching start tag, so later tags with the same name
+			// also get an 'op' attribute.
 			xml = FixIt(xml, "version");
 			xml = FixIt(xml, "date");
 			xml = FixIt(xml, "modified");
@@ -121,8 +121,10 @@ namespace AgentCenter
 
 				// Now the smaller than signs
 				case '<' :
-					// A "<" here is probably the start of the closing tag, as in "<size></size>",
-					// and would then become op="lt" with the "<" dropped.
+					// A "<" followed by "/" is the start of the closing tag, as in "<size></size>",
+					// and is left in place.
+					if (xml[index + 1] == '/')
+						break;
 					if (xml[index + 1] == '>')
 					{
 						newStartTag += "ne";
@@ -180,7 +182,7 @@ namespace AgentCenter
 			wsp(ref index, xml);
 
 			// Piece it together
-			return (previous + newStartTag + xml.Substring(index));
+			return (previous + newStartTag + FixIt(xml.Substring(index), name));
 		}
 
 		/// <summary>
