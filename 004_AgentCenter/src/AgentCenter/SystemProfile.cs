@@ -60,7 +60,7 @@ namespace AgentCenter
 
             ai = new AgentInfo(xmlSystemProfile, ipadr, InvTypes.Operating_SystemID, spversion, TestMode);
 
-            if (!ai.Execute(conn.Connection))
+            if (!ai.Valid || !ai.Execute(conn.Connection))
                 return FailedNode();
 
             DoServices(ai.AgentId, xmlSystemProfile);
@@ -84,9 +84,12 @@ namespace AgentCenter
             XmlElement stats = Doc.CreateElement("stats");
 
             stats.AppendChild(ai.GetStat(Doc));
-            stats.AppendChild(services.GetStat(Doc));
-            stats.AppendChild(devices.GetStat(Doc));
-            stats.AppendChild(software.GetStat(Doc));
+            if (services != null)
+                stats.AppendChild(services.GetStat(Doc));
+            if (devices != null)
+                stats.AppendChild(devices.GetStat(Doc));
+            if (software != null)
+                stats.AppendChild(software.GetStat(Doc));
 
             systemprofileresults.AppendChild(stats);
             return systemprofileresults;
