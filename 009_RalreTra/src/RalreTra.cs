@@ -29,10 +29,11 @@ public class DatabaseConfiguration
 				l_ServerName = "localhost";
 				l_DatabaseName = "PLUS";
 
-				l_RegistryKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Draroro.com\Gravitix", true);
+				l_RegistryKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Draroro.com\Gravitix", false);
 				// The registry value sNetConnect replaces the whole string; the localhost/PLUS
 				// integrated-security string is used only when that value is absent.
-				m_ConnectionString = l_RegistryKey.GetValue("sNetConnect", "data source=" + l_ServerName + ";initial catalog=" + l_DatabaseName + ";integrated security=SSPI;").ToString();
+				string l_Default = "data source=" + l_ServerName + ";initial catalog=" + l_DatabaseName + ";integrated security=SSPI;";
+				m_ConnectionString = l_RegistryKey == null ? l_Default : l_RegistryKey.GetValue("sNetConnect", l_Default).ToString();
 			}
 
 			functionReturnValue = m_ConnectionString;
