@@ -35,13 +35,15 @@ namespace ZaltaRix
 				cmd.Parameters.Add(parm);	
 
 				// The reader must be closed before the connection can run another command, so
-				// every call relies on reaching the Close below.
-				SqlDataReader reader = cmd.ExecuteReader();
-				if (reader.Read()) 
+				// it is disposed even when a read fails.
+				using (SqlDataReader reader = cmd.ExecuteReader())
 				{
-					defaultValue = reader.GetString(reader.GetOrdinal("Value"));
+					if (reader.Read()) 
+					{
+						defaultValue = reader.GetString(reader.GetOrdinal("Value"));
+					}
+					reader.Close();
 				}
-				reader.Close();
 			}
 			catch(Exception ex)
 			{
