@@ -53,12 +53,14 @@ namespace ZaltaRix
 
 				// The reader must be closed before this connection runs another command; only the
 				// first row's Value column is used.
-				SqlDataReader reader = cmd.ExecuteReader();
-				if (reader.Read()) 
+				using (SqlDataReader reader = cmd.ExecuteReader())
 				{
-					defaultValue = reader.GetString(reader.GetOrdinal("Value"));
+					if (reader.Read()) 
+					{
+						defaultValue = reader.GetString(reader.GetOrdinal("Value"));
+					}
+					reader.Close();
 				}
-				reader.Close();
 			}
 			catch(Exception ex)
 			{
