@@ -122,9 +122,10 @@ namespace LorviVio
 			// Resets every field first, so a failed load leaves the default style rather than
 			// half-read values.
 			Unload();
+			SqlDataReader dr = null;
 			try
 			{
-				SqlDataReader dr = cmd.ExecuteReader();
+				dr = cmd.ExecuteReader();
 				if (dr.Read())
 				{
 					// Column types must match exactly: points a real, color an int, the four flags
@@ -148,6 +149,8 @@ namespace LorviVio
 			}
 			catch(Exception e)
 			{
+				if (dr != null)
+					dr.Close();
 				// Errors are only traced; callers see just the false return.
 				System.Diagnostics.Trace.WriteLine("LoadFont Error: " + e.ToString());
 			}
