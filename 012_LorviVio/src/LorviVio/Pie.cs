@@ -431,7 +431,7 @@ namespace LorviVio
         {
             foreach (Slice slice in slices)
             {
-                if (slice.LeftOfCenter() == left && slice.Value > 0)
+                if (slice.LeftOfCenter() == left && slice.Value > 0 && slice.TextInfo.Text.Count > 0)
                 {
                     Point   p   = new Point( x, slice.Centroid.Y);
                     slice.FillText( p, lineterminus);
@@ -474,9 +474,9 @@ namespace LorviVio
 
             foreach (Slice slice in temp)
             {
-                // The sort covers every slice, but only those on the requested side with a
-                // positive value take a line, so dy steps only between placed labels.
-                if (slice.LeftOfCenter() == left && slice.Value > 0)
+                // The sort covers every slice, but only labelled ones on the requested side with
+                // a positive value take a line, so dy steps only between placed labels.
+                if (slice.LeftOfCenter() == left && slice.Value > 0 && slice.TextInfo.Text.Count > 0)
                 {
                     Point   p   = new Point(x, (int)y);
                     slice.FillText(p, lineterminus);
