@@ -73,9 +73,8 @@ namespace DraroRo.Components.DataAccessLayer
 								Sp.Value = DBNull.Value;
 							}
 
-							// A SqlParameter can belong to only one command at a time. Passing the
-							// same parameter array to a second call while this command still holds
-							// it makes Add throw.
+							// A SqlParameter can belong to only one command at a time, so the
+							// finally block clears them from this command for the next call.
 							objDbCommand.Parameters.Add(Sp);
 						}
 					}
@@ -93,6 +92,7 @@ namespace DraroRo.Components.DataAccessLayer
 			{
 				if (objDbCommand != null)
 				{
+					objDbCommand.Parameters.Clear();
 					objDbCommand = null;
 				}
 
