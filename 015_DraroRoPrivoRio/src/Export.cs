@@ -66,7 +66,7 @@ namespace DraroRo.PrivoRio
                     i++;
                     // Rows are read through the view, so its sort and row filter decide which rows
                     // are written and in what order. Null and DBNull values come out as "".
-                    strOrg = '"' + dv[j][dc.ColumnName].ToString() + '"';
+                    strOrg = '"' + dv[j][dc.ColumnName].ToString().Replace("\"", "\"\"") + '"';
                     // Only CRLF pairs are removed. A lone CR or LF stays in the value and splits
                     // the record across lines.
                     if (strOrg.IndexOf("\r\n") > -1)
@@ -222,8 +222,8 @@ namespace DraroRo.PrivoRio
 					dt.Columns.Add(dc.ColumnName);
 
 				// append the data to the datatable
-				foreach (DataRow dr in dv.Table.Rows)
-					dt.ImportRow(dr);
+				foreach (DataRowView drv in dv)
+					dt.ImportRow(drv.Row);
 
 				// create the dataset
 				DataSet ds = new DataSet("Export");
