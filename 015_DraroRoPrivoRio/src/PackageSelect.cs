@@ -1560,12 +1560,15 @@ namespace DraroRo.PrivoRio
 			string value;
 			bool result = false;
 
-			// A -1 id returns false. An empty ManualInstall value converts to false, but text that
+			// A -1 id returns false. An empty ManualInstall value gives false, but text that
 			// is not a boolean throws.
 			if ( PackageTable_ID > -1 ) 
 			{
 				value = dsTemp.Tables["Packages"].Rows[ PackageTable_ID ]["ManualInstall"].ToString();
-				result = System.Convert.ToBoolean( value );
+				if ( value.Length > 0 )
+				{
+					result = System.Convert.ToBoolean( value );
+				}
 			}
 			
 			return result;
