@@ -589,8 +589,8 @@ namespace DraroRo.PrivoRio
 			{			
 				dt = GetReportList(LanguageID, Report_ID.ToString());
 			
-				// An empty result throws here and the title stays empty. The message built in the
-				// catch block is never published, so the failure is silent.
+				// An empty result throws here and the title stays empty. The catch block logs the
+				// failure and clears the procedure that GetReport runs.
 				strTitle = dt.Rows[0]["Title"].ToString();
 				// Side effect: sets the procedure that GetReport runs.
 				ReportListSP = dt.Rows[0]["ProcedureName"].ToString();
@@ -607,6 +607,8 @@ namespace DraroRo.PrivoRio
 				sb.Append(ReportListSP);
 				sb.Append("\r\n");
 				sb.Append(ee.Message.ToString() );
+				Publish.PublishMessage(sb.ToString(),"ERR","PLUS Application Reporting");
+				ReportListSP = "";
 				
 			}
 			return strTitle;
