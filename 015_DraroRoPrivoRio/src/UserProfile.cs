@@ -710,6 +710,7 @@ namespace DraroRo.PrivoRio
 			SqlDataReader	MyReader = null;
 			SqlParameter	ContactIDParam, WebSitePageParam;
 			string			cmdString = "spUS_GetAccessRights";
+			bool			pageAccess = false;
 
 			try
 			{
@@ -726,14 +727,14 @@ namespace DraroRo.PrivoRio
 				MyReader = DBHelper.ExecuteDataReader(cmdString, MyConnection, ContactIDParam, WebSitePageParam);
 
 				// Access is granted if any row matches View/Access with Access "1". The match is
-				// case-sensitive, and a database error returns the current flag.
+				// case-sensitive, and a database error returns false.
 				while (MyReader.Read())
 				{
 					if (MyReader["Action"].ToString() == "View" &&
 						MyReader["Control"].ToString() == "Access" &&
 						MyReader["Access"].ToString() == "1" )
 					{
-						SecurityAccess = true;
+						pageAccess = true;
 					}
 				}
 			}
@@ -747,7 +748,7 @@ namespace DraroRo.PrivoRio
 					MyConnection.State != ConnectionState.Closed)
 				{ MyConnection.Close(); }
 			}
-			return SecurityAccess;
+			return pageAccess;
 		}
 		
 		/// <summary>
