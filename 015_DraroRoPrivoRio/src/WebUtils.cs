@@ -2,6 +2,7 @@ using System;
 using System.Collections.Specialized;
 using System.Collections;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Data;
 using System.Web;
 
@@ -65,11 +66,11 @@ namespace DraroRo.PrivoRio
 		/// <returns>Returns a boolean value.  True for no bad characters found, false if bad character found.</returns>
 		public static bool ValidateString(string StringToCheck)
 		{
-			// Catches only the exact lowercase "<script>" text and any "--". A null argument
+			// Catches any text that opens a markup tag, in any letter case, and any "--". A null argument
 			// throws.
 			bool		result = false;
 
-			if (StringToCheck.IndexOf("<script>") == -1 && 
+			if (!Regex.IsMatch(StringToCheck, @"<[a-zA-Z/!?]") && 
 				StringToCheck.IndexOf("--") == -1)
 			{
 				result = true;
