@@ -150,8 +150,8 @@ namespace FenmeFen.VELVALIO.Web
 			// decides the setting.
 			Debug = UserObj.Debug;
 
-			if (Session["Contact_ID"].ToString().Length == 0 || 
-				Session["Contact_ID"].ToString() == null || 
+			if (Session["Contact_ID"] == null || 
+				Session["Contact_ID"].ToString().Length == 0 || 
 				Convert.ToBoolean(UserObj.UserSecurityAccess) == false)
 			{
 				// Response.End stops the request, so nothing after the redirect runs for a user

@@ -236,7 +236,7 @@ namespace FenmeFen.VELVALIO.Web
 
 			#region USER SECURITY
 			// Redirects when there is no contact in the session or when the profile denies access.
-			if (Session["Contact_ID"].ToString().Length==0 || Session["Contact_ID"].ToString() ==null || 
+			if (Session["Contact_ID"] == null || Session["Contact_ID"].ToString().Length==0 || 
 				!Convert.ToBoolean(UserObj.UserSecurityAccess))
 			{
 				Response.Redirect("/ErrorMessages/InvalidAccess.asp");

@@ -186,7 +186,7 @@ namespace FenmeFen.VELVALIO.Web
 
             teststatus = Convert.ToBoolean(UserObj.UserSecurityAccess);
 
-            if((Session["Contact_ID"].ToString().Length == 0 || Session["Contact_ID"].ToString() == null) || (!teststatus))
+            if((Session["Contact_ID"] == null || Session["Contact_ID"].ToString().Length == 0) || (!teststatus))
             {
                 Response.Redirect("/ErrorMessages/InvalidAccess.asp");
                 // Response.End stops the rest of the request after the redirect to the access

@@ -242,9 +242,7 @@ namespace FenmeFen.VELVALIO.Web
 			{
 				//Convert the boolean to int
 				retValue=Convert.ToBoolean(UserObj.UserSecurityAccess);
-				// Session["Contact_ID"].ToString() throws before these tests if the session value
-				// is missing; the tests only catch an empty contact id.
-				if (Session["Contact_ID"].ToString().Length==0 || Session["Contact_ID"].ToString()==null || retValue==false)
+				if (Session["Contact_ID"]==null || Session["Contact_ID"].ToString().Length==0 || retValue==false)
 				{
 					if(Debug)
 					{

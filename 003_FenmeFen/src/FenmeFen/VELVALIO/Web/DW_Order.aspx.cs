@@ -470,7 +470,7 @@ namespace FenmeFen.VELVALIO.Web
 			this.ShowReboot = this.UserObj.ShowReboot;
 
             // This line is to preven non-authnenticated users - this seems redundnant...
-            if ((Session["Contact_ID"].ToString().Length == 0) || (Session["Contact_ID"].ToString() == null || Convert.ToBoolean(UserObj.UserSecurityAccess)==false))
+            if ((Session["Contact_ID"] == null) || (Session["Contact_ID"].ToString().Length == 0 || Convert.ToBoolean(UserObj.UserSecurityAccess)==false))
             {
                 // Response.Redirect ends the response by default, so later code in this request
                 // does not run.

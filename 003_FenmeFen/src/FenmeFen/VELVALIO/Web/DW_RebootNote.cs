@@ -152,8 +152,8 @@ namespace FenmeFen.VELVALIO.Web
 			}
 			this.Debug = UserObj.Debug;
 			userValidForPage = Convert.ToBoolean(UserObj.UserSecurityAccess);
-			if ((Session["Contact_ID"].ToString().Length == 0)||
-                (Session["Contact_ID"].ToString() == null)||
+			if ((Session["Contact_ID"] == null)||
+                (Session["Contact_ID"].ToString().Length == 0)||
 				(!userValidForPage))
 			{
 				Response.Redirect("/ErrorMessages/InvalidAccess.asp");

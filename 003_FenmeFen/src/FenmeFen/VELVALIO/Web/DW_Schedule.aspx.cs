@@ -220,7 +220,7 @@ namespace FenmeFen.VELVALIO.Web
 
 			Debug = UserObj.Debug;
 			Authorized = Convert.ToBoolean(UserObj.UserSecurityAccess);
-			if (Session["Contact_ID"].ToString().Length == 0 || Session["Contact_ID"].ToString() == null || !Authorized)
+			if (Session["Contact_ID"] == null || Session["Contact_ID"].ToString().Length == 0 || !Authorized)
 			{
 				// inappropriate user rights, redirect to error page.
 				Response.Redirect("/ErrorMessages/InvalidAccess.asp");
