@@ -221,7 +221,7 @@ namespace FenmeFen.VELVALIO.Web
 					
 					UserObj.Account_ID	= Session["Account_ID"].ToString();
 					UserObj.Contact_ID	= Session["Contact_ID"].ToString();
-					UserObj.SQLConnectionString	= SqlConnString;
+					UserObj.SQLConnectionString	= System.Configuration.ConfigurationSettings.AppSettings["plus"].ToString();
 					UserObj.FillProfile();
 
 					//Store in the cache for the duration of the users session

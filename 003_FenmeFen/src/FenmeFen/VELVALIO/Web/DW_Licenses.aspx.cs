@@ -136,7 +136,7 @@ namespace FenmeFen.VELVALIO.Web
 				UserObj = new UserProfile();
 				UserObj.Account_ID = Session["Account_ID"].ToString();
 				UserObj.Contact_ID = Session["Contact_ID"].ToString();
-				UserObj.SQLConnectionString = this.SqlConnString;
+				UserObj.SQLConnectionString = System.Configuration.ConfigurationSettings.AppSettings["plus"].ToString();
 				// The FillProfile result is ignored here. The access check below still rejects a
 				// profile without security access.
 				UserObj.FillProfile();
