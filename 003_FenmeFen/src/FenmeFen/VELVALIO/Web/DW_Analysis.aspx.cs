@@ -231,10 +231,10 @@ namespace FenmeFen.VELVALIO.Web{
             }
             else {
                 if (LastContactDate != System.DBNull.Value) {
-                    tStr = Mesg.Substring(0,p-1) + " " + LastContactDate.ToString();
+                    tStr = Mesg.Substring(0,Math.Max(p-1, 0)) + " " + LastContactDate.ToString();
                 }
                 else {
-                    tStr = Mesg.Substring(0, p-1);
+                    tStr = Mesg.Substring(0, Math.Max(p-1, 0));
                 }
             }
             return tStr;
