@@ -86,8 +86,10 @@ namespace InfragisticsWebUI.Tests
 		{
 			WebDateChooser dc = Chooser();
 			dc.Value = new DateTime(2004, 5, 17);
+			dc.Style["height"] = "20px";
 			string html = Run(dc, "Mozilla", "0");
 			StringAssert.Contains("name='dc$dd_input' value='" + new DateTime(2004, 5, 17).ToString("d") + "'", html);
+			StringAssert.DoesNotContain("height:20px", html);
 			StringAssert.Contains("__doPostBack('dc','ToggleDropDown')", html);
 			StringAssert.Contains("display:none", html);
 			dc = Chooser();
@@ -104,8 +106,12 @@ namespace InfragisticsWebUI.Tests
 			dc.Value = new DateTime(2004, 5, 17);
 			dc.ClientSideEvents.ValueChanged = "changed";
 			dc.AutoPostBack.ValueChanged = true;
+			dc.Style["height"] = "20px";
+			dc.NullDateLabel = "Don't know";
 			string html = Run(dc, "IE", "6");
 			StringAssert.Contains("igdrp_dc$dd_Props[10]=['2004','5','17'];", html);
+			StringAssert.DoesNotContain("height:20px", html);
+			StringAssert.Contains("_Props[13]='Don\\'t know';", html);
 			StringAssert.Contains("[\"changed\",1]", html);
 			StringAssert.Contains("igdc_initDateChooser('dc$dd')", html);
 			StringAssert.Contains("<script language=javascript src='/igdrp_script/ig_edit.js'>", html);
@@ -132,8 +138,10 @@ namespace InfragisticsWebUI.Tests
 			WebDateChooser dc = Chooser();
 			Run(dc, "IE", "6");
 			StringWriter sw = new StringWriter();
+			dc.DropDown.Style["height"] = "20px";
 			dc.DropDown.RenderControl(new HtmlTextWriter(sw));
 			StringAssert.Contains("onkeydown=\"javascript:igdrp_editkeydown(event,'dc$dd');\"", sw.ToString());
+			StringAssert.DoesNotContain("height:20px", sw.ToString());
 			StringAssert.Contains("igdrp_initCombo('dc$dd')", sw.ToString());
 			NameValueCollection post = new NameValueCollection();
 			Assert.IsFalse(dc.DropDown.LoadPostData("dc$dd", post));

@@ -139,6 +139,22 @@ namespace FenmeFen.Tests
 		}
 
 		[Test]
+		public void ScheduleClockSwitchKeepsTheHour()
+		{
+			Browser b = ToOptions();
+			b.Press("btnChange");
+			b.Post("ScheduleType", "Recurring", "__EVENTTARGET", "ScheduleType_1");
+			b.Post("Occurs", "Daily", "__EVENTTARGET", "Occurs_0");
+			b.Post("HourPref2", "24", "__EVENTTARGET", "HourPref2_1");
+			b.Post("Hour2", "15", "__EVENTTARGET", "Hour2");
+			b.Post("HourPref2", "12", "__EVENTTARGET", "HourPref2_0");
+			Assert.AreEqual("3", b.Fields()["Hour2"]);
+			Assert.AreEqual("PM", b.Fields()["AMPM2"]);
+			b.Post("HourPref2", "24", "__EVENTTARGET", "HourPref2_1");
+			Assert.AreEqual("15", b.Fields()["Hour2"]);
+		}
+
+		[Test]
 		public void OrderMovesAndRedoes()
 		{
 			Browser b = ToOptions();

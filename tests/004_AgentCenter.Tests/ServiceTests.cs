@@ -87,6 +87,10 @@ namespace AgentCenter.Tests
 			Assert.AreEqual(id, r["AgentId"].InnerText);
 			Assert.AreEqual(AllStats, Stats(r));
 			Assert.AreEqual("PC-1", Sql("SELECT AgentName FROM UP_Agents WHERE AgentID = @p0", id));
+			string p = Profile(id, 1);
+			r = Node("SystemProfile", "<version>1</version><systemprofile>" + p.Remove(p.IndexOf("<software>"), p.IndexOf("</systemprofile>") - p.IndexOf("<software>")) + "</systemprofile>");
+			Assert.AreEqual(id, r["AgentId"].InnerText);
+			Assert.AreEqual("ok computer:8/8no services:2/2no devices:1/1no", Stats(r));
 		}
 
 		[Test]
@@ -118,12 +122,14 @@ namespace AgentCenter.Tests
 			string id = Id();
 			int rid = new Random().Next(100000, int.MaxValue);
 			Sql("INSERT INTO Reports (ReportID, ReportName, Mandatory) VALUES (@p0, 'Files', 0); "
-				+ "INSERT INTO ReportComponents (ComponentID, ReportID, ComponentName, ComponentDef) VALUES (@p0, @p0, 'file', '<file><Name>a.dll</Name><size>>= 100</size></file>'); "
+				+ "INSERT INTO ReportComponents (ComponentID, ReportID, ComponentName, ComponentDef) VALUES (@p0, @p0, 'file', '<file><Name>a.dll</Name><size>>= 100</size></file>'), "
+				+ "(@p0 + 1, @p0, 'file', '<file><version>>= 1</version><version>< 3</version><size></size></file>'); "
 				+ "INSERT INTO AgentReports (AgentID, ReportID, Status) VALUES (@p1, @p0, 'pending')", rid, id);
 			string args = "<agentId>" + id + "</agentId><version>1</version>";
 			XmlElement item = (XmlElement)Node("ReportComponents", args).SelectSingleNode("report[@reportid='" + rid + "']/item");
 			Assert.AreEqual("file", item.GetAttribute("type"));
 			Assert.AreEqual("<file><name op=\"eq\">a.dll</name><size op=\"ge\">100</size></file>", item.InnerXml);
+			Assert.AreEqual("<file><version op=\"ge\">1</version><version op=\"lt\">3</version><size op=\"eq\"></size></file>", item.NextSibling.InnerXml);
 			// the fixed definition is cached and served from then on
 			Sql("UPDATE ReportComponents SET ComponentDef = '<x/>' WHERE ComponentID = @p0", rid);
 			StringAssert.Contains("a.dll", Node("ReportComponents", args).InnerXml);

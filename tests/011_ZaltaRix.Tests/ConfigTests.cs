@@ -31,6 +31,9 @@ namespace ZaltaRix.Tests
 			config.SetValue("TestItem", "first");
 			config["TestItem"] = "second";
 			Assert.AreEqual("second", config.GetValue("TestItem", "default"));
+			new SqlCommand("REPLACE INTO SystemConfig (SystemConfig_Name, SystemConfig_Value) VALUES ('TestNullItem', NULL)", conn).ExecuteNonQuery();
+			Assert.AreEqual("default", config.GetValue("TestNullItem", "default"));
+			Assert.AreEqual("second", config.GetValue("TestItem", "default"));
 		}
 
 		[Test]
