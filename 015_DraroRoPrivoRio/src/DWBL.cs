@@ -12,7 +12,6 @@ namespace DraroRo.PrivoRio
 		#region Get License information
 		
 		/// <summary>
-		///  User Story #8126 - Support Incorrect License Info
 		///  Method to get license data table from dataset
 		/// </summary>
 		public static DataTable GetLicenseTable(ref dsDeploy dsTemp, ref int iPackagesWithoutLicense)

@@ -106,9 +106,6 @@ namespace DraroRo.PrivoRio
 		/// <name> SearchForFlaginFlagText</name>
 		/// <date> 1/23/2005 </date>
 		/// <value>Boolean</value>
-		/// <history>
-		/// new Method added as fix to weblink task #222530
-		/// </history>
 		/// <param name="Flag">string</param>
 		/// <param name="FlagString">string</param>
 		/// <returns>bool</returns>

@@ -493,7 +493,7 @@ namespace AgentCenter
                 openConn.Close();
 
                 //*************************************************************************
-                //Step 3:  Get the results of the inserts
+                //Get the results of the inserts
                 //*************************************************************************
                 try
                 {

@@ -197,7 +197,7 @@ namespace FenmeFen.VELVALIO.Web
 				DraroRo.PrivoRio.Publish.PublishMessage(SBld.ToString(),"INFO");
 			}
 
-			//Step 1: Fetch the cached data to see if our deploy id has a user object associated
+			//Fetch the cached data to see if our deploy id has a user object associated
 			// with it.
 			if(DeployID.Text.Trim().Length>0)
 				UserObj = (UserProfile)Cache[DWUtils.GetUserTitle(DeployID.Text)];

@@ -308,8 +308,8 @@ namespace FenmeFen.VELVALIO.Web
 					dgPackages.CurrentPageIndex = Convert.ToInt32(Pages-1);
 			}
 			
-			// The page start is computed from the current PageSize, which line 302 may then
-			// replace with the stored preference; with 5 per page, page index 2 starts at row 10.
+			// The page start is computed from the current PageSize, which the assignment below may
+			// then replace with the stored preference; with 5 per page, page index 2 starts at row 10.
 			startIndex = dgPackages.CurrentPageIndex * dgPackages.PageSize;
 			dgPackages.VirtualItemCount = PageItemCount;
 			int Save;
