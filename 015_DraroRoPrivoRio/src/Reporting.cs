@@ -292,7 +292,7 @@ namespace DraroRo.PrivoRio
             }
 
 			//Save StartDate
-			if (DateTimeObj.StartDate != new DateTime(1,1,1))
+			if (DateTimeObj.StartDate != DateTime.MinValue)
 			{
 				if (sqlSaveSuccess)
 				{
@@ -319,7 +319,7 @@ namespace DraroRo.PrivoRio
 			}
 
 			//Save EndDate
-			if (DateTimeObj.EndDate != new DateTime(1,1,1))
+			if (DateTimeObj.EndDate != DateTime.MinValue)
 			{
 				if (sqlSaveSuccess)
 				{

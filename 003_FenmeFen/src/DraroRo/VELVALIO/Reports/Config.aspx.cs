@@ -518,7 +518,7 @@ namespace DraroRo.VELVALIO.Reports
 			{
 				// If no date range was ever chosen, both ends are 1/1/0001, which is
 				// DateTime.MinValue, with the third argument false.
-				DTObjTemp = new DraroRo.PrivoRio.DualDateTime(new DateTime(1, 1, 1), new DateTime(1, 1, 1), false);
+				DTObjTemp = new DraroRo.PrivoRio.DualDateTime(DateTime.MinValue, DateTime.MinValue, false);
 			}
 			else
 			{

@@ -645,8 +645,8 @@ namespace DraroRo.Toolkit.Security {
 			// add random salt
 			this.AddSalt(encryptionBytes);
 
-			// from offset 4
-			this.Encrypt(bytes, encryptionBytes, 4);
+			// from the offset after the salt
+			this.Encrypt(bytes, encryptionBytes, CryptoPLC.SaltLength);
 
 			// return bytes
 			return(encryptionBytes);

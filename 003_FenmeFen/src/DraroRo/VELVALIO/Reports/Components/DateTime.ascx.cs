@@ -178,7 +178,7 @@ namespace DraroRo.VELVALIO.Reports.Components
 			get
 			{
 				int iTotalSelected = 0;
-				DateTime tDefaultDate = new DateTime(1,1,1);
+				DateTime tDefaultDate = DateTime.MinValue;
 				
 				if(this.StartCalendar.SelectedDate != tDefaultDate)
 					iTotalSelected++;

@@ -26,7 +26,7 @@ namespace DraroRo.VELVALIO.Reports.Components
 
 		private void LoadDate(DateTime Value, Calendar Cal, TextBox tbHour, TextBox tbMin, DropDownList dlDesignation)
 		{
-			if(Value == new DateTime(1,1,1))
+			if(Value == DateTime.MinValue)
 				return;
 
 			int iHour = Value.Hour;
@@ -53,7 +53,7 @@ namespace DraroRo.VELVALIO.Reports.Components
 		/// </summary>
 		private DateTime GetSelectedDateTime(Calendar Cal, TextBox tbHour, TextBox tbMin, DropDownList dlDesignation)
 		{
-			if(Cal.SelectedDate == new DateTime(1,1,1))
+			if(Cal.SelectedDate == DateTime.MinValue)
 				return Cal.SelectedDate;
 			return GetDateTime(Cal.SelectedDate, GetTime(tbHour.Text), GetTime(tbMin.Text), dlDesignation.SelectedIndex);
 		}
