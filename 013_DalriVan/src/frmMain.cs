@@ -2116,7 +2116,7 @@ namespace DalriVan
             Array intValues = CompareNumber.Split(strIPs.ToCharArray());
 			try
 			{
-				compareMajor = (int)Convert.ToInt32(intValues.GetValue(0));
+				compareMajor = Convert.ToInt32(intValues.GetValue(0));
 			}
 			catch
 			{
@@ -2124,7 +2124,7 @@ namespace DalriVan
 			}
 			try
 			{	
-				compareMinor1 = (int)Convert.ToInt32(intValues.GetValue(1));
+				compareMinor1 = Convert.ToInt32(intValues.GetValue(1));
 			}
 			catch
 			{
@@ -2132,7 +2132,7 @@ namespace DalriVan
 			}
 			try
 			{
-				compareMinor2 = (int)Convert.ToInt32(intValues.GetValue(2));
+				compareMinor2 = Convert.ToInt32(intValues.GetValue(2));
 			}
 			catch
 			{
@@ -2140,7 +2140,7 @@ namespace DalriVan
 			}
 			try
 			{
-				compareMinor3 = (int)Convert.ToInt32(intValues.GetValue(3));
+				compareMinor3 = Convert.ToInt32(intValues.GetValue(3));
 			}
 			catch
 			{
@@ -2150,7 +2150,7 @@ namespace DalriVan
             Array compvalue = CheckNumber.Split(strIPs.ToCharArray());
 			try
 			{
-				checkMajor = (int)Convert.ToInt32(compvalue.GetValue(0));
+				checkMajor = Convert.ToInt32(compvalue.GetValue(0));
 			}
 			catch
 			{
@@ -2158,7 +2158,7 @@ namespace DalriVan
 			}
 			try
 			{
-				checkMinor1 = (int)Convert.ToInt32(compvalue.GetValue(1));
+				checkMinor1 = Convert.ToInt32(compvalue.GetValue(1));
 			}
 			catch
 			{
@@ -2166,7 +2166,7 @@ namespace DalriVan
 			}
 			try
 			{
-				checkMinor2 = (int)Convert.ToInt32(compvalue.GetValue(2));
+				checkMinor2 = Convert.ToInt32(compvalue.GetValue(2));
 			}
 			catch
 			{
@@ -2174,7 +2174,7 @@ namespace DalriVan
 			}
 			try
 			{
-				checkMinor3 = (int)Convert.ToInt32(compvalue.GetValue(3));
+				checkMinor3 = Convert.ToInt32(compvalue.GetValue(3));
 			}
 			catch
 			{

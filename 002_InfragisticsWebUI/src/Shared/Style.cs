@@ -626,7 +626,7 @@ namespace Infragistics.WebUI.Shared
 			// When every sub-object slot is null, only the base state is returned, not an array;
 			// LoadViewState passes such a non-array value straight to the base.
 			if ( index <= 0 )
-				return (object)savedState[0];
+				return savedState[0];
 
 			object[] shrinkElements = new object[ ++index ];
 

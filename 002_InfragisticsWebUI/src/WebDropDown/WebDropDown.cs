@@ -483,7 +483,7 @@ namespace Infragistics.WebUI.WebDropDown
 		internal ComboRendererBase getRenderer() 
 		{
 			// Main Design Time render
-			if ( Page != null && ((System.Web.UI.Page)this.Page).Site != null && ((System.Web.UI.Page)this.Page).Site.DesignMode )
+			if ( Page != null && this.Page.Site != null && this.Page.Site.DesignMode )
 				return new RenderDHTMLCombo(rp);
 
 			// Outside design time this needs Page.Request, so it must run during a request.

@@ -1008,7 +1008,7 @@ namespace Infragistics.WebUI.WebSchedule
 					// ID constants changes which settings ResetAppearance clears.
 					for( char i='A'; i<='M'; i++)
 					{
-						string prop = ((char)i).ToString();
+						string prop = i.ToString();
 						if(this.viewState[prop] != null) viewState.Remove(prop);
 					}
 				}

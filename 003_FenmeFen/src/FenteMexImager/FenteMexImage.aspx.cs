@@ -232,7 +232,7 @@ namespace FenteMexImager
 			{
 				graph.Fill(sqlConn, graphparams);
 				using (Bitmap image = graph.Render())
-					image.Save(this.Response.OutputStream,ImageFormat.Jpeg);;
+					image.Save(this.Response.OutputStream,ImageFormat.Jpeg);
 			}
 			catch (Exception ex)
 			{

@@ -49,7 +49,7 @@ namespace GenericHelpers
 			double deg = (d > 360 || d < 0) ? gh.NormalizeDegrees(d) : d;
 			// An angle of exactly 360 is treated as quadrant IV so it maps to 360, keeping a full
 			// sweep's end distinct from its start.
-			Quadrant q = (Quadrant)(deg < 360 ? (int)gh.DegreesToQuadrant(deg): (int)Quadrant.IV);
+			Quadrant q = deg < 360 ? gh.DegreesToQuadrant(deg) : Quadrant.IV;
 			double deg2 = 0;
 			
 			// Each quadrant is reflected into 0..90 degrees, corrected there, then reflected back,

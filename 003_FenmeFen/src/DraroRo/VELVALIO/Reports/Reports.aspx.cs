@@ -215,8 +215,7 @@ namespace DraroRo.VELVALIO.Reports
 		private DataTable UpdateDateTime(DataTable dt, bool UseLocal)
 		{
 			// Create New DataSet
-			DataTable dtData = new DataTable();
-			dtData = dt.Copy();
+			DataTable dtData = dt.Copy();
 			bool bDate = false;
 			
 			if (dtData!=null)

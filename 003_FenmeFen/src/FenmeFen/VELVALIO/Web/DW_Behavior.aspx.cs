@@ -152,7 +152,7 @@ namespace FenmeFen.VELVALIO.Web
 
 			if (Session["Contact_ID"] == null || 
 				Session["Contact_ID"].ToString().Length == 0 || 
-				Convert.ToBoolean(UserObj.UserSecurityAccess) == false)
+				UserObj.UserSecurityAccess == false)
 			{
 				// Response.End stops the request, so nothing after the redirect runs for a user
 				// without access.

@@ -174,7 +174,7 @@ namespace FenmeFen.VELVALIO.Web
 			this.PaginationCount.MaxLength = UserObj.MaxPaginationValue;
 
 			// Invalid access if Account or Contact ID not specified
-			if (Session["Contact_ID"] == null || Session["Contact_ID"].ToString().Length == 0 || ! Convert.ToBoolean(UserObj.UserSecurityAccess)) 
+			if (Session["Contact_ID"] == null || Session["Contact_ID"].ToString().Length == 0 || ! UserObj.UserSecurityAccess) 
 			{ 
 				Response.Redirect("/ErrorMessages/InvalidAccess.asp"); 
 				Response.End(); 

@@ -237,7 +237,7 @@ namespace FenmeFen.VELVALIO.Web
 			#region USER SECURITY
 			// Redirects when there is no contact in the session or when the profile denies access.
 			if (Session["Contact_ID"] == null || Session["Contact_ID"].ToString().Length==0 || 
-				!Convert.ToBoolean(UserObj.UserSecurityAccess))
+				!UserObj.UserSecurityAccess)
 			{
 				Response.Redirect("/ErrorMessages/InvalidAccess.asp");
 				Response.End();
@@ -405,7 +405,7 @@ namespace FenmeFen.VELVALIO.Web
 			{
 				// The stored preference wins when present. If the row or column is missing or has
 				// the wrong type, the previous value is kept.
-				Pagination = (int)((DataSet)dsDeployData).Tables["UserPreferences"].Rows[0]["ComputerPagination"];
+				Pagination = (int)dsDeployData.Tables["UserPreferences"].Rows[0]["ComputerPagination"];
 			}
 			catch
 			{

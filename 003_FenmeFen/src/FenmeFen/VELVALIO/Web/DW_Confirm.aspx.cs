@@ -179,11 +179,10 @@ namespace FenmeFen.VELVALIO.Web
 			ShowReboot = UserObj.ShowReboot;
 
 			string Contact_ID = Convert.ToString(Session["Contact_ID"]);
-			bool SecurityUser = Convert.ToBoolean(UserObj.UserSecurityAccess);
 
 			// Redirects away when the session has no contact or the profile lacks security access;
 			// Response.End stops the rest of the request.
-			if(Contact_ID == null || Contact_ID.Length == 0 || !Convert.ToBoolean(UserObj.UserSecurityAccess))
+			if(Contact_ID == null || Contact_ID.Length == 0 || !UserObj.UserSecurityAccess)
 			{	
 				Response.Redirect("/ErrorMessages/InvalidAccess.asp");
 				Response.End();

@@ -184,7 +184,7 @@ namespace FenmeFen.VELVALIO.Web
 
             Debug=UserObj.Debug;
 
-            teststatus = Convert.ToBoolean(UserObj.UserSecurityAccess);
+            teststatus = UserObj.UserSecurityAccess;
 
             if((Session["Contact_ID"] == null || Session["Contact_ID"].ToString().Length == 0) || (!teststatus))
             {
@@ -256,7 +256,7 @@ namespace FenmeFen.VELVALIO.Web
             DataTable dtPackages = null;
             try
             {
-                dtPackages = ((DataSet)dsDeployData).Tables["Packages"];
+                dtPackages = dsDeployData.Tables["Packages"];
                 // Selected packages are walked in Order_Number order, and the first match ends the
                 // search.
                 DataRow[] rows = dtPackages.Select("Selected = 'True'", "Order_Number ASC");
@@ -286,7 +286,7 @@ namespace FenmeFen.VELVALIO.Web
 
             try
             {
-                temprow = ((DataSet)dsDeployData).Tables["NotificationData"].Rows[0];
+                temprow = dsDeployData.Tables["NotificationData"].Rows[0];
 
                 // With notification off, every deployment control is disabled regardless of the
                 // other flags.
@@ -402,7 +402,7 @@ namespace FenmeFen.VELVALIO.Web
 
             try
             {
-                temprow = ((DataSet)dsDeployData).Tables["NotificationData"].Rows[0];
+                temprow = dsDeployData.Tables["NotificationData"].Rows[0];
 
                 if (temprow["RebootNotify"].ToString() == "Y")
                 {
@@ -515,7 +515,7 @@ namespace FenmeFen.VELVALIO.Web
 
             try
             {
-                temptable = ((DataSet)dsDeployData).Tables["NotificationData"];
+                temptable = dsDeployData.Tables["NotificationData"];
                 if (temptable.Rows.Count == 1)
                 {
                     temprow = temptable.Rows[0];

@@ -241,7 +241,7 @@ namespace FenmeFen.VELVALIO.Web
 			if(retValue)
 			{
 				//Convert the boolean to int
-				retValue=Convert.ToBoolean(UserObj.UserSecurityAccess);
+				retValue=UserObj.UserSecurityAccess;
 				if (Session["Contact_ID"]==null || Session["Contact_ID"].ToString().Length==0 || retValue==false)
 				{
 					if(Debug)

@@ -148,7 +148,7 @@ namespace FenmeFen.VELVALIO.Web
 			Debug = UserObj.Debug;
 
 			//Check that a session variable exists.
-			if (Session["Contact_ID"]==null || Session["Contact_ID"].ToString().Length==0 || Convert.ToBoolean(UserObj.UserSecurityAccess)==false)
+			if (Session["Contact_ID"]==null || Session["Contact_ID"].ToString().Length==0 || UserObj.UserSecurityAccess==false)
 			{
 				Response.Redirect("/ErrorMessages/InvalidAccess.asp"); 
 				Response.End();

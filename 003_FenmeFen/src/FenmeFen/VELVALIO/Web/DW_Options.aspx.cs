@@ -153,7 +153,7 @@ namespace FenmeFen.VELVALIO.Web
 			}
 			//Get the Global Debug Flag
 			Debug = UserObj.Debug;
-			f = Convert.ToBoolean(UserObj.UserSecurityAccess);
+			f = UserObj.UserSecurityAccess;
 			// Access requires a non-empty Contact_ID and UserSecurityAccess being true. Otherwise
 			// the user is redirected, and Response.End stops the rest of the page.
 			if (((Session["Contact_ID"] == null) || (Session["Contact_ID"].ToString().Length == 0) || (f == false))) {

@@ -160,7 +160,7 @@ namespace FenmeFen.VELVALIO.Web
 
 			// Only selected packages are shown, in Order_Number order. CurrentRows leaves out
 			// deleted rows.
-			this.dvSelectedPackages = new DataView( ( (DataSet) this.dsDeployData ).Tables[ "Packages" ], "Selected = true", "Order_Number asc" , DataViewRowState.ModifiedCurrent | DataViewRowState.CurrentRows);
+			this.dvSelectedPackages = new DataView( this.dsDeployData.Tables[ "Packages" ], "Selected = true", "Order_Number asc" , DataViewRowState.ModifiedCurrent | DataViewRowState.CurrentRows);
 			PageItemCount = dvSelectedPackages.Count;
 			dgSPackages.VirtualItemCount = PageItemCount;
 			int	TmpPagination = Pagination;
@@ -168,7 +168,7 @@ namespace FenmeFen.VELVALIO.Web
 			{
 				// The cast throws if there is no preferences row or if OrderPagination is DBNull.
 				// In either case the catch restores the value held before the attempt.
-				Pagination = (int) ( (DataSet) this.dsDeployData ).Tables[ "UserPreferences" ].Rows[ 0 ][ "OrderPagination" ];
+				Pagination = (int) this.dsDeployData.Tables[ "UserPreferences" ].Rows[ 0 ][ "OrderPagination" ];
 			}
 			catch
 			{
@@ -299,7 +299,7 @@ namespace FenmeFen.VELVALIO.Web
 			StringBuilder SelectedFlags = new StringBuilder();
 			// PackageTableID is used directly as a row index into Packages. A package counts as
 			// chainable when its SelectedFlags text lacks the "-c" flag.
-			SelectedFlags.Append( ( (DataSet) this.dsDeployData ).Tables[ "Packages" ].Rows[ PackageTableID ][ "SelectedFlags" ].ToString( ) );
+			SelectedFlags.Append( this.dsDeployData.Tables[ "Packages" ].Rows[ PackageTableID ][ "SelectedFlags" ].ToString( ) );
 			if( DWUtils.SearchForFlaginFlagText( "-c", SelectedFlags.ToString( ) ) == false )
 			{
 				result = true;
@@ -378,9 +378,9 @@ namespace FenmeFen.VELVALIO.Web
 
 		private DataView CreateDataSource( )
 		{
-			this.dvSelectedPackages = new DataView( ( (DataSet) this.dsDeployData ).Tables[ "Packages" ], "Selected = true", "Order_Number asc" , DataViewRowState.ModifiedCurrent | DataViewRowState.CurrentRows);
+			this.dvSelectedPackages = new DataView( this.dsDeployData.Tables[ "Packages" ], "Selected = true", "Order_Number asc" , DataViewRowState.ModifiedCurrent | DataViewRowState.CurrentRows);
 			DataTable dtPage = new DataTable( );
-			DataTable dtPackages = ( (DataSet) this.dsDeployData ).Tables[ "Packages" ];
+			DataTable dtPackages = this.dsDeployData.Tables[ "Packages" ];
 
 			// Same columns as the package table
 			for( int i = 0; i < dtPackages.Columns.Count; i++ )
@@ -415,7 +415,7 @@ namespace FenmeFen.VELVALIO.Web
 			DataRow dr = null;
 			try
 			{
-				dr = ( (DataSet) this.dsDeployData ).Tables[ "UserPreferences" ].Rows[ 0 ];
+				dr = this.dsDeployData.Tables[ "UserPreferences" ].Rows[ 0 ];
 				UserObj.SaveUIValues( dr );
 				result = true;
 			}
@@ -470,7 +470,7 @@ namespace FenmeFen.VELVALIO.Web
 			this.ShowReboot = this.UserObj.ShowReboot;
 
             // This line is to preven non-authnenticated users - this seems redundnant...
-            if ((Session["Contact_ID"] == null) || (Session["Contact_ID"].ToString().Length == 0 || Convert.ToBoolean(UserObj.UserSecurityAccess)==false))
+            if ((Session["Contact_ID"] == null) || (Session["Contact_ID"].ToString().Length == 0 || UserObj.UserSecurityAccess==false))
             {
                 // Response.Redirect ends the response by default, so later code in this request
                 // does not run.
@@ -541,7 +541,7 @@ namespace FenmeFen.VELVALIO.Web
 			DataRow dr = null;
 			try
 			{
-				dr = ( DataRow ) this.dsDeployData.Tables[ "UserPreferences" ].Rows[ 0 ];
+				dr = this.dsDeployData.Tables[ "UserPreferences" ].Rows[ 0 ];
 				dr.BeginEdit( );
 				// Writes to the preferences row, because BindOrderGrid reads the page size back
 				// from OrderPagination and would otherwise undo the change.
@@ -572,7 +572,7 @@ namespace FenmeFen.VELVALIO.Web
 			bool		bCacheChg = false;
 			DataRow		dr = null; // Declares a collection of columns.
 			startIndex = dgSPackages.CurrentPageIndex * dgSPackages.PageSize;
-			DataView orderByDataView = new DataView( ( (DataSet) this.dsDeployData ).Tables[ "Packages" ], "Selected=true", "Order_Number asc", DataViewRowState.ModifiedCurrent | DataViewRowState.CurrentRows);
+			DataView orderByDataView = new DataView( this.dsDeployData.Tables[ "Packages" ], "Selected=true", "Order_Number asc", DataViewRowState.ModifiedCurrent | DataViewRowState.CurrentRows);
 			firstOrdered_index = PkgObj.GetFirstOrderableNumber( ref orderByDataView );
 
 
@@ -582,10 +582,10 @@ namespace FenmeFen.VELVALIO.Web
 
 				if( objCheckBox.Checked == true )
 				{
-					_strDG_ID = ( ( TableRow ) dgSPackages.Items[ i ] ).Cells[ 6 ].Text.ToString( );
+					_strDG_ID = dgSPackages.Items[ i ].Cells[ 6 ].Text.ToString( );
 					_intDG_ID = Convert.ToInt32( _strDG_ID );
 
-					TableArray = ( ( TableRow ) dgSPackages.Items[ i ] ).Cells[ 1 ].Text.ToString( );
+					TableArray = dgSPackages.Items[ i ].Cells[ 1 ].Text.ToString( );
 					TableIndex = Convert.ToInt32( TableArray );
 
 					// Cell 1 holds the row's Order_Number and cell 6 its index in the Packages
@@ -608,7 +608,7 @@ namespace FenmeFen.VELVALIO.Web
 							dr[ "Order_Number" ] = ii + 2;
 							dr.EndEdit( );
 						}
-						dr = ( DataRow ) ( (DataSet) this.dsDeployData ).Tables[ "Packages" ].Rows[ _intDG_ID ];
+						dr = this.dsDeployData.Tables[ "Packages" ].Rows[ _intDG_ID ];
 						dr.BeginEdit( );
 						dr[ "Order_Number" ] = firstOrdered_index;
 						dr.EndEdit( );
@@ -641,7 +641,7 @@ namespace FenmeFen.VELVALIO.Web
 			bool		bCacheChg = false;
 			DataRow		dr = null; // Declares a collection of columns.
 			startIndex = dgSPackages.CurrentPageIndex * dgSPackages.PageSize;
-			DataView orderByDataView = new DataView( ( (DataSet) this.dsDeployData ).Tables[ "Packages" ], "Selected=true", "Order_Number asc", DataViewRowState.ModifiedCurrent | DataViewRowState.CurrentRows);
+			DataView orderByDataView = new DataView( this.dsDeployData.Tables[ "Packages" ], "Selected=true", "Order_Number asc", DataViewRowState.ModifiedCurrent | DataViewRowState.CurrentRows);
 			lastOrdered_index = PkgObj.GetLastOrderableNumber( ref orderByDataView );
 
 			// Walks bottom up so that several checked rows land at the end in their original
@@ -652,10 +652,10 @@ namespace FenmeFen.VELVALIO.Web
 
 				if( objCheckBox.Checked == true )
 				{
-					_strDG_ID = ( ( TableRow ) dgSPackages.Items[ i ] ).Cells[ 6 ].Text.ToString( );
+					_strDG_ID = dgSPackages.Items[ i ].Cells[ 6 ].Text.ToString( );
 					_intDG_ID = Convert.ToInt32( _strDG_ID );
 
-					TableArray = ( ( TableRow ) dgSPackages.Items[ i ] ).Cells[ 1 ].Text.ToString( );
+					TableArray = dgSPackages.Items[ i ].Cells[ 1 ].Text.ToString( );
 					TableIndex = Convert.ToInt32( TableArray );
 
 					if( TableIndex != lastOrdered_index )
@@ -666,12 +666,12 @@ namespace FenmeFen.VELVALIO.Web
 						// gets 10.
 						for( int ii = TableIndex; ii <= lastOrdered_index - 1; ii++ )
 						{
-							dr = (DataRow)orderByDataView[ii].Row;
+							dr = orderByDataView[ii].Row;
 							dr.BeginEdit( );
 							dr[ "Order_Number" ] = ii;
 							dr.EndEdit( );
 						}
-						dr = ( DataRow ) ( (DataSet) this.dsDeployData ).Tables[ "Packages" ].Rows[ _intDG_ID ];
+						dr = this.dsDeployData.Tables[ "Packages" ].Rows[ _intDG_ID ];
 						dr.BeginEdit( );
 						dr[ "Order_Number" ] = lastOrdered_index;
 						dr.EndEdit( );
@@ -705,7 +705,7 @@ namespace FenmeFen.VELVALIO.Web
 			DataRow dr = null; // Declares a collection of columns.
 			bool found = false, bCacheChg = false;
 			startIndex = dgSPackages.CurrentPageIndex * dgSPackages.PageSize;
-			DataView orderByDataView = new DataView( ( (DataSet) this.dsDeployData ).Tables[ "Packages" ], "Selected=true", "Order_Number asc", DataViewRowState.ModifiedCurrent | DataViewRowState.CurrentRows);
+			DataView orderByDataView = new DataView( this.dsDeployData.Tables[ "Packages" ], "Selected=true", "Order_Number asc", DataViewRowState.ModifiedCurrent | DataViewRowState.CurrentRows);
 			firstOrdered_index = PkgObj.GetFirstOrderableNumber( ref orderByDataView );
 
 			for( int i = 0; i < dgSPackages.Items.Count; i++ )
@@ -714,10 +714,10 @@ namespace FenmeFen.VELVALIO.Web
 
 				if( objCheckBox.Checked == true )
 				{
-					_strDG_ID = ( ( TableRow ) dgSPackages.Items[ i ] ).Cells[ 6 ].Text.ToString( );
+					_strDG_ID = dgSPackages.Items[ i ].Cells[ 6 ].Text.ToString( );
 					_intDG_ID = Convert.ToInt32( _strDG_ID );
 
-					TableArray = ( ( TableRow ) dgSPackages.Items[ i ] ).Cells[ 1 ].Text.ToString( );
+					TableArray = dgSPackages.Items[ i ].Cells[ 1 ].Text.ToString( );
 					TableIndex = Convert.ToInt32( TableArray );
 
 					if( TableIndex != firstOrdered_index )
@@ -738,7 +738,7 @@ namespace FenmeFen.VELVALIO.Web
 								dr[ "Order_Number" ] = TableIndex;
 								dr.EndEdit( );
 
-								dr = (DataRow) ( (DataSet) this.dsDeployData ).Tables[ "Packages" ].Rows[ _intDG_ID ];
+								dr = this.dsDeployData.Tables[ "Packages" ].Rows[ _intDG_ID ];
 								dr.BeginEdit( );
 								dr[ "Order_Number" ] = iChangeOrderId;
 								dr.EndEdit( );
@@ -772,7 +772,7 @@ namespace FenmeFen.VELVALIO.Web
 			DataRow dr = null; // Declares a collection of columns.
 			bool found = false, bCacheChg = false;
 			startIndex = dgSPackages.CurrentPageIndex * dgSPackages.PageSize;
-			DataView orderByDataView = new DataView( ( (DataSet) this.dsDeployData ).Tables[ "Packages" ], "Selected=true", "Order_Number asc", DataViewRowState.ModifiedCurrent | DataViewRowState.CurrentRows);
+			DataView orderByDataView = new DataView( this.dsDeployData.Tables[ "Packages" ], "Selected=true", "Order_Number asc", DataViewRowState.ModifiedCurrent | DataViewRowState.CurrentRows);
 			int firstOrdered_index = PkgObj.GetFirstOrderableNumber( ref orderByDataView );
 			lastOrdered_index = PkgObj.GetLastOrderableNumber( ref orderByDataView );
 
@@ -784,10 +784,10 @@ namespace FenmeFen.VELVALIO.Web
 
 				if( objCheckBox.Checked == true )
 				{
-					_strDG_ID = ( ( TableRow ) dgSPackages.Items[ i ] ).Cells[ 6 ].Text.ToString( );
+					_strDG_ID = dgSPackages.Items[ i ].Cells[ 6 ].Text.ToString( );
 					_intDG_ID = Convert.ToInt32( _strDG_ID );
 
-					TableArray = ( ( TableRow ) dgSPackages.Items[ i ] ).Cells[ 1 ].Text.ToString( );
+					TableArray = dgSPackages.Items[ i ].Cells[ 1 ].Text.ToString( );
 					TableIndex = Convert.ToInt32( TableArray );
 
 					if( TableIndex != lastOrdered_index )
@@ -805,7 +805,7 @@ namespace FenmeFen.VELVALIO.Web
 								dr[ "Order_Number" ] = TableIndex;
 								dr.EndEdit( );
 
-								dr = (DataRow) ( (DataSet) this.dsDeployData ).Tables[ "Packages" ].Rows[ _intDG_ID ];
+								dr = this.dsDeployData.Tables[ "Packages" ].Rows[ _intDG_ID ];
 								dr.BeginEdit( );
 								dr[ "Order_Number" ] = iChangeOrderId;
 								dr.EndEdit( );

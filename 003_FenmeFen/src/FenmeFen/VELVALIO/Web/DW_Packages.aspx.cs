@@ -201,7 +201,7 @@ namespace FenmeFen.VELVALIO.Web
 			PaginationCount.MaxLength = UserObj.MaxPaginationValue;
 			// Sends the user to the invalid access page when there is no contact ID or the profile
 			// denies access.
-			if (Session["Contact_ID"] == null || Session["Contact_ID"].ToString().Length == 0 || !Convert.ToBoolean(UserObj.UserSecurityAccess))
+			if (Session["Contact_ID"] == null || Session["Contact_ID"].ToString().Length == 0 || !UserObj.UserSecurityAccess)
 			{
 				this.Response.Redirect("/ErrorMessages/InvalidAccess.asp");
 				this.Response.End();

@@ -151,7 +151,7 @@ namespace FenmeFen.VELVALIO.Web
 				Cache.Insert(DWUtils.GetUserTitle(DeployID.Text), UserObj, null, Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(30), CacheItemPriority.AboveNormal, null);
 			}
 			this.Debug = UserObj.Debug;
-			userValidForPage = Convert.ToBoolean(UserObj.UserSecurityAccess);
+			userValidForPage = UserObj.UserSecurityAccess;
 			if ((Session["Contact_ID"] == null)||
                 (Session["Contact_ID"].ToString().Length == 0)||
 				(!userValidForPage))

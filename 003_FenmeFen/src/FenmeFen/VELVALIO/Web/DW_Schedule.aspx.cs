@@ -219,7 +219,7 @@ namespace FenmeFen.VELVALIO.Web
 			}
 
 			Debug = UserObj.Debug;
-			Authorized = Convert.ToBoolean(UserObj.UserSecurityAccess);
+			Authorized = UserObj.UserSecurityAccess;
 			if (Session["Contact_ID"] == null || Session["Contact_ID"].ToString().Length == 0 || !Authorized)
 			{
 				// inappropriate user rights, redirect to error page.

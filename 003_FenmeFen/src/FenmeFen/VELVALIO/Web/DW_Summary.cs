@@ -192,17 +192,17 @@ namespace FenmeFen.VELVALIO.Web {
                     // link (Controls[1]) is shown instead of the plain text (Controls[3]); these
                     // indexes depend on the control order in the column template.
                     if(dr["TaskID"].ToString() != ""){
-                        ((TableRow)this.SummaryGrid.Items[i]).Cells[1].Controls[3].Visible = false;
-                        ((TableRow)this.SummaryGrid.Items[i]).Cells[1].Controls[1].Visible = true;
-                        LinkButton tempLink = (LinkButton)((TableRow)this.SummaryGrid.Items[i]).Cells[1].Controls[1].FindControl("PackageLink");
+                        this.SummaryGrid.Items[i].Cells[1].Controls[3].Visible = false;
+                        this.SummaryGrid.Items[i].Cells[1].Controls[1].Visible = true;
+                        LinkButton tempLink = (LinkButton)this.SummaryGrid.Items[i].Cells[1].Controls[1].FindControl("PackageLink");
                         // The attribute is added only if none exists, so the onClick handler is
                         // attached once.
                         if(tempLink.Attributes.Count == 0)
                             tempLink.Attributes.Add("onClick", "OpenWin('/default.asp?page=deploymentdetail&taskID=" + dr["TaskID"].ToString() + "');");
                         this.SummaryGrid.Items[i].Attributes.Add("TaskID", (string)dr["TaskID"].ToString());
                     } else {
-                        ((TableRow)this.SummaryGrid.Items[i]).Cells[1].Controls[3].Visible = true;
-                        ((TableRow)this.SummaryGrid.Items[i]).Cells[1].Controls[1].Visible = false;
+                        this.SummaryGrid.Items[i].Cells[1].Controls[3].Visible = true;
+                        this.SummaryGrid.Items[i].Cells[1].Controls[1].Visible = false;
                     }
 
                     int selected;
@@ -221,7 +221,7 @@ namespace FenmeFen.VELVALIO.Web {
                     if(selected > assigned)
                         this.SummaryGrid.Items[i].ForeColor = Color.FromArgb(204, 0, 51);
 
-                    ((TableRow)this.SummaryGrid.Items[i]).Cells[5].Text = assigned.ToString();
+                    this.SummaryGrid.Items[i].Cells[5].Text = assigned.ToString();
                 } catch{}
             }
             dv = null;
@@ -341,7 +341,7 @@ namespace FenmeFen.VELVALIO.Web {
             //ckech for valid access
             if((Session["Contact_ID"] == null)
                 || ((Session["Contact_ID"].ToString()).Length == 0)
-                || (Convert.ToBoolean(UserObj.UserSecurityAccess) == false)) {
+                || (UserObj.UserSecurityAccess == false)) {
                 // Response.End stops the request so nothing below runs for a user without access.
                 Response.Redirect("/ErrorMessages/InvalidAccess.asp");
                 Response.End();
