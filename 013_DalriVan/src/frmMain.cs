@@ -1254,8 +1254,8 @@ namespace DalriVan
 								RegistryKey MyHKLM = Registry.LocalMachine;
 								try
 								{
-									string HasRegistered = WinObj.ReadRegistry(MyHKLM, "SOFTWARE\\DraroRo.com\\Gravitix\\SubAgent", "InstallText");
-									if(HasRegistered.ToLower() == "success".ToLower())
+									string installText = WinObj.ReadRegistry(MyHKLM, "SOFTWARE\\DraroRo.com\\Gravitix\\SubAgent", "InstallText");
+									if(installText.ToLower() == "success".ToLower())
 									{
 										registered = true;
 										// The new host is written to the registry only once
@@ -1263,9 +1263,9 @@ namespace DalriVan
 										// leaves the old PLHOST value in place.
 										WinObj.CreateRegistryKey(MyHKLM, "SOFTWARE\\DraroRo\\Update Server", "PLHOST", NewHost);
 									}
-									else if (HasRegistered.ToLower() != "")
+									else if (installText.ToLower() != "")
 									{
-										WinObj.WriteApplicationLog(MainObj.AppTitle, "The Subcription Agent failed to register.\r\nError:" + HasRegistered, EventLogEntryType.Error);
+										WinObj.WriteApplicationLog(MainObj.AppTitle, "The Subcription Agent failed to register.\r\nError:" + installText, EventLogEntryType.Error);
 										tmp1 = 31;
 									}
 									// Reset on each poll, so only the final read decides RESULT
@@ -1502,14 +1502,14 @@ namespace DalriVan
 					{
 						RegistryKey HKLM = Registry.LocalMachine;
 						HKLM = HKLM.OpenSubKey("SOFTWARE\\DraroRo.com\\Gravitix\\SubAgent");
-						object HasRegistered = HKLM.GetValue("InstallText");
-						if(HasRegistered.ToString().ToLower() == "Success".ToLower())
+						object installText = HKLM.GetValue("InstallText");
+						if(installText.ToString().ToLower() == "Success".ToLower())
 						{
 							done = true;
 						}
-						else if (HasRegistered.ToString().ToLower() != "")
+						else if (installText.ToString().ToLower() != "")
 						{
-							WinObj.WriteApplicationLog(MainObj.AppTitle, "The Subcription Agent failed to register.\r\nError:" + HasRegistered.ToString(), EventLogEntryType.Error);
+							WinObj.WriteApplicationLog(MainObj.AppTitle, "The Subcription Agent failed to register.\r\nError:" + installText.ToString(), EventLogEntryType.Error);
 							tmp1 = 40;
 						}
 					}

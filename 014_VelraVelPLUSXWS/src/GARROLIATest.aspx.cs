@@ -173,10 +173,10 @@ namespace VelraVel {
                 //Clear the Status Label
                 lblStatus.Text = "";
 
-            } catch (Exception eeValidateTimeCardUser) {
+            } catch (Exception ex) {
                 // Only the message is shown and the grid keeps whatever it last bound, so after a
                 // failed call the old rows stay visible next to the error text.
-                lblStatus.Text = eeValidateTimeCardUser.Message;
+                lblStatus.Text = ex.Message;
             }
         }
 
@@ -222,8 +222,8 @@ namespace VelraVel {
                 //Clear the Status Label
                 lblStatus.Text = "";
 
-            } catch (Exception eeValidateTimeCardUser) {
-                lblStatus.Text = eeValidateTimeCardUser.Message;
+            } catch (Exception ex) {
+                lblStatus.Text = ex.Message;
             }
         }
         private void tbVASO1_TextChanged(object sender, EventArgs e) {

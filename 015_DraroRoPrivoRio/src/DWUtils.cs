@@ -65,28 +65,28 @@ namespace DraroRo.PrivoRio
 		{
             SqlConnection MyConnection = null;
 			SqlDataReader MyDataReader = null;
-			SqlParameter OutputPrm;
+			SqlParameter pageParam;
 			string sURL = "";
 
 			try
 			{
-				OutputPrm = new SqlParameter("@refURL", System.Data.SqlDbType.VarChar, 255);
-				OutputPrm.Direction = ParameterDirection.Input;
-				OutputPrm.Value = Convert.ToString(HelpPage);
+				pageParam = new SqlParameter("@refURL", System.Data.SqlDbType.VarChar, 255);
+				pageParam.Direction = ParameterDirection.Input;
+				pageParam.Value = Convert.ToString(HelpPage);
 
 				MyConnection = new SqlConnection(SqlConnString);
 				MyConnection.Open();
 
-				MyDataReader = DBHelper.ExecuteDataReader(HelpSP, MyConnection, OutputPrm);
+				MyDataReader = DBHelper.ExecuteDataReader(HelpSP, MyConnection, pageParam);
 
 				if (MyDataReader.Read())
 				{
 					sURL = MyDataReader["Output"].ToString();
 				}
 			}
-			catch (System.Exception doh)
+			catch (System.Exception ex)
 			{
-				Publish.PublishException(doh);
+				Publish.PublishException(ex);
 			}
 			finally
 			{

@@ -488,20 +488,20 @@ namespace Infragistics.WebUI.WebDropDown
 
 			// Outside design time this needs Page.Request, so it must run during a request.
 			string browserName = this.Page.Request.Browser.Browser;
-			int browserVerbMajor = this.Page.Request.Browser.MajorVersion;
+			int browserMajorVersion = this.Page.Request.Browser.MajorVersion;
 	
 			// Only IE 4 and later or Netscape 5 and later get the DHTML renderer. Every other
 			// browser and version falls back to the down-level renderer.
 			if ( browserName == "IE" )
 			{
-				if ( browserVerbMajor >= 4 )
+				if ( browserMajorVersion >= 4 )
 					renderer = new RenderDHTMLCombo(rp);
 				else 
 					renderer = new RenderDownLevelCombo(rp);
 			} 
 			else if ( browserName == "Netscape" )
 			{
-				if ( browserVerbMajor >= 5 )
+				if ( browserMajorVersion >= 5 )
 					renderer = new RenderDHTMLCombo(rp);
 				else 
 					renderer = new RenderDownLevelCombo(rp);
@@ -658,19 +658,19 @@ namespace Infragistics.WebUI.WebDropDown
 
 		public void OnAddEventsClick(object o, EventArgs e)
 		{
-			WebDropDown chart = (WebDropDown)this.Component;
+			WebDropDown dropDown = (WebDropDown)this.Component;
 		}
 
 		public void OnEditLayoutClick(object o, EventArgs e)
 		{
-			WebDropDown chart = (WebDropDown)this.Component;
+			WebDropDown dropDown = (WebDropDown)this.Component;
 			System.Windows.Forms.MessageBox.Show("Do something here");
 		}
 
 		public void OnShowDropDownClick(object o, EventArgs e)
 		{
-			WebDropDown chart = (WebDropDown)this.Component;
-			chart.rp._showDesignTimeDropDown = true;
+			WebDropDown dropDown = (WebDropDown)this.Component;
+			dropDown.rp._showDesignTimeDropDown = true;
 			// Marking the designer dirty and refreshing makes the toggled preview state show at
 			// once.
 			this.IsDirty = true;
@@ -679,8 +679,8 @@ namespace Infragistics.WebUI.WebDropDown
 		
 		public void OnHideDropDownClick(object o, EventArgs e)
 		{
-			WebDropDown chart = (WebDropDown)this.Component;
-			chart.rp._showDesignTimeDropDown = false;
+			WebDropDown dropDown = (WebDropDown)this.Component;
+			dropDown.rp._showDesignTimeDropDown = false;
 			this.IsDirty = true;
 			this.UpdateDesignTimeHtml();
 		}
@@ -708,10 +708,10 @@ namespace Infragistics.WebUI.WebDropDown
 			string s = null;
 			try 
 			{
-				WebDropDown dn = ((WebDropDown)Component);
+				WebDropDown dropDown = ((WebDropDown)Component);
 				// Binding rebuilds the panel from the current template before the HTML is
 				// produced. Any failure is turned into placeholder error HTML.
-				dn.DataBind();
+				dropDown.DataBind();
 				s = base.GetDesignTimeHtml();
 			}
 			catch (Exception ex) 
@@ -800,14 +800,14 @@ namespace Infragistics.WebUI.WebDropDown
 		{
 			if (templateVerbs != null && templateVerbs[0] == editingFrame.Verb) 
 			{
-				WebDropDown cbe = (WebDropDown)Component;
+				WebDropDown dropDown = (WebDropDown)Component;
 				ITemplate template1 = null;
 				// Empty or null content clears the template instead of storing an empty one.
 				if ((templateContent != null) && (templateContent.Length > 0)) 
 				{
 					template1 = GetTemplateFromText(templateContent);
 				}
-				cbe.PanelTemplate = template1;
+				dropDown.PanelTemplate = template1;
 			}
 		}
 

@@ -82,8 +82,8 @@ namespace Infragistics.WebUI.WebSchedule
                     if (lbl_presets == null || lbl_presets.Length == 0)
                         lbl_presets = "Style Presets";
 
-					DesignerVerb AboutVerb = new DesignerVerb(lbl_presets, new EventHandler( this.OnStylePresets ) );
-					theseVerbs.Add( AboutVerb );
+					DesignerVerb stylePresetsVerb = new DesignerVerb(lbl_presets, new EventHandler( this.OnStylePresets ) );
+					theseVerbs.Add( stylePresetsVerb );
 
 					// This is set even when the helper was missing, so the IntelliSense verb is
 					// not retried on later reads.

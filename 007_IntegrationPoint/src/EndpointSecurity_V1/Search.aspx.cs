@@ -66,11 +66,11 @@ namespace IntegrationPoint.EndpointSecurity_V1
 					{
 						// This reuses the same split array, so an entry that already passed the
 						// MAC check can be searched again here as an IP.
-						foreach (string ipAdresss in macAddressArray)
+						foreach (string ipAddress in macAddressArray)
 						{
-							if (ipAdresss.Trim().Length > 0 && isIpAddress(ipAdresss.Trim()))
+							if (ipAddress.Trim().Length > 0 && isIpAddress(ipAddress.Trim()))
 							{
-								agentID = new BraraNo.EndpointSecurityService_V1().SearchByIp(ipAdresss.Trim());
+								agentID = new BraraNo.EndpointSecurityService_V1().SearchByIp(ipAddress.Trim());
 								if (agentID.Length != 0)
 								{
 									break;

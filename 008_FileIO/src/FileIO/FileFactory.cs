@@ -41,10 +41,10 @@ namespace FileIO
 		/// </summary>
 		public static ExportFileType GetExportFileType(string filePath)
 		{           
-			string fileExtention;
+			string fileExtension;
  
-			fileExtention = GetFileExtention(filePath);
-			switch (fileExtention)
+			fileExtension = GetFileExtension(filePath);
+			switch (fileExtension)
 			{
 			  case "XML":  return ExportFileType.XML;
 			  default: return ExportFileType.none;
@@ -53,10 +53,10 @@ namespace FileIO
 
 		public static ImportFileType GetImportFileType(string filePath)
 		{
-			string fileExtention;
+			string fileExtension;
  
-			fileExtention = GetFileExtention(filePath);
-			switch (fileExtention)
+			fileExtension = GetFileExtension(filePath);
+			switch (fileExtension)
 			{
 			  case "XML":  return ImportFileType.XML;
 			  default: return ImportFileType.none;
@@ -67,7 +67,7 @@ namespace FileIO
 		/// Takes the text after the last backslash, then after the last dot, trimmed and
 		/// upper-cased; for example "C:\\scans\\run.xml " gives "XML".
 		/// </summary>
-		private static string GetFileExtention(string filePath)
+		private static string GetFileExtension(string filePath)
 		{
 			try
 			{

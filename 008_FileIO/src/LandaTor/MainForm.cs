@@ -1090,7 +1090,7 @@ namespace LandaTor
 			{
 				if  (m_RepositoryTreeNode != null)
 				{
-					bool accountIdentifierFound = true;
+					bool accountNotFound = true;
 					string accountName = m_RepositoryTreeNode.accountName;
 					this.openFileDialog.FileName = "vulnerability Data (" + accountName + ")";
 					DialogResult	dialogResult = this.openFileDialog.ShowDialog(this);
@@ -1128,7 +1128,7 @@ namespace LandaTor
 									// the file are skipped without notice.
 									if (accountDescription.accountName == accountName)
 									{
-										accountIdentifierFound = false;
+										accountNotFound = false;
 										systemList = accountList.GetSystemList(accountDescription.accountName);
 										systemDescriptions = systemList.GetSystemDescriptions();
 										foreach(FileIO.SystemDescription systemDescriptionMember in systemDescriptions)
@@ -1182,10 +1182,10 @@ namespace LandaTor
 							}
                         }
                     }
-					// accountIdentifierFound starts true and is cleared once the account is found
+					// accountNotFound starts true and is cleared once the account is found
 					// in the file, so this message also shows when parsing failed. The
 					// dialogResult check keeps a cancelled dialog silent.
-					if(accountIdentifierFound && dialogResult == DialogResult.OK)
+					if(accountNotFound && dialogResult == DialogResult.OK)
 						ShowMessageBox("Failed to Import File. The Scanner Account(" + accountName + ") was not in the file(" + this.openFileDialog.FileName + "). Please note that the file being imported must have been generated with data for the Scanner Account(" + accountName + ").",  "Import File"); 
 				}
 				else

@@ -331,7 +331,7 @@ namespace LorviVio
         {
             // Value units per degree, not radians: 360 divided by the total. With no positive
             // total every slice gets an empty sweep (the empty chart is drawn).
-            double  RadiansPerValueUnit		= (total > 0) ? 360.0 / (double) total : 0.0;
+            double  DegreesPerValueUnit		= (total > 0) ? 360.0 / (double) total : 0.0;
             double  distance				= 0.0;
             double  previous_distance		= 0.0;
 
@@ -341,7 +341,7 @@ namespace LorviVio
                 // they leave no gap between their neighbours.
                 if (slice.Value > 0)
                 {
-                    double subtense		= slice.Value * RadiansPerValueUnit;
+                    double subtense		= slice.Value * DegreesPerValueUnit;
                     GenericHelpers.Ellipse        e		    = new GenericHelpers.Ellipse(XRadius, YRadius);
                     // The equal-angle end of this slice is corrected for the ellipse, and only the
                     // difference from the previous corrected end is passed on, so the corrected
@@ -415,7 +415,7 @@ namespace LorviVio
             {
                 // A lone label on a side keeps its slice centroid's Y and is not centred on the
                 // origin.
-                AssignSliceTextOrigin2(x, lineterminus, left);
+                PlaceSingleLabel(x, lineterminus, left);
                 return;
             }
             
@@ -424,10 +424,10 @@ namespace LorviVio
             float   y   = (float) origin.Y - (acc/2.0F);
             float   dy  = acc / (float) n;
 
-            AssignSliceTextOrigin2(x, y, dy, lineterminus, left);
+            PlaceStackedLabels(x, y, dy, lineterminus, left);
         }
 
-        private void AssignSliceTextOrigin2(int x, int lineterminus, bool left)
+        private void PlaceSingleLabel(int x, int lineterminus, bool left)
         {
             foreach (Slice slice in slices)
             {
@@ -440,7 +440,7 @@ namespace LorviVio
             }
         }
 
-        private void AssignSliceTextOrigin2(int x, float y, float dy, int lineterminus, bool left)
+        private void PlaceStackedLabels(int x, float y, float dy, int lineterminus, bool left)
         {
             // Builds a copy of the slices sorted by centroid Y, top first, so labels go down the
             // side in the same order as their slices. Slices with equal Y keep their original

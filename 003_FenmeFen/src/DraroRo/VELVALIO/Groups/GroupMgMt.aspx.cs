@@ -125,12 +125,12 @@ namespace DraroRo.VELVALIO.Groups
 		private DataTable GetGroupTable()
 		{
 			DataTable dtbl = null;
-			string strColumn = null;
+			string sessionKey = null;
 			int ClientID = -1;
 
-			strColumn = "Groups_" +  this.lblClientID.Text;
+			sessionKey = "Groups_" +  this.lblClientID.Text;
 			ClientID = System.Convert.ToInt32(this.lblClientID.Text);
-			dtbl = (DataTable)Session[strColumn];
+			dtbl = (DataTable)Session[sessionKey];
 			if (dtbl == null)
 			{
 				dtbl = GroupObj.GetGroupTable(System.Convert.ToInt32(ClientID),Session["Contact_ID"].ToString());
@@ -147,7 +147,7 @@ namespace DraroRo.VELVALIO.Groups
 				rowNew.EndEdit();
 				dtbl.Rows.Add(rowNew);
 				dtbl.AcceptChanges();
-				Session.Add(strColumn,dtbl);
+				Session.Add(sessionKey,dtbl);
 			}
 
 			return dtbl;

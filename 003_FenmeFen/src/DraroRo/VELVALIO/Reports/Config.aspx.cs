@@ -512,9 +512,9 @@ namespace DraroRo.VELVALIO.Reports
 			string CSVVulList = "";
 			string CSVDeployList = "";
 			DraroRo.PrivoRio.DualDateTime DTObjTemp;
-			object bbb = Session[DateSessionBase + lblCID.Text] ;
+			object storedDateRange = Session[DateSessionBase + lblCID.Text] ;
 
-			if(bbb == null)
+			if(storedDateRange == null)
 			{
 				// If no date range was ever chosen, both ends are 1/1/0001, which is
 				// DateTime.MinValue, with the third argument false.
@@ -522,7 +522,7 @@ namespace DraroRo.VELVALIO.Reports
 			}
 			else
 			{
-				DTObjTemp = (DraroRo.PrivoRio.DualDateTime)bbb;
+				DTObjTemp = (DraroRo.PrivoRio.DualDateTime)storedDateRange;
 			}
 
 			CSVPackageList = WebUtils.LoadCSVfromSelectedTable((DataTable)Session[PkgsSessionBase + lblCID.Text]);

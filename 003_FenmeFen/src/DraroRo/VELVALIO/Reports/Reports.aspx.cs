@@ -282,10 +282,10 @@ namespace DraroRo.VELVALIO.Reports
 		{
 			//Three methods for exporting: CSV, Excel or XML
 			Export Exp = new Export();
-			DataTable dvResult = (DataTable) Session["ResultTable" + lblCID.Text];
-			if (dvResult != null)
+			DataTable dtResult = (DataTable) Session["ResultTable" + lblCID.Text];
+			if (dtResult != null)
 			{
-				DataView dv = new DataView(UpdateDateTime(dvResult,UCFooter.PLUSLocalTimeSelected),"",SortColumn.Text + " " + SortOrder.Text,DataViewRowState.CurrentRows);	
+				DataView dv = new DataView(UpdateDateTime(dtResult,UCFooter.PLUSLocalTimeSelected),"",SortColumn.Text + " " + SortOrder.Text,DataViewRowState.CurrentRows);	
 				
                 switch (UCFooter.ExportButtonIndex)
                 {

@@ -82,7 +82,7 @@ namespace FenmeFen.VELVALIO.Web{
             }
             WizFooter1.BackClick += new BackClickDelegate(WizFooter1_BackClick);
             dgReportResults.PageIndexChanged += new DataGridPageChangedEventHandler(dgReportResults_Page) ;
-            PaginationCount.TextChanged += new EventHandler(PageinationCount_Change) ;
+            PaginationCount.TextChanged += new EventHandler(PaginationCount_Change) ;
             PkgObj = new PackageSelect(SqlConnString);
             GetData();
             
@@ -189,7 +189,7 @@ namespace FenmeFen.VELVALIO.Web{
             BindGrid();
         }
 
-        private void PageinationCount_Change(object sender, EventArgs e){
+        private void PaginationCount_Change(object sender, EventArgs e){
             int tmpInt = 0;
             
             try{

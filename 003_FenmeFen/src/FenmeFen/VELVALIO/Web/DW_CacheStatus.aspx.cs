@@ -54,7 +54,7 @@ namespace FenmeFen.VELVALIO.Web
 			this.WizFooter1.RefreshClick += new FenmeFen.VELVALIO.WebComponents.RefreshClickDelegate( this.WizFooter1_RefreshClick );
 			this.WizFooter1.CacheClick += new FenmeFen.VELVALIO.WebComponents.CacheClickDelegate( this.WizFooter1_CacheClick );
 			this.dgPackages.PageIndexChanged += new DataGridPageChangedEventHandler(this.dgPackages_Page);
-			this.PaginationCount.TextChanged += new EventHandler(this.PageinationCount_Change);
+			this.PaginationCount.TextChanged += new EventHandler(this.PaginationCount_Change);
 			this.RefreshCheck.CheckedChanged += new EventHandler(this.RefreshCheck_CheckedChanged);
 
 			this.SqlConnString = ConfigurationSettings.AppSettings["plus"].ToString();
@@ -504,7 +504,7 @@ namespace FenmeFen.VELVALIO.Web
 			this.BindGrid(); 
 		}
 
-		private void PageinationCount_Change(Object sender, System.EventArgs e)
+		private void PaginationCount_Change(Object sender, System.EventArgs e)
 		{
 			int newValue = 0;
 			try

@@ -119,7 +119,7 @@ namespace FenmeFen.VELVALIO.Web
 
 			dgComputers.PageIndexChanged	+= new System.Web.UI.WebControls.DataGridPageChangedEventHandler(DataGrid_Page);
 			dgGroups.PageIndexChanged		+= new System.Web.UI.WebControls.DataGridPageChangedEventHandler(DataGrid_Page);
-			PaginationCount.TextChanged		+= new System.EventHandler(PageinationCount_Change);
+			PaginationCount.TextChanged		+= new System.EventHandler(PaginationCount_Change);
 
 			dlComputerSummary.ItemCommand	+= new DataListCommandEventHandler(dlCompSummary_ItemCommand);
 			dlGroupSummary.ItemCommand		+= new DataListCommandEventHandler(dlGroupSummary_ItemCommand);
@@ -1360,7 +1360,7 @@ namespace FenmeFen.VELVALIO.Web
 
 		#region Body Event Functions
 
-		private void PageinationCount_Change(object sender, EventArgs e)
+		private void PaginationCount_Change(object sender, EventArgs e)
 		{
 			int number = 0;
 

@@ -83,7 +83,7 @@ namespace FenmeFen.VELVALIO.Web
 			WizFooter1.FinishClick+=new FenmeFen.VELVALIO.WebComponents.FinishClickDelegate(WizFooter1_FinishClick);
 			SummaryGrid.ItemCommand+=new DataGridCommandEventHandler(this.SummaryGrid_ItemCommand);
 			SummaryGrid.PageIndexChanged+=new DataGridPageChangedEventHandler(this.SummaryGrid_Page);
-			PaginationCount.TextChanged+=new EventHandler(this.PageinationCount_Change);
+			PaginationCount.TextChanged+=new EventHandler(this.PaginationCount_Change);
 
 			PkgObj = new PackageSelect(SqlConnString);
 			// GetData runs on every request and reads the cached data set, so DeployID must
@@ -526,7 +526,7 @@ namespace FenmeFen.VELVALIO.Web
 		/// A value of zero or less becomes 1 and unparsable input reverts to the current page size,
 		/// so the grid never gets a page size below 1.
 		/// </summary>
-		private void PageinationCount_Change(object sender, System.EventArgs e)
+		private void PaginationCount_Change(object sender, System.EventArgs e)
 		{
 			int pagecount = 0;
 			try

@@ -112,7 +112,7 @@ namespace FenmeFen.VELVALIO.Web
 			WizFooter1.RedoClick+=new FenmeFen.VELVALIO.WebComponents.RedoClickDelegate(WizFooter1_RedoClick);
 
 			dgSPackages.PageIndexChanged += new DataGridPageChangedEventHandler( this.dgSPackages_Page );
-			this.PaginationCount.TextChanged+=new EventHandler(this.PageinationCount_Change);
+			this.PaginationCount.TextChanged+=new EventHandler(this.PaginationCount_Change);
 			dgSPackages.ItemDataBound+=new DataGridItemEventHandler(this.dgSPackages_ItemDataBound);
 
 			SqlConnString = System.Configuration.ConfigurationSettings.AppSettings["plus"].ToString( );
@@ -514,7 +514,7 @@ namespace FenmeFen.VELVALIO.Web
 			BindOrderGrid( );
 		}
 
-		private void PageinationCount_Change( object sender, EventArgs e )
+		private void PaginationCount_Change( object sender, EventArgs e )
 		{
 			int NewPageCount = 0;
 			try

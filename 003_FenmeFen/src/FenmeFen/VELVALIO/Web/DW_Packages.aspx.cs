@@ -101,7 +101,7 @@ namespace FenmeFen.VELVALIO.Web
 
 			this.dlSummary.ItemCommand += new System.Web.UI.WebControls.DataListCommandEventHandler(this.dlSummary_ItemCommand);
 			this.dgPackages.PageIndexChanged +=new System.Web.UI.WebControls.DataGridPageChangedEventHandler(this.dgPackages_Page);
-			this.PaginationCount.TextChanged += new System.EventHandler(this.PageinationCount_Change);
+			this.PaginationCount.TextChanged += new System.EventHandler(this.PaginationCount_Change);
 			this.dgPackages.ItemDataBound +=new System.Web.UI.WebControls.DataGridItemEventHandler(this.dgPackages_ItemDataBound);
 
 			// The connection and the PackageSelect object must exist before GetData, which may
@@ -853,7 +853,7 @@ namespace FenmeFen.VELVALIO.Web
 		#region Textfield Event Handlers
 
 		//Event change the Paging within the datagrid
-		private void PageinationCount_Change(object sender, System.EventArgs e)
+		private void PaginationCount_Change(object sender, System.EventArgs e)
 		{
 			SelectedItem = SelectedVendor.Text;
 

@@ -97,7 +97,7 @@ namespace FenmeFen.VELVALIO.Web {
             WizFooter1.CloseClick += new FenmeFen.VELVALIO.WebComponents.CloseClickDelegate(WizFooter1_CloseClick);
 			WizFooter1.AgainClick += new FenmeFen.VELVALIO.WebComponents.AgainClickDelegate(WizFooter1_AgainClick);
 			this.SummaryGrid.PageIndexChanged += new DataGridPageChangedEventHandler(SummaryGrid_Page);
-			this.PaginationCount.TextChanged += new System.EventHandler(PageinationCount_Change);
+			this.PaginationCount.TextChanged += new System.EventHandler(PaginationCount_Change);
 			this.PkgObj = new PackageSelect(SqlConnString);
 
 			//Fetch required data for binding the grid
@@ -601,7 +601,7 @@ namespace FenmeFen.VELVALIO.Web {
         private void WizFooter1_AgainClick(object sender, System.EventArgs e) {
             Server.Transfer("DW_Intro.aspx");
         }
-        private void PageinationCount_Change(object sender, EventArgs e){
+        private void PaginationCount_Change(object sender, EventArgs e){
             int temp = 0;
             try{
                 temp = Int32.Parse(this.PaginationCount.Text);
