@@ -182,7 +182,7 @@ namespace FenmeFen.VELVALIO.Web
 
 			// Redirects away when the session has no contact or the profile lacks security access;
 			// Response.End stops the rest of the request.
-			if(Contact_ID == null || Contact_ID.Length == 0 || !UserObj.UserSecurityAccess)
+			if(Contact_ID.Length == 0 || !UserObj.UserSecurityAccess)
 			{	
 				Response.Redirect("/ErrorMessages/InvalidAccess.asp");
 				Response.End();

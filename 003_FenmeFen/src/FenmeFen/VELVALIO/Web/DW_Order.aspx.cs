@@ -340,12 +340,12 @@ namespace FenmeFen.VELVALIO.Web
 			// The dataset is cached under a key derived from the deploy ID. It is filled from the
 			// database when it is missing, or when it holds no package rows.
 			this.dsDeployData = ( dsDeploy ) Cache[ DWUtils.GetDSTitle( this.DeployID.Text ) ];
+			if( this.UserObj == null && ( this.dsDeployData == null || this.dsDeployData.Tables[ "Packages" ].Rows.Count == 0 ) )
+			{
+				FetchValues( );
+			}
 			if( this.dsDeployData == null )
 			{
-				if( this.UserObj == null )
-				{
-					FetchValues( );
-				}
 				if( PkgObj.FillDataSet( ref this.dsDeployData, Convert.ToInt32( DeployID.Text ), UserObj.StartPage ) == true )
 				{
 					// Everything is good, just cache it for later processing
@@ -358,10 +358,6 @@ namespace FenmeFen.VELVALIO.Web
 				if( this.dsDeployData.Tables[ "Packages" ].Rows.Count == 0 )
 				{
 					// retrieve the packages, if there are any packages there.
-					if( this.UserObj == null )
-					{
-						FetchValues( );
-					}
 					if( PkgObj.FillDataSet( ref this.dsDeployData, Convert.ToInt32( DeployID.Text ), UserObj.StartPage ) == true )
 					{
 						// Everything is good, just cache it for later processing

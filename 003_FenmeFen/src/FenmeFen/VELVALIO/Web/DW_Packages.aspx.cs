@@ -593,9 +593,7 @@ namespace FenmeFen.VELVALIO.Web
 		{		
 			string strFilter;
 			strFilter = "VendorName = '" + FilterValue(ItemType.ToString()) + "'";
-			string strSortOrder;
-			strSortOrder = this.strSortOrder.Length > 0 ? this.strSortOrder : "ReportImpact asc, PackageName asc";
-			DataView dvSource = new DataView(dsDeployData.Tables["Packages"], strFilter, strSortOrder,DataViewRowState.CurrentRows);
+			DataView dvSource = new DataView(dsDeployData.Tables["Packages"], strFilter, this.strSortOrder,DataViewRowState.CurrentRows);
 			DataTable dtTable = new DataTable();
 			DataTable oldDTTable = dsDeployData.Tables["Packages"];
 			
