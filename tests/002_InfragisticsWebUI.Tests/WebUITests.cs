@@ -10,6 +10,7 @@ using System.Web.UI.WebControls;
 using Style = Infragistics.WebUI.Shared.Style;
 using System.Xml;
 using Infragistics.WebUI.Shared;
+using Infragistics.WebUI.WebDropDown;
 using Infragistics.WebUI.WebSchedule;
 using Infragistics.WebUI.WebSchedule.Util;
 using NUnit.Framework;
@@ -170,6 +171,14 @@ namespace InfragisticsWebUI.Tests
 			Assert.AreEqual(Cursors.Hand, c.Cursor);
 			c.Merge(null, true);
 			Assert.IsTrue(c.IsEmpty());
+			// A button style made before tracking starts, with no image set, keeps later changes.
+			DropButton button = new DropButton();
+			button.Style.BackgroundImage = "a.gif";
+			((IStateManager)button).TrackViewState();
+			button.Style.BackgroundImage = "b.gif";
+			DropButton copy = new DropButton();
+			((IStateManager)copy).LoadViewState(((IStateManager)button).SaveViewState());
+			Assert.AreEqual("b.gif", copy.Style.BackgroundImage);
 		}
 
 		[Test]

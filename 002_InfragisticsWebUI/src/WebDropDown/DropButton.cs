@@ -243,13 +243,11 @@ namespace Infragistics.WebUI.WebDropDown
 		{
 			this.IsTrackingViewState = true;
             if (this._viewState != null)
-            {
                 ((IStateManager)this._viewState).TrackViewState();
-                if (this.style != null)
-                    ((IStateManager)this.Style).TrackViewState();
-                if (this.hoverStyle != null)
-                    ((IStateManager)this.HoverStyle).TrackViewState();
-            }
+            if (this.style != null)
+                ((IStateManager)this.Style).TrackViewState();
+            if (this.hoverStyle != null)
+                ((IStateManager)this.HoverStyle).TrackViewState();
 		}
 		#endregion //TrackViewState/IsTrackingViewState/LoadViewState/SaveViewState
 
