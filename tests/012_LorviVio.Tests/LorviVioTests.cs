@@ -83,6 +83,7 @@ namespace LorviVio.Tests
 			Assert.AreEqual(100, pc.Pie.Total);
 			Assert.AreEqual("Test group: 100 computers", pc.BaseText[0].Text[0].Text);
 			Assert.AreEqual(0, new GraphBase(conn, "No such chart").Id);
+			Assert.AreEqual(0, new PieChart(1033, conn, new GraphBase(conn, "No such chart")).Pie.SliceCount);
 		}
 
 		[Test]
@@ -144,6 +145,10 @@ namespace LorviVio.Tests
 			Assert.AreEqual("Label", Graph.Fonts.GetFont(conn, 1).StyleName);
 			Assert.IsNull(Graph.Fonts.GetExistingFont(conn, "No such style"));
 			Assert.AreEqual("Arial", Graph.Fonts.GetFont(conn, 999).FontName);
+			LorviVio.FontStyle twin = new LorviVio.FontStyle();
+			twin.StyleName = "Title";
+			Assert.IsFalse(twin.Save(conn), "a second style named Title");
+			Assert.AreEqual(0, twin.Id);
 		}
 
 		[Test]
@@ -172,8 +177,11 @@ namespace LorviVio.Tests
 			l.PB = new Point(3, 4);
 			l.Repeat = 3;
 			pc.Lines.Add(l);
-			pc.Save(conn);
+			Assert.IsTrue(pc.Save(conn));
 			Assert.AreNotEqual(0, pc.Id);
+			PieChart twin = new PieChart(1033);
+			twin.Name = name;
+			Assert.IsFalse(twin.Save(conn), "a second chart with the same name");
 
 			PieChart back = new PieChart(1033);
 			back.Load(conn, name);

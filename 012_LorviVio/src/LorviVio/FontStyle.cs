@@ -176,7 +176,7 @@ namespace LorviVio
 			UnloadFont();
 		}
 
-		public void Save(SqlConnection openConn)
+		public bool Save(SqlConnection openConn)
 		{
 			SqlCommand cmd = new SqlCommand();
 			cmd.CommandText = "spGraph_SaveFont";
@@ -207,11 +207,13 @@ namespace LorviVio
 			try
 			{
 				cmd.ExecuteNonQuery();
-				// If the call throws, the id is left unchanged and no error is reported.
+				// If the call throws, the id is left unchanged and false is returned.
 				id = (int) cmd.Parameters["@result"].Value;
+				return true;
 			}
 			catch(System.Exception)
 			{
+				return false;
 			}
 		}
 		

@@ -380,7 +380,8 @@ namespace LorviVio
       /// Save to the database
       /// </summary>
       /// <param name="openConn">an SqlConnection object that is already open, ready to use in queries</param>
-      public abstract void Save(SqlConnection openConn);
+      /// <returns>false when a part of the graph could not be saved</returns>
+      public abstract bool Save(SqlConnection openConn);
 
       /// <summary>
       /// run the sproc with the supplied args - populate the Data objects
@@ -441,9 +442,9 @@ namespace LorviVio
       /// <param name="gb">a GraphBase object that represents the data in the Graph_Graphs table</param>
       public PieChart(int LanguageId, SqlConnection openConn, GraphBase gb) : base(LanguageId, openConn, gb)
       {
+          this.pie = new Pie(this);
           if (this.Id != 0)
           {
-              this.pie = new Pie(this);
               this.pie.Load(openConn);
           }
       }
@@ -481,13 +482,13 @@ namespace LorviVio
       /// Save all of the graph's data to the database 
       /// </summary>
       /// <param name="openConn">an SqlConnection object that is already open, ready to use in queries</param>
-      public override void Save(SqlConnection openConn)
+      public override bool Save(SqlConnection openConn)
       {
           if (!this.BaseSave(openConn))
           {
-              return;
+              return false;
           }
-          this.pie.Save(openConn);
+          return this.pie.Save(openConn);
       }
 
       
