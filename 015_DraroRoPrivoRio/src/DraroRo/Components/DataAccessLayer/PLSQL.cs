@@ -7,7 +7,7 @@ namespace DraroRo.Components.DataAccessLayer
 {
 	/// <summary>
 	/// Static helpers that run a named stored procedure. Database errors are written to the event
-	/// log and never rethrown, so callers see only a sentinel result.
+	/// log; ExecuteNonQuery then rethrows them, and the readers return null.
 	/// </summary>
 	public sealed class PLSQL
 	{
@@ -84,9 +84,10 @@ namespace DraroRo.Components.DataAccessLayer
 			}
 			catch (Exception exc)
 			{
-				// Only the exception message is logged, not the stack trace. The method then falls
-				// through and returns -1.
+				// Only the exception message is logged, not the stack trace. The error then goes on
+				// to the caller, because -1 is also the count of a procedure that sets NOCOUNT.
 				SendEventLog.WriteString("PLUS_DL", "DraroRo", exc.Message.ToString(), System.Diagnostics.EventLogEntryType.Error) ;
+				throw;
 			}
 			finally  // Cleanup
 			{
