@@ -1150,12 +1150,13 @@ namespace DalriVan
 							lblProgress.Text = "Updating the Subscription Host URL.";
 							progress.Increment(2);
 							// Single quotes are doubled because the URL is built into the SQL
-							// text. This assignment replaces any failure from the key delete
-							// above, so that delete alone does not cause a rollback.
-							RESULT = MainObj.ExecuteSQLCommand("UPDATE SystemConfig SET SystemConfig_Value = '" + NewHost.Replace("'", "''") 
+							// text. A failure from the key delete above is replaced when the
+							// register job sets RESULT, so that delete alone does not cause a
+							// rollback; a failed update here does, after the registration.
+							bool HostUpdated = MainObj.ExecuteSQLCommand("UPDATE SystemConfig SET SystemConfig_Value = '" + NewHost.Replace("'", "''") 
 								+ "' WHERE SystemConfig_Name = 'SubHostURL'", CommandType.Text);
 
-							if (!RESULT)
+							if (!HostUpdated)
 							{
 								WriteEventLog("An error occured while updating the subhost url.");
 								lblProgress.Text = "Unable to update the Subscription Host URL.";
@@ -1259,9 +1260,10 @@ namespace DalriVan
 									{
 										registered = true;
 										// The new host is written to the registry only once
-										// registration has succeeded, so a rolled-back attempt
-										// leaves the old PLHOST value in place.
-										WinObj.CreateRegistryKey(MyHKLM, "SOFTWARE\\DraroRo\\Update Server", "PLHOST", NewHost);
+										// registration has succeeded with it, so a rolled-back
+										// attempt leaves the old PLHOST value in place.
+										if (HostUpdated)
+											WinObj.CreateRegistryKey(MyHKLM, "SOFTWARE\\DraroRo\\Update Server", "PLHOST", NewHost);
 									}
 									else if (installText.ToLower() != "")
 									{
@@ -1287,7 +1289,7 @@ namespace DalriVan
 								tmp2--;
 							}while (!registered && tmp1 < 30);
 
-							if (!registered)
+							if (!registered || !HostUpdated)
 							{
 								RESULT = false;
 							}
@@ -3312,8 +3314,7 @@ namespace DalriVan
 
 		/// <summary>
 		/// A re-registration or host update still running blocks closing the form, because either
-		/// one leaves the service and the SubAgent key half changed. The host thread is checked
-		/// only when no re-registration thread has ever been created.
+		/// one leaves the service and the SubAgent key half changed.
 		/// </summary>
 		private void frmMain_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
@@ -3334,7 +3335,7 @@ namespace DalriVan
 				}
 			}
 			//If the Update Server Host process is running, then prevent them from closing the App
-			else if (UpdateHOSTThread != null)
+			if (UpdateHOSTThread != null)
 			{
 				if (UpdateHOSTThread.IsAlive)
 				{

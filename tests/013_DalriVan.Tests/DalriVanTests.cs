@@ -3,6 +3,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
@@ -142,6 +143,31 @@ public class DalriVanTests
 		Assert.IsTrue(Field<Timer>("tmrThreadCount").Enabled);
 		Call("btnStart_Click", null, EventArgs.Empty);
 		Assert.IsFalse(Field<Timer>("tmrThreadCount").Enabled);
+	}
+
+	[Test]
+	public void ClosingWaitsForARunningHostUpdate()
+	{
+		System.Threading.Thread earlier = new System.Threading.Thread(delegate () { });
+		earlier.Start();
+		earlier.Join();
+		System.Threading.Thread running = new System.Threading.Thread(delegate () { System.Threading.Thread.Sleep(5000); });
+		running.Start();
+		FieldInfo agent = typeof(frmMain).GetField("UpdateSubAgentThread", BindingFlags.NonPublic | BindingFlags.Instance);
+		FieldInfo host = typeof(frmMain).GetField("UpdateHOSTThread", BindingFlags.NonPublic | BindingFlags.Instance);
+		agent.SetValue(Form, earlier);
+		host.SetValue(Form, running);
+		// Answers the warning box as a user would.
+		Timer ok = new Timer();
+		ok.Interval = 500;
+		ok.Tick += delegate { foreach (Form f in Application.OpenForms) if (f != Form) { f.Close(); break; } };
+		ok.Start();
+		CancelEventArgs e = new CancelEventArgs();
+		Call("frmMain_Closing", Form, e);
+		ok.Stop();
+		agent.SetValue(Form, null);
+		host.SetValue(Form, null);
+		Assert.IsTrue(e.Cancel);
 	}
 
 	static int Headless(string host)
